@@ -28,9 +28,9 @@ using Bizgaze.Transact.Inventory.Infos;
 
 namespace Dramedex.Providers.ActionProviders
 {
-    public class L360OpportunityPreActionProvider : BaseFormActionProvider, IFormActionProvider
+    public partial class L360OpportunityPreActionProvider : BaseFormActionProvider, IFormActionProvider
     {
-        public async Task<ActionResponse<FormActionResponse>> Do(ActionRequest request)
+        public async Task<ActionResponse<FormActionResponse>> Do(ActionRequest request, FormActionProviderObject providerObject)
         {
             var opportunityId = providerObject.IdValue;
             dynamic requestObject = providerObject.RequestObject;

@@ -1,0 +1,1 @@
+-- The Dramedex plug-in's own tables (SQLite), plainest form.

@@ -1,0 +1,16 @@
+// Stand-in for the Bizgaze/Unibase platform: the data layer's enums.
+namespace Unibase.Data.Enums
+{
+    public enum InstructionType
+    {
+        Text,
+        Sql,
+        StoredProcedure
+    }
+
+    public enum SortOrder
+    {
+        Asc,
+        Desc
+    }
+}

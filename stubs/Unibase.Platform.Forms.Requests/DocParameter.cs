@@ -1,0 +1,13 @@
+// Stand-in for the Bizgaze/Unibase platform: one document (table) of a posted form.
+using System.Dynamic;
+
+namespace Unibase.Platform.Forms.Requests
+{
+    public partial class DocParameter
+    {
+        public string DocType { get; set; }
+        public string PrimaryKeyColumn { get; set; }
+        public string Pk_DatatypeUniqueKey { get; set; }
+        public ExpandoObject Parameters { get; set; } = new ExpandoObject();
+    }
+}

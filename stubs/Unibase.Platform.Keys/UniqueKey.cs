@@ -1,0 +1,28 @@
+// Stand-in for the Bizgaze/Unibase platform: the unique key of an action or app.
+namespace Unibase.Platform.Keys
+{
+    public enum ModuleType
+    {
+        Platform,
+        CRM,
+        Transact
+    }
+
+    public enum UniqueType
+    {
+        App,
+        Action
+    }
+
+    public partial class UniqueKey
+    {
+        public UniqueKey(string company, ModuleType moduleType, string module, string app, UniqueType uniqueType, string name)
+        {
+            Value = string.Join("_", company, moduleType, module, app, uniqueType, name);
+        }
+
+        public string Value { get; }
+
+        public override string ToString() => Value;
+    }
+}
