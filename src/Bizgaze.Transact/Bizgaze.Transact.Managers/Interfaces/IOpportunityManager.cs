@@ -11,11 +11,14 @@ using System.Dynamic;
 
 namespace Dramedex.Managers
 {
-    public interface IOpportunityManager : IManager
+    public partial interface IOpportunityManager : IManager
     {
         Task<SelectResponse<List<Competitor>>> GetCompetitorsAsync(SelectRequest srequest, long OpportunityId);
         Task<SelectResponse<Opportunity>> GetDetailsAsync(SelectRequest request, long OrganizationId, long LobId, OrderType OrderTypeId, long BranchId, bool IsLead);
 
         Task<ActionResponse<Opportunity>> SaveCommentsAsync(ActionRequest arequest, ExpandoObject Obj);
+        Task<ActionResponse<Opportunity>> SaveOpportunityAsync(ActionRequest arequest, Bizgaze.Transact.Opportunities.Requests.Opportunity req, bool IsValidate);
+        Task<SelectResponse<Opportunity>> GetOpportunityByOpportunityNoAsync(SelectRequest srequest, string OpportunityNo);
+        Task<SelectResponse<Bizgaze.Transact.Opportunities.Infos.OpportunityItem>> GetOpportunityItembyOpportunityandItemAsync(SelectRequest srequest, long OpportunityId, long ItemId);
     }
 }
