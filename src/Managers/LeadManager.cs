@@ -10,29 +10,37 @@ namespace Dramedex.Managers
 {
     public partial class LeadManager : BaseManager, ILeadManager
     {
+        // The lead by its Dramedex lead id (column mobilleadid).
         public Task<SelectResponse<LeadInformation>> GetDramedexLeadByLeadIdAsync(SelectRequest srequest, long DramedexLeadId)
         {
-            throw new System.NotImplementedException();
+            return NewSelectRequest(srequest).AddWhere("mobilleadid", DramedexLeadId).ExecuteAsync<LeadInformation>();
         }
 
+        // The lead of a contact.
         public Task<SelectResponse<LeadInformation>> GetDramedexLeadByContactIdAsync(SelectRequest srequest, long ContactId)
         {
-            throw new System.NotImplementedException();
+            return NewSelectRequest(srequest).AddWhere("contactid", ContactId).ExecuteAsync<LeadInformation>();
         }
 
+        // The lead by its L360 lead id (column leadid).
         public Task<SelectResponse<LeadInformation>> GetDramedexLeadAsync(SelectRequest srequest, string LeadId)
         {
-            throw new System.NotImplementedException();
+            return NewSelectRequest(srequest).AddWhere("leadid", LeadId).ExecuteAsync<LeadInformation>();
         }
 
+        // The contact's DMS volume: the same answer the MBC leads manager gives.
         public Task<DataTable> GetDMSVolumeDataTableAsync(SelectRequest request, long contactid)
         {
-            throw new System.NotImplementedException();
+            return DependencyConfig.Resolve<IMbcMccMtcLeadsManager>().GetDMSVolumeDataTableAsync(request, contactid);
         }
 
+        // The MBC lead's details as a CSV file: the same answer the MBC leads manager gives.
         public Task<ActionResponse> CreateMbcLeadDetailCsvAsync(ActionRequest request, long LeadId, string versionguid)
         {
-            throw new System.NotImplementedException();
+            return DependencyConfig.Resolve<IMbcMccMtcLeadsManager>().CreateMbcLeadDetailCsvAsync(request, LeadId, versionguid);
         }
+
+        private static SelectRequest NewSelectRequest(SelectRequest request) =>
+            new SelectRequest { Identity = request.Identity, IsSecDataEnabled = request.IsSecDataEnabled, IsCommonRequest = request.IsCommonRequest };
     }
 }
