@@ -7,6 +7,11 @@ using Unibase.Data.Sorting;
 
 namespace Unibase.Data.Sql
 {
+    public class SqlDialect
+    {
+        public static SqlDialect Default() => new SqlDialect();
+    }
+
     public partial class Select
     {
         private readonly List<string> _from = new List<string>();

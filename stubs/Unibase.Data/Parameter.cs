@@ -13,11 +13,6 @@ namespace Unibase.Data
         public object Value { get; set; }
     }
 
-    public class SqlDialect
-    {
-        public static SqlDialect Default() => new SqlDialect();
-    }
-
     public class ConnectionInfo
     {
         public ConnectionInfo(string path)

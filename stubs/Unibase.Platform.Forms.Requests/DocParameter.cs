@@ -1,4 +1,5 @@
 // Stand-in for the Bizgaze/Unibase platform: one document (table) of a posted form.
+using System.Collections.Generic;
 using System.Dynamic;
 
 namespace Unibase.Platform.Forms.Requests
@@ -8,6 +9,6 @@ namespace Unibase.Platform.Forms.Requests
         public string DocType { get; set; }
         public string PrimaryKeyColumn { get; set; }
         public string Pk_DatatypeUniqueKey { get; set; }
-        public ExpandoObject Parameters { get; set; } = new ExpandoObject();
+        public IDictionary<string, object> Parameters { get; set; } = new ExpandoObject();
     }
 }

@@ -434,7 +434,7 @@ namespace Dramedex.Providers.ActionProviders
                                 itr = null;
                                 requestitems = null;
                             }
-                            reqAPI.OpportunityItems = JsonSerializer.Serialize(ItemsReq, null);
+                            reqAPI.OpportunityItems = JsonSerializer.Serialize(ItemsReq, (JsonSerializerOptions)null);
                             reqAPI.opportunityitemid = opportunityitemid;
                             ItemsReq = null;
                         }

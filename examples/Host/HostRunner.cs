@@ -1,0 +1,139 @@
+// The start: does the host's part and no more. Creates the tenant databases, builds the container,
+// finds the provider by its FormActionName and hands it the request as the platform does.
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Unibase.Data;
+using Unibase.Dependency;
+using Unibase.Platform;
+using Unibase.Platform.Data;
+using Unibase.Platform.Forms.Providers;
+using Unibase.Platform.Forms.Requests;
+
+namespace Dramedex.Host
+{
+    public static class HostRunner
+    {
+        public static string[] SchemaFiles => new[]
+        {
+            Path.Combine(AppContext.BaseDirectory, "host.sql"),
+            Path.Combine(AppContext.BaseDirectory, "Schema", "dramedex.sql")
+        };
+
+        // The stand-in's registrations, then the plug-in's own.
+        public static void BuildContainer() =>
+            DependencyConfig.Build(new PlatformDependencyProvider(), new DramedexDependencyProvider());
+
+        public static void CreateTenant(long tenantId)
+        {
+            UnibaseData.CreateDatabase(tenantId, false, SchemaFiles);
+            UnibaseData.CreateDatabase(tenantId, true, SchemaFiles);
+        }
+
+        public static async Task<JObject> RunAsync(JObject request, string baseFolder)
+        {
+            foreach (var sql in request["sql"] ?? new JArray())
+            {
+                var tenantId = sql.Value<long>("tenant");
+                CreateTenant(tenantId);
+                var connection = new ConnectionInfo(UnibaseData.DatabasePath(tenantId, sql.Value<bool?>("secondary") ?? false));
+                UnibaseData.Execute(connection, File.ReadAllText(Path.Combine(baseFolder, sql.Value<string>("file"))), null);
+            }
+            var identityJson = (JObject)request["identity"];
+            CreateTenant(identityJson.Value<long>("tenantId"));
+            BuildContainer();
+
+            var identity = UnibaseData.LoadIdentity(identityJson.Value<long>("tenantId"), false);
+            identity.UserId = identityJson.Value<long?>("userId") ?? identity.UserId;
+            identity.Name = identityJson.Value<string>("name") ?? identity.Name;
+            identity.SourceId = identityJson.Value<long?>("sourceId") ?? identity.SourceId;
+            foreach (var setting in (JObject)identityJson["settings"] ?? new JObject())
+                identity.Settings[setting.Key] = setting.Value.ToString();
+            var actionRequest = new ActionRequest { Identity = identity };
+
+            var name = request.Value<string>("action");
+            var provider = typeof(DramedexDependencyProvider).Assembly.GetTypes()
+                .Where(t => !t.IsAbstract && (typeof(IFormActionProvider).IsAssignableFrom(t) || typeof(IDocPropertyActionProvider).IsAssignableFrom(t)))
+                .Select(t => Activator.CreateInstance(t, true))
+                .FirstOrDefault(p => (p as IFormActionProvider)?.FormActionName == name || (p as IDocPropertyActionProvider)?.FormActionName == name);
+            if (provider == null)
+                return new JObject { ["status"] = "Error", ["message"] = "No action provider named " + name };
+
+            if (provider is IDocPropertyActionProvider docProperty)
+            {
+                var changed = await docProperty.OnChangedAsync(actionRequest, new DocPropertyActionObj
+                {
+                    Versionguid = request.Value<string>("versionGuid"),
+                    OldId = request.Value<long?>("oldId") ?? 0,
+                    NewId = request.Value<long?>("newId") ?? 0
+                });
+                return Answer(changed, changed.Result);
+            }
+
+            var formProvider = (IFormActionProvider)provider;
+            var docParameters = (request["docParameters"] ?? new JArray()).Select(d => new DocParameter
+            {
+                DocType = d.Value<string>("docType"),
+                PrimaryKeyColumn = d.Value<string>("primaryKeyColumn"),
+                Pk_DatatypeUniqueKey = d.Value<string>("pkDataType") ?? "System.Int64",
+                Parameters = (IDictionary<string, object>)ToPlain(d["parameters"] ?? new JObject())
+            }).ToList();
+            var payload = (ExpandoObject)ToPlain(request["payload"] ?? new JObject());
+            if (formProvider.ActionType == 2)
+            {
+                var dictionary = (IDictionary<string, object>)payload;
+                dictionary["RequestObj"] = ToPlain(request["payload"] ?? new JObject());
+                dictionary["DocParameters"] = docParameters;
+            }
+            var response = await formProvider.ExecuteAsync(actionRequest, new FormActionProviderObject
+            {
+                IdValue = ToPlain(request["idValue"]),
+                RequestObject = payload,
+                DocParametersList = docParameters,
+                DefaultPKValue = request.Value<long?>("defaultPKValue") ?? 0
+            });
+            var result = response.Result;
+            return Answer(response, result == null ? null : new { result.Obj, result.PkValue });
+        }
+
+        private static JObject Answer(ActionResponse response, object result)
+        {
+            var settings = new JsonSerializer { ReferenceLoopHandling = ReferenceLoopHandling.Ignore };
+            var plain = result == null ? null : JToken.FromObject(result, settings);
+            if (plain is JObject o && o["Obj"] is JObject obj)
+                obj.Remove("DocParameters");
+            return new JObject
+            {
+                ["status"] = response.Status.ToString(),
+                ["message"] = response.Message,
+                ["result"] = plain
+            };
+        }
+
+        // Payload values as the platform's form engine posts them: plain values, nested objects and lists.
+        public static object ToPlain(JToken token)
+        {
+            switch (token)
+            {
+                case null:
+                    return null;
+                case JObject o:
+                    IDictionary<string, object> expando = new ExpandoObject();
+                    foreach (var property in o.Properties())
+                        expando[property.Name] = ToPlain(property.Value);
+                    return expando;
+                case JArray a:
+                    return a.Select(ToPlain).ToList();
+                case JValue v:
+                    return v.Type == JTokenType.Date ? ((DateTime)v.Value).ToString("yyyy-MM-dd HH:mm:ss") : v.Value;
+                default:
+                    return token.ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using Dramedex.Host;
+using Newtonsoft.Json.Linq;
+using Unibase.Data;
+using Unibase.Platform.Data;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Dramedex.Tests
+{
+    // Each test gets its own data folder and tenant databases made from the two schema files.
+    public abstract class TestData : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "dramedex-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected TestData()
+        {
+            Environment.SetEnvironmentVariable("UNIBASE_DATA", _folder);
+            HostRunner.BuildContainer();
+        }
+
+        protected ActionRequest Tenant(long tenantId, string sql = "")
+        {
+            HostRunner.CreateTenant(tenantId);
+            Sql(tenantId, "INSERT INTO unibase_tenants (tenantid, tenantname, adminuserid) VALUES (" + tenantId + ", 'Tenant " + tenantId + "', 7);" + sql);
+            return new ActionRequest { Identity = UnibaseData.LoadIdentity(tenantId, false) };
+        }
+
+        protected void Sql(long tenantId, string sql, bool secondary = false)
+        {
+            if (!string.IsNullOrWhiteSpace(sql))
+                UnibaseData.Execute(new ConnectionInfo(UnibaseData.DatabasePath(tenantId, secondary)), sql, null);
+        }
+
+        protected object Scalar(long tenantId, string sql, bool secondary = false) =>
+            UnibaseData.Scalar(new ConnectionInfo(UnibaseData.DatabasePath(tenantId, secondary)), sql, null);
+
+        // Runs a job through the start, as a request file would.
+        protected Task<JObject> RunAsync(object request) => HostRunner.RunAsync(JObject.FromObject(request), _folder);
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("UNIBASE_DATA", null);
+            if (Directory.Exists(_folder))
+                Directory.Delete(_folder, true);
+        }
+    }
+}
