@@ -95,7 +95,7 @@ namespace Dramedex.Providers.ActionProviders
                     var statusname = await _dbContext.ExecuteScalarAsync<string>(base.GetConnection(request), qrStatusCommand, InstructionType.Text, qrStatus.GetParameters(SqlDialect.Default()));
                     if (statusname == "Closed-Converted")
                     {
-                        var items = new List<OpportunityItem>();
+                        var items = new List<Bizgaze.Transact.Opportunities.Requests.OpportunityItem>();
                         long BillingAddressId = 0;
                         long ShippingAddressId = 0;
                         long LobId = 0;

@@ -1,0 +1,11 @@
+// Stand-in for the Bizgaze/Unibase platform: a payment term as read from bizgazetransact_paymentterms.
+namespace Bizgaze.Transact.Accounting.Infos
+{
+    public partial class PaymentTerm
+    {
+        public long PaymentTermId { get; set; }
+        public string PaymentTermName { get; set; }
+        public long Days { get; set; }
+        public bool IsDefault { get; set; }
+    }
+}
