@@ -61,7 +61,10 @@ namespace Dramedex.Infos
 
         public override Select GetQuery()
         {
-            return new Select("bizgazetm_dbp_targetplannings p").Columns("p.*");
+            return new Select("bizgazetm_dbp_targetplannings p")
+                .Columns("p.*", "s.statename", "d.districtname")
+                .LeftOuterJoin("bizgazecrm_states s", Exp.EqColumns("s.stateid", "p.stateid"))
+                .LeftOuterJoin("bizgazecrm_districts d", Exp.EqColumns("d.districtid", "p.districtid"));
         }
     }
 }
