@@ -1,0 +1,12 @@
+// Stand-in for the Bizgaze/Unibase platform: a tenant and the tenant it is connected to (unibase_tenants).
+namespace Unibase.Platform.Common.Infos
+{
+    public partial class ConnectedTenant
+    {
+        public long TenantId { get; set; }
+        public string TenantName { get; set; }
+        public long ParentTenantId { get; set; }
+        public long AdminUserId { get; set; }
+        public long SourceId { get; set; }
+    }
+}
