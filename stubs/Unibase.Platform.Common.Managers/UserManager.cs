@@ -1,6 +1,7 @@
 // Stand-in for the Bizgaze/Unibase platform: the identities a provider runs other requests under.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using Unibase.Data;
 using Unibase.Platform.Data;
@@ -21,9 +22,9 @@ namespace Unibase.Platform.Common.Managers
         // The admin identity of the tenant given (a long, an int, or a value read off a row); null where the tenant does not exist.
         public Task<AppIdentity> GenerateAdminAuthenticationAsync(object tenantId)
         {
-            if (tenantId == null || tenantId == DBNull.Value || string.IsNullOrWhiteSpace(Convert.ToString(tenantId)))
+            if (!long.TryParse(Convert.ToString(tenantId, CultureInfo.InvariantCulture), NumberStyles.Integer, CultureInfo.InvariantCulture, out var id))
                 return Task.FromResult<AppIdentity>(null);
-            return Task.FromResult(UnibaseData.LoadIdentity(Convert.ToInt64(tenantId), false));
+            return Task.FromResult(UnibaseData.LoadIdentity(id, false));
         }
 
         public Task<AppIdentity> GenerateSecondaryIdentityAsync(ActionRequest request) => Task.FromResult(SecondaryIdentity(request.Identity));
