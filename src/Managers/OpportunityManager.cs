@@ -116,8 +116,6 @@ namespace Dramedex.Managers
                     errors.Add("Organization or Lead is Required");
                 if (string.IsNullOrWhiteSpace(req.OpportunityName))
                     errors.Add("Opportunity Name is Required");
-                if (req.BranchId == 0)
-                    errors.Add("Branch is Required");
                 if (errors.Count > 0)
                     return Failed(string.Join("\n", errors));
             }
