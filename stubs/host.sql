@@ -1,7 +1,7 @@
 -- Stand-in for the Bizgaze/Unibase platform: the platform tables that the jobs read and write (SQLite).
 CREATE TABLE unibase_tenants (tenantid INTEGER PRIMARY KEY, tenantname TEXT, parenttenantid INTEGER DEFAULT 0, adminuserid INTEGER DEFAULT 0, sourceid INTEGER DEFAULT 0);
 CREATE TABLE unibase_settings (settingname TEXT PRIMARY KEY, settingvalue TEXT);
--- CRM (helper crm): contacts, organizations, addresses and their places, numbers, emails, employees, LOBs, branches, lead sources, loyalty points.
+-- CRM (helper crm): contacts, organizations, addresses and their places, numbers, emails, employees, LOBs, branches, loyalty points.
 CREATE TABLE IF NOT EXISTS bizgazecrm_contacts (contactid INTEGER PRIMARY KEY, contactname TEXT, cin TEXT, versionguid TEXT, remoteid TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_organizations (organizationid INTEGER PRIMARY KEY, stageid INTEGER DEFAULT 0, defaultorgcontactid INTEGER DEFAULT 0, assaignedtenantid INTEGER DEFAULT 0, versionguid TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_countries (countryid INTEGER PRIMARY KEY, countryname TEXT);
@@ -15,6 +15,4 @@ CREATE TABLE IF NOT EXISTS bizgazecrm_employees (employeeid INTEGER PRIMARY KEY,
 CREATE TABLE IF NOT EXISTS bizgazecrm_lobs (lobid INTEGER PRIMARY KEY, lobname TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_contactaddresslobs (contactaddresslobid INTEGER PRIMARY KEY, contactaddressid INTEGER, lobid INTEGER, managerid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazecrm_branches (branchid INTEGER PRIMARY KEY, branchname TEXT, companyid INTEGER DEFAULT 0);
-CREATE TABLE IF NOT EXISTS bizgazecrm_leadssources (leadsourceid INTEGER PRIMARY KEY, sourcename TEXT);
-CREATE TABLE IF NOT EXISTS bizgazecrm_mobilservplans (mobilservplanid INTEGER PRIMARY KEY, contactid INTEGER, mobilservplanaccounttypeid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazepaybacks_loyaltypoints (loyaltypointid INTEGER PRIMARY KEY, organizationid INTEGER, points REAL, createddate TEXT);
