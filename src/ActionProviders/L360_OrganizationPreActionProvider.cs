@@ -166,7 +166,7 @@ namespace Dramedex.Providers.ActionProviders
                 {
                     seriesId = seriesResponse.Entity!.SeriesId;
                 }
-                SelectResponse<List<DocType>>? getDocTypeResponse =
+                SelectResponse<DocType>? getDocTypeResponse =
                     await formTypeManager.ListDocTypeByFormIdAsync(180);
 
                 if (dictObj.ContainsKey(Organization.Schema.InsertSchemaName))

@@ -9,7 +9,7 @@ namespace Dramedex.Transact
         public static string Module = "Dramedex";
         public static string App = "Dramedex";
     }
-    public  static class Actions
+    public  static partial class Actions
     {
         public static UniqueKey L360Opportunity = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Action, "L360Opportunity");
         public static UniqueKey L360OpportunityPost = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Action, "L360OpportunityPost");

@@ -61,6 +61,7 @@ namespace Dramedex.Providers.ActionProviders
 				_orequest.Equal(providerObject.Key, request.AppId, Views.Opportunity.Fields.AppId);
 
 				var _odata = await opportunityManager.GetAsync(_orequest);
+				List<EmiItem> _values = null;
 				if (_odata.IsSucceed)
 				{
 					var opportunity = _odata.Model[0];
@@ -76,7 +77,7 @@ namespace Dramedex.Providers.ActionProviders
 					var _formResponse = await formManager.GetByAppAsync(opportunity.FormAppKey, opportunity.FormKey, opportunity.FormPublishKey);
 
 					var step = await stageManager.GetAsync(opportunity.Step);
-					var _values = opportunity.EMIDetails.EmiItems;
+					_values = opportunity.EMIDetails.EmiItems;
 
 					var stepKey = step.Model.ObjectState.Key;
 					var stepName = step.Model.Name;
@@ -171,8 +172,8 @@ namespace Dramedex.Providers.ActionProviders
 
 			if (objectKey > 0)
 			{
-				var opportunityDetailData = await opportunityManager.GetDetailAsync(new SelectRequest(Opportunity.Views.ivOpportunityDetail, true)
-																						.Equal(objectKey, request.AppId, Opportunity.Fields.ObjectKey));
+				var opportunityDetailData = await opportunityManager.GetDetailAsync(new SelectRequest(Views.Opportunity.Views.ivOpportunityDetail, true)
+																						.Equal(objectKey, request.AppId, Views.Opportunity.Fields.ObjectKey));
 
 				var _orderType = opportunityDetailData.Model[0].OrderType;
 				var _securityClause = Convert.ToDouble(opportunityDetailData.Model[0].SecurityDepositClause);

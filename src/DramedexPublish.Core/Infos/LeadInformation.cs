@@ -6,7 +6,7 @@ using Unibase.Platform.Data;
 using Unibase.Platform.Objects.Data;
 namespace Dramedex.Infos
 {
-    public class LeadInformation : BaseInfo, IInfo
+    public partial class LeadInformation : BaseInfo, IInfo
     {
         public string __TableName => "mobilcrm_leadinformation";
         public string LeadId { get; set; }

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Dramedex.Managers
 {
-	public interface ILeadManager : IManager
+	public partial interface ILeadManager : IManager
 	{
 		Task<SelectResponse<LeadInformation>> GetDramedexLeadByLeadIdAsync(SelectRequest srequest, long DramedexLeadId);
 		Task<SelectResponse<LeadInformation>> GetDramedexLeadByContactIdAsync(SelectRequest srequest, long ContactId);

@@ -11,7 +11,7 @@ using System.Dynamic;
 
 namespace Dramedex.Managers
 {
-    public interface IOpportunityManager : IManager
+    public partial interface IOpportunityManager : IManager
     {
         Task<SelectResponse<List<Competitor>>> GetCompetitorsAsync(SelectRequest srequest, long OpportunityId);
         Task<SelectResponse<Opportunity>> GetDetailsAsync(SelectRequest request, long OrganizationId, long LobId, OrderType OrderTypeId, long BranchId, bool IsLead);

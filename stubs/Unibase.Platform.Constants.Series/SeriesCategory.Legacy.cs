@@ -1,0 +1,9 @@
+// Stand-in for the Bizgaze/Unibase platform: the categories of numbering series.
+namespace Unibase.Platform.Constants.Series
+{
+    public enum SeriesCategory : short
+    {
+        AutoSeries = 1,
+        ManualSeries = 2
+    }
+}
