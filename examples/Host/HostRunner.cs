@@ -37,15 +37,22 @@ namespace Dramedex.Host
 
         public static async Task<JObject> RunAsync(JObject request, string baseFolder)
         {
-            foreach (var sql in request["sql"] ?? new JArray())
+            var identityJson = (JObject)request["identity"];
+            var sqlFiles = request["sql"] ?? new JArray();
+            // Each database the request names is made anew, so that a request runs the same each time.
+            Directory.CreateDirectory(UnibaseData.DataFolder);
+            foreach (var tenantId in sqlFiles.Select(x => x.Value<long>("tenant")).Append(identityJson.Value<long>("tenantId")).Distinct())
+            {
+                File.Delete(UnibaseData.DatabasePath(tenantId, false));
+                File.Delete(UnibaseData.DatabasePath(tenantId, true));
+                CreateTenant(tenantId);
+            }
+            foreach (var sql in sqlFiles)
             {
                 var tenantId = sql.Value<long>("tenant");
-                CreateTenant(tenantId);
                 var connection = new ConnectionInfo(UnibaseData.DatabasePath(tenantId, sql.Value<bool?>("secondary") ?? false));
                 UnibaseData.Execute(connection, File.ReadAllText(Path.Combine(baseFolder, sql.Value<string>("file"))), null);
             }
-            var identityJson = (JObject)request["identity"];
-            CreateTenant(identityJson.Value<long>("tenantId"));
             BuildContainer();
 
             var identity = UnibaseData.LoadIdentity(identityJson.Value<long>("tenantId"), false);

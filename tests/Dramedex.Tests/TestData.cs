@@ -39,8 +39,25 @@ namespace Dramedex.Tests
         protected object Scalar(long tenantId, string sql, bool secondary = false) =>
             UnibaseData.Scalar(new ConnectionInfo(UnibaseData.DatabasePath(tenantId, secondary)), sql, null);
 
-        // Runs a job through the start, as a request file would.
-        protected Task<JObject> RunAsync(object request) => HostRunner.RunAsync(JObject.FromObject(request), _folder);
+        // Runs a job through the start on the example's request and seed, changed as the test says.
+        protected Task<JObject> RunExampleAsync(string example, Action<JObject> change = null)
+        {
+            var folder = Path.Combine(ExamplesFolder, example);
+            var request = JObject.Parse(File.ReadAllText(Path.Combine(folder, "request.json")));
+            change?.Invoke(request);
+            return HostRunner.RunAsync(request, folder);
+        }
+
+        private static string ExamplesFolder
+        {
+            get
+            {
+                var folder = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!Directory.Exists(Path.Combine(folder.FullName, "examples", "Host")))
+                    folder = folder.Parent;
+                return Path.Combine(folder.FullName, "examples");
+            }
+        }
 
         public void Dispose()
         {
