@@ -42,3 +42,24 @@ CREATE TABLE IF NOT EXISTS bizgazecrm_lobs (lobid INTEGER PRIMARY KEY, lobname T
 CREATE TABLE IF NOT EXISTS bizgazecrm_contactaddresslobs (contactaddresslobid INTEGER PRIMARY KEY, contactaddressid INTEGER, lobid INTEGER, managerid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazecrm_branches (branchid INTEGER PRIMARY KEY, branchname TEXT, companyid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazepaybacks_loyaltypoints (loyaltypointid INTEGER PRIMARY KEY, organizationid INTEGER, points REAL, createddate TEXT);
+-- Older providers (helper legacy): the columns they read on CRM tables, the apps' stages, schedules, doc types, instant applications,
+-- the contacts and organizations of the publish event app (4), users and their branches, tags, followers, records views, organization LOBs.
+ALTER TABLE bizgazecrm_organizations ADD COLUMN createdby INTEGER DEFAULT 0;
+ALTER TABLE bizgazecrm_contactnumbers ADD COLUMN phonetype TEXT;
+ALTER TABLE bizgazecrm_contactnumbers ADD COLUMN createddate TEXT;
+ALTER TABLE bizgazecrm_contactemails ADD COLUMN createddate TEXT;
+ALTER TABLE unibase_forms ADD COLUMN scriptname TEXT;
+CREATE TABLE IF NOT EXISTS unibase_workflowschedules (workflowscheduleid INTEGER PRIMARY KEY, stageid INTEGER DEFAULT 0);
+CREATE TABLE IF NOT EXISTS unibase_doctypes (doctypeid INTEGER PRIMARY KEY, formid INTEGER DEFAULT 0, doctypename TEXT, schemaid INTEGER DEFAULT 0);
+CREATE TABLE IF NOT EXISTS unibase_docproperties (docpropertyid INTEGER PRIMARY KEY, doctypeid INTEGER DEFAULT 0, docpropertyname TEXT);
+CREATE TABLE IF NOT EXISTS unibase_instantapplications (instantapplicationid INTEGER PRIMARY KEY, installedappid INTEGER DEFAULT 0, actionname TEXT, recordid INTEGER DEFAULT 0, specialsql TEXT, posteddata TEXT);
+CREATE TABLE IF NOT EXISTS stages_actschedule_4 (stagescheduleid INTEGER PRIMARY KEY, stageid INTEGER DEFAULT 0, formid INTEGER DEFAULT 0, schedulestatus INTEGER DEFAULT 0, scheduletable TEXT, approvalstate INTEGER DEFAULT 0, assigneduserid INTEGER DEFAULT 0, workflowscheduleid INTEGER DEFAULT 0, description TEXT, tablename TEXT, formdataextension TEXT, modifieddate TEXT);
+CREATE TABLE IF NOT EXISTS contacts_4 (contactid INTEGER PRIMARY KEY, aadharverifiactiondate TEXT, otptypeverificationstatus INTEGER DEFAULT 0, verificationstatus INTEGER DEFAULT 0, isotpverified INTEGER DEFAULT 0, ismobiledevice INTEGER DEFAULT 0, systemenrolldate TEXT, osenrolldate TEXT, saleenrolledsource TEXT, enabletext INTEGER DEFAULT 0);
+CREATE TABLE IF NOT EXISTS org_4 (organizationid INTEGER PRIMARY KEY, extension TEXT, leadstatus TEXT, reassigncount INTEGER DEFAULT 0, assignedagentid INTEGER, assignedtsmid INTEGER, assignedmerchandiserid INTEGER, assignedrsmid INTEGER, assignedsrsmid INTEGER, assignedtlid INTEGER, locationstatus TEXT, serviceablestatus TEXT, salestatus TEXT, lsaid TEXT, assignedagentname TEXT, assignedtsmname TEXT, assignedmerchandisername TEXT, assignedrsmname TEXT, assignedsrsmname TEXT, assignedtlname TEXT, mobilityoperatorid INTEGER, requesttype TEXT, arpuplanid INTEGER, arpu REAL, discount REAL, deactivationinfo TEXT, meta TEXT, modifiedby TEXT, modifieddate TEXT, assigneduserid TEXT);
+CREATE TABLE IF NOT EXISTS unibase_users (userid INTEGER PRIMARY KEY, username TEXT, emailaddress TEXT);
+CREATE TABLE IF NOT EXISTS unibase_userbranches (userbranchid INTEGER PRIMARY KEY, userid INTEGER DEFAULT 0, branchid INTEGER DEFAULT 0);
+CREATE TABLE IF NOT EXISTS unibase_tags (tagid INTEGER PRIMARY KEY, tagname TEXT);
+CREATE TABLE IF NOT EXISTS unibase_entitytags (entitytagid INTEGER PRIMARY KEY, entityid INTEGER DEFAULT 0, tagid INTEGER DEFAULT 0, actionname TEXT);
+CREATE TABLE IF NOT EXISTS unibase_followers (followerid INTEGER PRIMARY KEY, entityid INTEGER DEFAULT 0, type TEXT, username TEXT, iscentre INTEGER DEFAULT 0, isfollower INTEGER DEFAULT 0, isexternaluser INTEGER DEFAULT 0, actionname TEXT);
+CREATE TABLE IF NOT EXISTS unibase_recordsviews (recordsviewid INTEGER PRIMARY KEY, viewtypeid INTEGER DEFAULT 0, appcode TEXT, viewname TEXT);
+CREATE TABLE IF NOT EXISTS bizgazecrm_organizationlobs (organizationlobid INTEGER PRIMARY KEY, organizationid INTEGER DEFAULT 0, lobid INTEGER DEFAULT 0);

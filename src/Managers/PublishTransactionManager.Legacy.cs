@@ -29,7 +29,7 @@ namespace Dramedex.Publish.Managers
                     Id = Convert.ToInt64(row["publishtransactionid"]),
                     ActionName = Convert.ToString(row["actionname"]),
                     ActionPrimaryKey = row["actionprimarykey"] == DBNull.Value ? null : row["actionprimarykey"],
-                    RowId = row["rowid"] == DBNull.Value ? null : row["rowid"],
+                    RowId = row["actionrowid"] == DBNull.Value ? null : row["actionrowid"],
                     ApiController = row["apicontroller"] == DBNull.Value ? null : Convert.ToString(row["apicontroller"]),
                     ApiControllerAction = row["apicontrolleraction"] == DBNull.Value ? null : Convert.ToString(row["apicontrolleraction"]),
                     Message = row["message"] == DBNull.Value ? null : Convert.ToString(row["message"])

@@ -35,6 +35,8 @@ namespace Dramedex.Views
         public long FormKey { get; set; }
         public long FormPublishKey { get; set; }
         public long Step { get; set; }
+
+        [JsonIgnore]
         public string EmiItems { get; set; }
 
         [JsonIgnore]
@@ -47,7 +49,6 @@ namespace Dramedex.Views
         public ObjectKeyInfo OpportunityDetailsKey => new ObjectKeyInfo(DetailObjectKey);
 
         // The EMI items, read once from their JSON, so that changes to them are kept.
-        [JsonIgnore]
         public EmiDetails EMIDetails => _emiDetails ??= new EmiDetails
         {
             EmiItems = JsonConvert.DeserializeObject<List<EmiItem>>(string.IsNullOrWhiteSpace(EmiItems) ? "[]" : EmiItems)

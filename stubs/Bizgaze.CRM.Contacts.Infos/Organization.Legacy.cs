@@ -1,12 +1,18 @@
-// Stand-in for the Bizgaze/Unibase platform: the CRM's organizations, contacts, contact numbers and emails as older providers read them
-// by schema (the views bizgazecrm_organizationsview, bizgazecrm_contactsview, bizgazecrm_contactnumbersview, bizgazecrm_contactemailsview).
+// Stand-in for the Bizgaze/Unibase platform: the CRM's organizations, contacts, contact numbers and emails as older providers read them by schema.
+using Newtonsoft.Json;
+using Unibase.Data.Expressions;
+using Unibase.Data.Sql;
 using Unibase.Platform.Data;
 
 namespace Bizgaze.CRM.Contacts.Infos
 {
     public partial class Organization
     {
-        public static EntitySchema Schema => new EntitySchema("bizgazecrm_organizationsview");
+        // An organization with the name of its contact (whose id is the organization's) and that contact's phone number (the default one first).
+        public static EntitySchema Schema => new EntitySchema("bizgazecrm_organizations", new Select("bizgazecrm_organizations o")
+            .LeftOuterJoin("bizgazecrm_contacts c", Exp.EqColumns("c.contactid", "o.organizationid"))
+            .Columns("o.*", "c.contactname AS organizationname",
+                "(SELECT n.phonenumber FROM bizgazecrm_contactnumbers n WHERE n.contactid = o.organizationid ORDER BY n.isdefault DESC, n.contactnumberid LIMIT 1) AS phonenumber"));
 
         public long OrganizationId { get; set; }
         public string OrganizationName { get; set; }
@@ -62,17 +68,24 @@ namespace Bizgaze.CRM.Contacts.Infos
 
     public partial class ContactNumber
     {
-        public static EntitySchema Schema => new EntitySchema("bizgazecrm_contactnumbersview");
+        public static EntitySchema Schema => new EntitySchema("bizgazecrm_contactnumbers");
 
-        public long Id { get; set; }
+        public long ContactNumberId { get; set; }
         public long ContactId { get; set; }
         public string PhoneNumber { get; set; }
         public string PhoneType { get; set; }
-        public bool IsPrimary { get; set; }
+        public bool IsDefault { get; set; }
+        public string CreatedDate { get; set; }
+
+        [JsonIgnore]
+        public long Id => ContactNumberId;
+
+        [JsonIgnore]
+        public bool IsPrimary => IsDefault;
 
         public static partial class Fields
         {
-            public const string Id = "id";
+            public const string Id = "contactnumberid";
             public const string ContactId = "contactid";
             public const string PhoneNumber = "phonenumber";
             public const string PhoneType = "phonetype";
@@ -83,15 +96,20 @@ namespace Bizgaze.CRM.Contacts.Infos
 
     public partial class Email
     {
-        public static EntitySchema Schema => new EntitySchema("bizgazecrm_contactemailsview");
+        public static EntitySchema Schema => new EntitySchema("bizgazecrm_contactemails");
 
-        public long Id { get; set; }
+        public long ContactEmailId { get; set; }
         public long ContactId { get; set; }
         public string EmailAddress { get; set; }
+        public bool IsDefault { get; set; }
+        public string CreatedDate { get; set; }
+
+        [JsonIgnore]
+        public long Id => ContactEmailId;
 
         public static partial class Fields
         {
-            public const string Id = "id";
+            public const string Id = "contactemailid";
             public const string ContactId = "contactid";
             public const string EmailAddress = "emailaddress";
             public const string CreatedDate = "createddate";

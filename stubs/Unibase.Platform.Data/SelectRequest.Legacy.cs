@@ -20,7 +20,7 @@ namespace Unibase.Platform.Data
         public SelectRequest(EntitySchema schema)
         {
             Identity = MakeService.Current;
-            Query = new Select().From(schema.SqlName).AllColumns();
+            Query = schema.Query ?? new Select().From(schema.SqlName).AllColumns();
         }
 
         // Selects the rows of a named view, under the current identity.
@@ -61,15 +61,19 @@ namespace Unibase.Platform.Data
         }
     }
 
-    // A table as the form engine names it: its SQL name, its short name and the key under which posted rows of it arrive.
+    // A table as the form engine names it: its SQL name, its short name, the key under which posted rows of it arrive,
+    // and the query its rows are read with (where it is more than the table's own columns).
     public partial class EntitySchema
     {
-        public EntitySchema(string sqlName)
+        public EntitySchema(string sqlName, Select query = null)
         {
             SqlName = sqlName;
+            Query = query;
         }
 
         public string SqlName { get; }
+
+        public Select Query { get; }
 
         public string Name => SqlName.Substring(SqlName.IndexOf('_') + 1);
 

@@ -21,13 +21,33 @@ namespace Unibase.Platform.Forms.Providers
 
         public string Message { get; set; }
 
-        public object Record { get; set; }
+        // The record the action answers with: older providers' name of the answer's object.
+        [JsonIgnore]
+        public object Record
+        {
+            get => Obj;
+            set => Obj = ToObject(value);
+        }
 
-        public object Content { get; set; }
+        // The content of the form the action answers with: older providers' name of the answer's object.
+        [JsonIgnore]
+        public object Content
+        {
+            get => Obj;
+            set => Obj = ToObject(value);
+        }
 
         public IDictionary<string, object> Enrichers { get; set; }
 
         public void Add(ActionInfo info) => Actions.Add(info);
+
+        // The value as an object of named values (an object that is none is read through its JSON).
+        private static ExpandoObject ToObject(object value) => value switch
+        {
+            null => null,
+            ExpandoObject expando => expando,
+            _ => JsonConvert.DeserializeObject<ExpandoObject>(JsonConvert.SerializeObject(value))
+        };
 
         public IEnumerator<ActionInfo> GetEnumerator() => Actions.GetEnumerator();
 

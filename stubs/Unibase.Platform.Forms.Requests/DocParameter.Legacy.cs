@@ -7,7 +7,7 @@ namespace Unibase.Platform.Forms.Requests
 {
     public partial class DocParameter
     {
-        // The parameters by name; nested objects read as dictionaries, so that they can be indexed.
+        // The parameters by name; nested objects read as dictionaries, so that they can be indexed (as older providers do).
         public IDictionary<string, dynamic> RequestObject
         {
             get
@@ -22,11 +22,7 @@ namespace Unibase.Platform.Forms.Requests
             }
             set
             {
-                var parameters = new ExpandoObject();
-                IDictionary<string, object> values = parameters;
-                foreach (var pair in value ?? new Dictionary<string, object>())
-                    values[pair.Key] = pair.Value;
-                Parameters = parameters;
+                Parameters = value ?? new ExpandoObject();
             }
         }
 

@@ -6,6 +6,7 @@ using System.Dynamic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Unibase.Data;
 using Unibase.Dependency;
@@ -73,7 +74,7 @@ namespace Unibase.Platform.Objects.Helpers
                 return typed;
             var target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
             if (target == typeof(string))
-                return (T)(object)Convert.ToString(value, CultureInfo.InvariantCulture);
+                return (T)(object)(value is IConvertible ? Convert.ToString(value, CultureInfo.InvariantCulture) : JsonConvert.SerializeObject(value));
             if (target.IsPrimitive || target == typeof(decimal) || target == typeof(DateTime))
                 return (T)UnibaseData.ToValue(value, target);
             return JToken.FromObject(value).ToObject<T>();
