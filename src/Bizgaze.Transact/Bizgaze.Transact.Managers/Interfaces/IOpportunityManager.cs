@@ -17,5 +17,8 @@ namespace Dramedex.Managers
         Task<SelectResponse<Opportunity>> GetDetailsAsync(SelectRequest request, long OrganizationId, long LobId, OrderType OrderTypeId, long BranchId, bool IsLead);
 
         Task<ActionResponse<Opportunity>> SaveCommentsAsync(ActionRequest arequest, ExpandoObject Obj);
+        Task<ActionResponse<Opportunity>> SaveOpportunityAsync(ActionRequest arequest, Bizgaze.Transact.Opportunities.Requests.Opportunity req, bool IsValidate);
+        Task<SelectResponse<Opportunity>> GetOpportunityByOpportunityNoAsync(SelectRequest srequest, string OpportunityNo);
+        Task<SelectResponse<Bizgaze.Transact.Opportunities.Infos.OpportunityItem>> GetOpportunityItembyOpportunityandItemAsync(SelectRequest srequest, long OpportunityId, long ItemId);
     }
 }
