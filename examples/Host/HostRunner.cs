@@ -14,6 +14,7 @@ using Unibase.Platform;
 using Unibase.Platform.Data;
 using Unibase.Platform.Forms.Providers;
 using Unibase.Platform.Forms.Requests;
+using Unibase.Platform.Services;
 
 namespace Dramedex.Host
 {
@@ -62,6 +63,9 @@ namespace Dramedex.Host
             foreach (var setting in (JObject)identityJson["settings"] ?? new JObject())
                 identity.Settings[setting.Key] = setting.Value.ToString();
             var actionRequest = new ActionRequest { Identity = identity };
+            foreach (var parameter in (JObject)request["parameters"] ?? new JObject())
+                actionRequest.Parameters[parameter.Key] = ToPlain(parameter.Value);
+            MakeService.Current = identity;
 
             var name = request.Value<string>("action");
             var provider = typeof(DramedexDependencyProvider).Assembly.GetTypes()
@@ -91,10 +95,12 @@ namespace Dramedex.Host
                 Parameters = (IDictionary<string, object>)ToPlain(d["parameters"] ?? new JObject())
             }).ToList();
             var payload = (ExpandoObject)ToPlain(request["payload"] ?? new JObject());
+            var dictionary = (IDictionary<string, object>)payload;
+            actionRequest.DocParametersList = docParameters;
+            actionRequest.Parameters["DocParameters"] = docParameters;
             if (formProvider.ActionType == 2)
             {
-                var dictionary = (IDictionary<string, object>)payload;
-                dictionary["RequestObj"] = ToPlain(request["payload"] ?? new JObject());
+                dictionary["RequestObj"] = actionRequest.Parameters["RequestObj"] = ToPlain(request["payload"] ?? new JObject());
                 dictionary["DocParameters"] = docParameters;
             }
             var response = await formProvider.ExecuteAsync(actionRequest, new FormActionProviderObject
@@ -102,18 +108,27 @@ namespace Dramedex.Host
                 IdValue = ToPlain(request["idValue"]),
                 RequestObject = payload,
                 DocParametersList = docParameters,
-                DefaultPKValue = request.Value<long?>("defaultPKValue") ?? 0
+                DefaultPKValue = request.Value<long?>("defaultPKValue") ?? 0,
+                Key = (request["key"] ?? new JArray()).Select(k => new FormKey { Name = k.Value<string>("name"), Value = k.Value<string>("value") }).ToList()
             });
+            dictionary.Remove("RequestObj");
+            dictionary.Remove("DocParameters");
             var result = response.Result;
-            return Answer(response, result == null ? null : new { result.Obj, result.PkValue });
+            var answer = Answer(response, result == null ? null : new { result.Obj, result.PkValue, result.Actions });
+            answer["payload"] = JToken.FromObject(payload, Serializer);
+            return answer;
         }
+
+        private static readonly JsonSerializer Serializer = new JsonSerializer { ReferenceLoopHandling = ReferenceLoopHandling.Ignore };
 
         private static JObject Answer(ActionResponse response, object result)
         {
-            var settings = new JsonSerializer { ReferenceLoopHandling = ReferenceLoopHandling.Ignore };
-            var plain = result == null ? null : JToken.FromObject(result, settings);
+            var plain = result == null ? null : JToken.FromObject(result, Serializer);
             if (plain is JObject o && o["Obj"] is JObject obj)
+            {
                 obj.Remove("DocParameters");
+                obj.Remove("RequestObj");
+            }
             return new JObject
             {
                 ["status"] = response.Status.ToString(),

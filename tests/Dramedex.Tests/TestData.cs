@@ -39,12 +39,20 @@ namespace Dramedex.Tests
         protected object Scalar(long tenantId, string sql, bool secondary = false) =>
             UnibaseData.Scalar(new ConnectionInfo(UnibaseData.DatabasePath(tenantId, secondary)), sql, null);
 
-        // Runs a job through the start on the example's request and seed, changed as the test says.
-        protected Task<JObject> RunExampleAsync(string example, Action<JObject> change = null)
+        // Runs a job through the start on the example's request and seed, changed as the test says;
+        // extra SQL runs after the seed in the identity's tenant.
+        protected Task<JObject> RunExampleAsync(string example, Action<JObject> change = null, string sql = null)
         {
             var folder = Path.Combine(ExamplesFolder, example);
             var request = JObject.Parse(File.ReadAllText(Path.Combine(folder, "request.json")));
             change?.Invoke(request);
+            if (sql != null)
+            {
+                Directory.CreateDirectory(_folder);
+                var file = Path.Combine(_folder, Guid.NewGuid().ToString("N") + ".sql");
+                File.WriteAllText(file, sql);
+                ((JArray)request["sql"]).Add(new JObject { ["tenant"] = request["identity"]["tenantId"], ["file"] = file });
+            }
             return HostRunner.RunAsync(request, folder);
         }
 

@@ -1,0 +1,12 @@
+INSERT INTO unibase_tenants (tenantid, tenantname, adminuserid) VALUES (1, 'Tenant 1', 7);
+INSERT INTO unibase_users (userid, username, emailaddress) VALUES (7, 'Admin', 'admin@t1.example');
+INSERT INTO unibase_users (userid, username, emailaddress) VALUES (8, 'Sunita', 'sunita@t1.example');
+INSERT INTO bizgazecrm_branches (branchid, branchname, companyid) VALUES (2, 'Hyderabad', 1);
+INSERT INTO unibase_userbranches (userid, branchid) VALUES (7, 2), (8, 2);
+INSERT INTO bizgazecrm_contacts (contactid, contactname) VALUES (10, 'Acme Lubes'), (20, 'Ravi Kumar'), (30, 'Employee One');
+INSERT INTO bizgazecrm_organizations (organizationid) VALUES (10);
+INSERT INTO bizgazecrm_contactaddress (contactaddressid, contactid, addressname, isdefault) VALUES (100, 10, 'Head office', 1);
+INSERT INTO bizgazecrm_lobs (lobid, lobname) VALUES (1, 'Customer');
+INSERT INTO bizgazecrm_organizationlobs (organizationid, lobid) VALUES (10, 1);
+INSERT INTO unibase_tags (tagid, tagname) VALUES (1, 'Priority');
+INSERT INTO unibase_recordsviews (viewtypeid, appcode, viewname) VALUES (1, 'Hyderabad', 'Leads of Hyderabad');

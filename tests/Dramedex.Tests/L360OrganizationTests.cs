@@ -1,0 +1,71 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Dramedex.Tests
+{
+    public class L360OrganizationTests : TestData
+    {
+        [Fact]
+        public async Task OrganizationPreFillsPhoneNameStageAndTheContactsNumbersAndEmails()
+        {
+            var answer = await RunExampleAsync("l360-organization-pre");
+
+            var payload = answer["payload"];
+            Assert.Equal("Success", (string)answer["status"]);
+            Assert.Equal("+91 40 1111", (string)payload["organizationphone"]);
+            Assert.Equal("Acme Lubes", (string)payload["customername"]);
+            Assert.Equal(42L, (long)payload["stageid"]);
+            Assert.Equal(new[] { "+91 98 3333", "+91 98 2222" }, payload["insert_bizgazecrm_contactnumbers"].Select(x => (string)x["phonenumber"]));
+            Assert.NotEmpty((JArray)payload["insert_bizgazecrm_contactemails"]);
+        }
+
+        [Fact]
+        public async Task OrganizationPreLeavesAnUnknownStageNameAsItIs()
+        {
+            var answer = await RunExampleAsync("l360-organization-pre", r => r["payload"]["stageid"] = "No such stage");
+
+            Assert.Equal("No such stage", (string)answer["payload"]["stageid"]);
+        }
+
+        [Fact]
+        public async Task OrganizationPostAddsTagsAndFollowers()
+        {
+            var answer = await RunExampleAsync("l360-organization-post");
+
+            Assert.Equal("Organization created successfully", (string)answer["message"]);
+            Assert.Equal("Employee One", (string)answer["result"]["Obj"]["Employee"]);
+            Assert.Single((JArray)answer["result"]["Obj"]["tags"]);
+            Assert.Single((JArray)answer["result"]["Obj"]["followers"]);
+        }
+
+        [Fact]
+        public async Task OrganizationPostOfAnUnknownEmployeeFails()
+        {
+            var answer = await RunExampleAsync("l360-organization-post", r => r["payload"]["Employee"] = "99");
+
+            Assert.NotEqual("Success", (string)answer["status"]);
+            Assert.Equal("Invalid contact 99", (string)answer["message"]);
+        }
+
+        [Fact]
+        public async Task OpportunityCancellationRequestsTheRefundOfEachEmi()
+        {
+            var answer = await RunExampleAsync("l360-opportunity");
+
+            Assert.Equal("Success", (string)answer["status"]);
+            Assert.All(answer["result"]["Obj"]["EMIItems"], x => Assert.Equal("Refund Requested", (string)x["Status"]));
+            Assert.Contains("ClientModificationAction", (string)Scalar(1, "SELECT evaluatetransitactions FROM dramedex_opportunitydetails WHERE objectkey = 50"));
+        }
+
+        [Fact]
+        public async Task OpportunityCancellationWithoutWithdrawOrDepositFails()
+        {
+            var answer = await RunExampleAsync("l360-opportunity", sql: "DELETE FROM dramedex_opportunitytransactions WHERE transactiontype = 1;");
+
+            Assert.NotEqual("Success", (string)answer["status"]);
+            Assert.Equal("There is No Withdraw/Deposit", (string)answer["message"]);
+        }
+    }
+}
