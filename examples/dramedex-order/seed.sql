@@ -1,0 +1,12 @@
+INSERT INTO unibase_tenants (tenantid, tenantname, adminuserid) VALUES (1, 'Dramedex', 7);
+INSERT INTO bizgazetransact_orders (orderid, refno, stageid) VALUES (80, 'SO-1001', 3);
+INSERT INTO bizgazetransact_items (itemid, itemname, sku, packcount) VALUES (9, 'Engine Oil 1L', '42', 12), (10, 'Grease', '43', 1);
+INSERT INTO bizgazetransact_orderitems (orderitemid, orderid, itemid) VALUES (81, 80, 9), (82, 80, 10);
+INSERT INTO unibase_syncsettings (sourceid, value, refid) VALUES (2, '7', 2);
+INSERT INTO bizgazecrm_organizations (organizationid, defaultorgcontactid) VALUES (40, 41);
+INSERT INTO bizgazecrm_employees (employeeid) VALUES (501);
+INSERT INTO bizgazecrm_contactaddresslobs (contactaddressid, lobid, managerid) VALUES (60, 3, 501);
+INSERT INTO bizgazetransact_paymentterms (paymenttermid, isdefault) VALUES (1, 1);
+INSERT INTO bizgazecrm_branches (branchid, companyid) VALUES (2, 1);
+INSERT INTO unibase_installedapps (installedappid, uniqueid) VALUES (15, 'Bizgaze_Extension_Transact_SalesOrder_App_SalesOrder');
+INSERT INTO bizgazetransact_seriessettings (lobid, branchid, installedappid, seriesid) VALUES (3, 2, 15, 8);

@@ -1,0 +1,71 @@
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Dramedex.Tests
+{
+    public class OrderTests : TestData
+    {
+        [Fact]
+        public async Task DramedexOrderResolvesAGoodPayloadAndDropsTheItemsItNoLongerHas()
+        {
+            var answer = await RunExampleAsync("dramedex-order");
+            var obj = answer["result"]["Obj"];
+            var item = JArray.Parse((string)obj["OrderItems"])[0];
+
+            Assert.Equal("Success", (string)answer["status"]);
+            Assert.Equal(80L, (long)obj["orderid"]);
+            Assert.Equal(41L, (long)obj["orgcontactid"]);
+            Assert.Equal(501L, (long)obj["salespersonid"]);
+            Assert.Equal(1L, (long)obj["paymenttermid"]);
+            Assert.Equal(1L, (long)obj["companyid"]);
+            Assert.Equal(2L, (long)obj["branchid"]);
+            Assert.Equal(8L, (long)obj["seriesid"]);
+            Assert.Equal((81L, 9L, 24m, 20m, 1m), ((long)item["OrderItemId"], (long)item["ItemId"], (decimal)item["Quantity"], (decimal)item["UnitPrice"], (decimal)item["DiscountValue"]));
+            Assert.Equal("81", Scalar(1, "SELECT group_concat(orderitemid) FROM bizgazetransact_orderitems"));
+        }
+
+        [Fact]
+        public async Task DramedexOrderListsEveryError()
+        {
+            var answer = await RunExampleAsync("dramedex-order", r =>
+            {
+                ((JObject)r["payload"]).Remove("lobid_lobname");
+                r["payload"]["OrderItems"] = ((string)r["payload"]["OrderItems"]).Replace("0042", "0099");
+            });
+
+            Assert.Equal("Error", (string)answer["status"]);
+            Assert.StartsWith("LobName doesn't exist in Payload\nLobName is required\nItem with SKU 99 do not Exist for Ref No. SO-1001.", (string)answer["message"]);
+        }
+
+        [Fact]
+        public async Task DramedexOrderOfALobWithoutSeriesIsRefused()
+        {
+            var answer = await RunExampleAsync("dramedex-order", r => r["payload"]["lobid"] = 4);
+
+            Assert.Equal("No Series Found", (string)answer["message"]);
+        }
+
+        [Fact]
+        public async Task ArOnBoardingGivesBasePointsAndAPointsOrderOnTheFirstPurchaseOrder()
+        {
+            var answer = await RunExampleAsync("ar-onboarding");
+
+            Assert.Equal("Sales Order Saved Successfully", (string)answer["message"]);
+            Assert.Equal(100.0, Scalar(1, "SELECT points FROM bizgazepaybacks_loyaltypoints WHERE organizationid = 40"));
+            // Item 9 at its points price list's 25, item 10 at its own 5 points.
+            Assert.Equal("41,501,1,55.0", Scalar(1, "SELECT orgcontactid || ',' || salespersonid || ',' || ispointsorder || ',' || totalamount FROM bizgazetransact_orders WHERE orderid <> 11"));
+        }
+
+        [Fact]
+        public async Task ArOnBoardingNamesAMissingParentTenantAndLeavesOtherOrdersAlone()
+        {
+            var noParent = await RunExampleAsync("ar-onboarding", r => ((JArray)r["sql"]).RemoveAt(1));
+            Assert.Equal("Generate Identity failed for Tenant - 1", (string)noParent["message"]);
+
+            var notFirst = await RunExampleAsync("ar-onboarding", r => r["docParameters"][0]["parameters"]["lobid"] = 4);
+            Assert.Equal("success", (string)notFirst["message"]);
+            Assert.Equal(0L, Scalar(1, "SELECT count(*) FROM bizgazepaybacks_loyaltypoints"));
+        }
+    }
+}
