@@ -53,15 +53,24 @@ namespace Dramedex.Host
                 var connection = new ConnectionInfo(UnibaseData.DatabasePath(tenantId, sql.Value<bool?>("secondary") ?? false));
                 UnibaseData.Execute(connection, File.ReadAllText(Path.Combine(baseFolder, sql.Value<string>("file"))), null);
             }
+            // Files the request puts in the data folder first (the platform's file store), at the path given.
+            foreach (var file in request["files"] ?? new JArray())
+            {
+                var target = Path.Combine(UnibaseData.DataFolder, file.Value<string>("path"));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(Path.Combine(baseFolder, file.Value<string>("file")), target, true);
+            }
             BuildContainer();
 
-            var identity = UnibaseData.LoadIdentity(identityJson.Value<long>("tenantId"), false);
+            var identity = UnibaseData.LoadIdentity(identityJson.Value<long>("tenantId"), identityJson.Value<bool?>("secondary") ?? false);
             identity.UserId = identityJson.Value<long?>("userId") ?? identity.UserId;
             identity.Name = identityJson.Value<string>("name") ?? identity.Name;
             identity.SourceId = identityJson.Value<long?>("sourceId") ?? identity.SourceId;
             foreach (var setting in (JObject)identityJson["settings"] ?? new JObject())
                 identity.Settings[setting.Key] = setting.Value.ToString();
             var actionRequest = new ActionRequest { Identity = identity };
+            if (request.Value<bool?>("stopLoop") == true)
+                actionRequest.AutomationSettings = new AutomationSettings { StopLoop = true };
 
             var name = request.Value<string>("action");
             var provider = typeof(DramedexDependencyProvider).Assembly.GetTypes()

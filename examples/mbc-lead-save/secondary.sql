@@ -1,0 +1,10 @@
+INSERT INTO unibase_installedapps (installedappid, uniqueid, tablename) VALUES (20, 'mbc-app', 'bizgazemobil_mbcmccmtcleads');
+INSERT INTO unibase_stagestatus (stagestatusid, refstatusid, stagestatusname) VALUES (11, 1, 'Draft'), (12, 2, 'Approved');
+INSERT INTO unibase_stages (stageid, stagename, stagestatusid, installedappid) VALUES (200, 'Draft', 11, 20), (201, 'Approved', 12, 20);
+INSERT INTO bizgazecrm_contacts (contactid, contactname, cin) VALUES (901, 'Speed Motors', 'CIN1');
+INSERT INTO bizgazecrm_organizations (organizationid) VALUES (901);
+INSERT INTO bizgazecrm_states (stateid, statename, versionguid) VALUES (14, 'Tamil Nadu', 'st-4');
+INSERT INTO bizgazecrm_districts (districtid, districtname, stateid, versionguid) VALUES (140, 'Chennai', 14, 'di-40');
+INSERT INTO bizgazecrm_cities (cityid, cityname, districtid, versionguid) VALUES (1400, 'Chennai', 140, 'ci-400');
+INSERT INTO bizgazecrm_contactaddress (contactid, addressname, cityid) VALUES (901, 'Anna Salai', 1400);
+INSERT INTO bizgazetransact_items (itemid, itemname, versionguid) VALUES (177, 'Mobil Super', 'it-77');

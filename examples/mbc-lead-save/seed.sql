@@ -1,0 +1,11 @@
+INSERT INTO unibase_tenants (tenantid, tenantname, adminuserid) VALUES (1, 'Dramedex', 7);
+INSERT INTO unibase_installedapps (installedappid, uniqueid, tablename) VALUES (10, 'mbc-app', 'bizgazemobil_mbcmccmtcleads');
+INSERT INTO unibase_stagestatus (stagestatusid, refstatusid, stagestatusname) VALUES (1, 1, 'Draft'), (2, 2, 'Approved');
+INSERT INTO unibase_stages (stageid, stagename, stagestatusid, installedappid) VALUES (100, 'Draft', 1, 10), (101, 'Approved', 2, 10);
+INSERT INTO bizgazecrm_contacts (contactid, contactname, cin) VALUES (501, 'Speed Motors', 'CIN1');
+INSERT INTO bizgazecrm_organizations (organizationid) VALUES (501);
+INSERT INTO bizgazecrm_states (stateid, statename, remoteid) VALUES (4, 'Tamil Nadu', 'st-4');
+INSERT INTO bizgazecrm_districts (districtid, districtname, stateid, remoteid) VALUES (40, 'Chennai', 4, 'di-40');
+INSERT INTO bizgazecrm_cities (cityid, cityname, districtid, remoteid) VALUES (400, 'Chennai', 40, 'ci-400');
+INSERT INTO bizgazecrm_contactaddress (contactid, addressname, cityid) VALUES (501, 'Anna Salai', 400);
+INSERT INTO bizgazetransact_items (itemid, itemname, remoteid) VALUES (77, 'Mobil Super', 'it-77'), (78, 'Mobil Delvac', 'it-78');
