@@ -54,9 +54,16 @@ namespace Dramedex.Host
                 var connection = new ConnectionInfo(UnibaseData.DatabasePath(tenantId, sql.Value<bool?>("secondary") ?? false));
                 UnibaseData.Execute(connection, File.ReadAllText(Path.Combine(baseFolder, sql.Value<string>("file"))), null);
             }
+            // Files the request puts in the data folder first (the platform's file store), at the path given.
+            foreach (var file in request["files"] ?? new JArray())
+            {
+                var target = Path.Combine(UnibaseData.DataFolder, file.Value<string>("path"));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(Path.Combine(baseFolder, file.Value<string>("file")), target, true);
+            }
             BuildContainer();
 
-            var identity = UnibaseData.LoadIdentity(identityJson.Value<long>("tenantId"), false);
+            var identity = UnibaseData.LoadIdentity(identityJson.Value<long>("tenantId"), identityJson.Value<bool?>("secondary") ?? false);
             identity.UserId = identityJson.Value<long?>("userId") ?? identity.UserId;
             identity.Name = identityJson.Value<string>("name") ?? identity.Name;
             identity.SourceId = identityJson.Value<long?>("sourceId") ?? identity.SourceId;
@@ -66,6 +73,8 @@ namespace Dramedex.Host
             foreach (var parameter in (JObject)request["parameters"] ?? new JObject())
                 actionRequest.Parameters[parameter.Key] = ToPlain(parameter.Value);
             MakeService.Current = identity;
+            if (request.Value<bool?>("stopLoop") == true)
+                actionRequest.AutomationSettings = new AutomationSettings { StopLoop = true };
 
             var name = request.Value<string>("action");
             var provider = typeof(DramedexDependencyProvider).Assembly.GetTypes()
