@@ -150,7 +150,7 @@ namespace Dramedex.Managers
             return ActionResponse.CreateSuccessResponse("Csv Refreshed For " + leads.Items.Count + " Leads", leads.Items.Count);
         }
 
-        // Makes the lead's CSV document anew: the file written again and saved over the lead's CSV document.
+        // Makes the lead's CSV document anew: the file written again and saved over the lead's CSV document and its file.
         public async Task<ActionResponse> RefreshMbcCsvAsync(ActionRequest request, long MbcMccMtcLeadId, string versionguid)
         {
             var csv = await CreateMbcLeadDetailCsvAsync(request, MbcMccMtcLeadId, versionguid);
@@ -161,6 +161,7 @@ namespace Dramedex.Managers
             var fileManager = DependencyConfig.Resolve<IFileManager>();
             var existing = await fileManager.GetDocumentsByRefIdAsync(SelectRequest.FromRequest(request), MbcMccMtcLeadId);
             var existingDocument = existing.Result?.FirstOrDefault(d => d.DocumentName == CsvDocumentName);
+            var existingFile = existingDocument?.DocumentFiles?.FirstOrDefault();
 
             var document = new Document
             {
@@ -169,6 +170,7 @@ namespace Dramedex.Managers
                 {
                     new DocumentFile
                     {
+                        DocumentFileId = existingFile != null ? existingFile.DocumentFileId : 0,
                         DocumentFileName = CsvDocumentName,
                         FileType = file.FileType,
                         DocumentFilePath = file.FilePath,
