@@ -48,6 +48,15 @@ namespace Dramedex.Tests
             return HostRunner.RunAsync(request, folder);
         }
 
+        // Adds to the request a SQL file (written in the data folder) to run after the example's own.
+        protected static void AddSql(JObject request, long tenantId, string sql)
+        {
+            var file = Path.Combine(UnibaseData.DataFolder, Guid.NewGuid().ToString("N") + ".sql");
+            Directory.CreateDirectory(UnibaseData.DataFolder);
+            File.WriteAllText(file, sql);
+            ((JArray)request["sql"]).Add(new JObject { ["tenant"] = tenantId, ["file"] = file });
+        }
+
         private static string ExamplesFolder
         {
             get

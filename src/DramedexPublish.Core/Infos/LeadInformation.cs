@@ -90,7 +90,7 @@ namespace Dramedex.Infos
         {
 
             return new Select("mobilcrm_leadinformation li")
-                .Columns("li.distributorlubeengineeremail,li.isfroml360,li.description,li.title,li.firstname,li.lastname,li.contactid,li.mobilleadid,li.customersegmentid,"+
+                .Columns("li.distributorlubeengineeremail as distributorlubeengineermail,li.isfroml360,li.description,li.title,li.firstname,li.lastname,li.contactid,li.mobilleadid,li.customersegmentid,"+
                 "li.unitofmeasureid,li.customersegmentid", "li.leadid", "ouv.opportunitylistname", "ls.sourcename", "li.sectorchannelid,li.leadstatusid,"+ 
                 "segmentname,sectorchannelname ,subsectorchannelname", "li.installedappid", "li.subsectorsubchannelid,"+
                 "li.customersubchanneltypeid,li.sizebuyerid,li.customerbehaviorcategoryid,li.leadsourceid",

@@ -33,7 +33,7 @@ namespace Dramedex.Providers.ActionProviders
         public async Task<ActionResponse<FormActionResponse>> Do(ActionRequest request, FormActionProviderObject providerObject)
         {
             var opportunityId = providerObject.IdValue;
-            dynamic requestObject = providerObject.RequestObject;
+            IDictionary<string, object> requestObject = providerObject.RequestObject;
             var docparams = providerObject.DocParametersList;
             object defaultPKValue = providerObject.DefaultPKValue;
             var requestSelect = SelectRequest.FromRequest(request);

@@ -1,0 +1,12 @@
+INSERT INTO unibase_tenants (tenantid, tenantname, adminuserid) VALUES (1, 'Dramedex', 7);
+INSERT INTO dramedex_opportunityleadstatus (leadstatusid, opportunitylistname) VALUES (1, 'Open');
+INSERT INTO mobilcrm_leadinformation (mobilleadid, leadid, contactid, isfroml360, distributorlubeengineeremail, firstname, lastname, leadstatusid, distributoraccountid) VALUES (5, 'L360-9', 200, 1, 'ravi@srilubes.in', 'Asha', 'Rao', 1, 77);
+INSERT INTO bizgazecrm_contacts (contactid, contactname) VALUES (200, 'Sri Lubes Fleet');
+INSERT INTO bizgazecrm_organizations (organizationid, defaultorgcontactid) VALUES (200, 201);
+INSERT INTO bizgazecrm_contactnumbers (contactnumberid, contactid, phonenumber, isdefault) VALUES (1, 200, '040-555', 1), (2, 201, '98480', 1);
+INSERT INTO bizgazecrm_contactemails (contactemailid, contactid, emailaddress, isdefault) VALUES (1, 201, 'asha@fleet.in', 1);
+INSERT INTO bizgazecrm_countries (countryid, countryname) VALUES (1, 'India');
+INSERT INTO bizgazecrm_states (stateid, statename, countryid) VALUES (1, 'Telangana', 1);
+INSERT INTO bizgazecrm_districts (districtid, districtname, stateid) VALUES (1, 'Hyderabad', 1);
+INSERT INTO bizgazecrm_cities (cityid, cityname, districtid) VALUES (1, 'Hyderabad', 1);
+INSERT INTO bizgazecrm_contactaddress (contactaddressid, contactid, addressline1, zipcode, cityid, isdefault) VALUES (300, 200, '1 Ring Road', '500001', 1, 1);

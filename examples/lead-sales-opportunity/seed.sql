@@ -1,0 +1,12 @@
+INSERT INTO unibase_tenants (tenantid, tenantname, adminuserid) VALUES (1, 'Dramedex', 7);
+INSERT INTO unibase_settings (settingname, settingvalue) VALUES ('companyid', '2'), ('branchid', '6');
+INSERT INTO dramedex_opportunityleadstatus (leadstatusid, opportunitylistname) VALUES (1, 'Open'), (2, 'Closed-Converted');
+INSERT INTO dramedex_opportunityestimatedyearlyconsumption (estimatedyearlyconsumptionid, opportunitylistname) VALUES (1, '1000-5000');
+INSERT INTO mobilcrm_leadinformation (mobilleadid, contactid, leadstatusid, estimatedyearlyconsumptionid) VALUES (5, 200, 2, 1);
+INSERT INTO unibase_stagestatus (stagestatusid, refstatusid, stagestatusname) VALUES (1, 2, 'Active');
+INSERT INTO unibase_stages (stageid, stagename, stagestatusid) VALUES (3, 'Customer', 1);
+INSERT INTO bizgazecrm_organizations (organizationid, stageid, defaultorgcontactid) VALUES (200, 3, 201);
+INSERT INTO bizgazecrm_contactaddress (contactaddressid, contactid, isdefault) VALUES (300, 200, 1);
+INSERT INTO bizgazecrm_lobs (lobid, lobname) VALUES (9, 'Lubes');
+INSERT INTO bizgazecrm_contactaddresslobs (contactaddresslobid, contactaddressid, lobid) VALUES (1, 300, 9);
+INSERT INTO bizgazetransact_opportunitytypes (opportunitytypeid, opportunitytypename) VALUES (4, 'New Business');
