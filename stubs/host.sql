@@ -42,3 +42,4 @@ CREATE TABLE IF NOT EXISTS bizgazecrm_lobs (lobid INTEGER PRIMARY KEY, lobname T
 CREATE TABLE IF NOT EXISTS bizgazecrm_contactaddresslobs (contactaddresslobid INTEGER PRIMARY KEY, contactaddressid INTEGER, lobid INTEGER, managerid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazecrm_branches (branchid INTEGER PRIMARY KEY, branchname TEXT, companyid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazepaybacks_loyaltypoints (loyaltypointid INTEGER PRIMARY KEY, organizationid INTEGER, points REAL, createddate TEXT);
+CREATE TABLE unibase_formdocuments (formdocumentid INTEGER PRIMARY KEY, formid INTEGER, propertyname TEXT, tablename TEXT, pkcolumn TEXT, parentcolumn TEXT);

@@ -87,6 +87,7 @@ namespace Dramedex.Tests
             var request = Tenant(1, lead +
                 "INSERT INTO unibase_forms (formid, tablename, pkcolumn) VALUES (70, 'bizgazetransact_opportunities', 'opportunityid');" +
                 "INSERT INTO unibase_forms (formid, uniqueid, tablename, pkcolumn) VALUES (72, 'Bizgaze_Platform_Crm_Marketing_Segmentation_Create_Marketing_Segmentation', 'mobilcrm_leadinformation', 'mobilleadid');" +
+                "INSERT INTO unibase_formdocuments (formid, propertyname, tablename, pkcolumn, parentcolumn) VALUES (70, 'OpportunityItems', 'bizgazetransact_opportunityitems', 'opportunityitemid', 'opportunityid');" +
                 "INSERT INTO unibase_stagestatus (stagestatusid, stagestatusname) VALUES (1, 'Active');" +
                 "INSERT INTO unibase_stages (stageid, stagename, stagestatusid, installedappid) VALUES (4, 'Negotiation', 1, 15);" +
                 "INSERT INTO bizgazetransact_opportunities (opportunityid, opportunityno, organizationid, lobid, formid, installedappid) VALUES (50, 'OPP-1', 200, 9, 70, 15);" +
@@ -94,8 +95,8 @@ namespace Dramedex.Tests
                 "INSERT INTO mobilcases_sectorchannel VALUES (2, 1, 'Mining');" +
                 "INSERT INTO mobilcases_sizebuyer VALUES (3, 2, 'Large');" +
                 "INSERT INTO bizgazetransact_opportunitytypes VALUES (4, 'New Business');" +
-                "INSERT INTO bizgazetransact_items (itemid, sku, lobid) VALUES (80, 'SKU-80', 9);" +
-                "INSERT INTO bizgazetransact_opportunityitems (opportunityitemid, opportunityid, itemid) VALUES (90, 50, 80);");
+                "INSERT INTO bizgazetransact_items (itemid, sku, packsize, lobid) VALUES (80, 'SKU-80', 5, 9);" +
+                "INSERT INTO bizgazetransact_opportunityitems (opportunityitemid, opportunityid, itemid, unitprice) VALUES (90, 50, 80, 100);");
             var payload = JObject.Parse(@"{ ""isintegration"": true, ""opportunityno"": ""OPP-1"", ""customersegment"": ""Industrial"", ""sectorchannel"": ""Mining"",
                 ""size"": ""Large"", ""opportunitytype"": ""New Business"", ""stage"": ""Negotiation"", ""opportunityname"": ""Mining fleet"", ""description"": ""40 trucks"",
                 ""flagshipvolume"": 100, ""premiumvolume"": 50, ""standardvolume"": 0, ""oemvolume"": 0, ""greasevolume"": 0, ""estimatedyearlyconsumpton"": 1000,
@@ -111,6 +112,7 @@ namespace Dramedex.Tests
             Assert.Equal("success", await UpdateOpportunityAsync("INSERT INTO mobilcrm_leadinformation (mobilleadid, leadid, contactid) VALUES (200, '200', 200);"));
 
             Assert.Equal("4|4|Mining fleet|40 trucks|100.0|50.0|1000.0|2025-03-31", Scalar(1, "SELECT stageid || '|' || opportunitytype || '|' || opportunityname || '|' || description || '|' || flagshipvolume || '|' || premiumvolume || '|' || estimatedyearlyconsumpton || '|' || closedate FROM bizgazetransact_opportunities"));
+            Assert.Equal("90|80|6.0|30.0|3000.0", Scalar(1, "SELECT opportunityitemid || '|' || itemid || '|' || packs || '|' || quantity || '|' || rowtotal FROM bizgazetransact_opportunityitems WHERE opportunityid = 50"));
             Assert.Equal("1|2|3|0", Scalar(1, "SELECT customersegmentid || '|' || sectorchannelid || '|' || sizebuyerid || '|' || subsectorsubchannelid FROM mobilcrm_leadinformation"));
         }
 
@@ -132,7 +134,7 @@ namespace Dramedex.Tests
         [InlineData("opportunitytype", "Renewal", "OpportunityType not found")]
         [InlineData("stage", "Won", "Won Stage Not Found")]
         [InlineData("opportunityitems", "[{\"productcode\": \"SKU-82\"}]", "Item with SKU SKU-82 not found")]
-        public async Task DoAnswersAnEmptyOrUnknownValueAndChangesNothing(string field, object value, string message)
+        public async Task DoAnswersAnEmptyOrUnknownValueAndLeavesTheOpportunity(string field, object value, string message)
         {
             Assert.Equal(message, await UpdateOpportunityAsync("", p => p[field] = JToken.FromObject(value)));
 
