@@ -30,7 +30,7 @@ namespace Dramedex.Tests
 
         private static T M<T>() => DependencyConfig.Resolve<T>();
 
-        private string Csv(FileInfo file) => Encoding.UTF8.GetString(Convert.FromBase64String(file.FileData));
+        private static string Csv(FileInfo file) => Encoding.UTF8.GetString(Convert.FromBase64String(file.FileData));
 
         // Job 21
         [Fact]
@@ -67,14 +67,14 @@ namespace Dramedex.Tests
 
             Assert.Equal("csv", file.FileType);
             Assert.StartsWith("mbcmccmtcleadid,", lines[0]);
-            Assert.Contains("6,", lines[1]);
+            Assert.StartsWith("6,", lines[1]);
             Assert.Contains("\"Acme, Motors\"", lines[1]);
             Assert.True(File.Exists(Path.Combine(UnibaseData.DataFolder, file.FilePath.Substring(2))));
         }
 
         // Job 22
         [Fact]
-        public async Task DistributorIdentityIsTheTenantAssignedToTheSourceValuesOrganization()
+        public async Task DistributorIdentityIsTheTenantAssignedToTheSourceValuesOrganizationOrAnErrorAtTheFirstMissingStep()
         {
             Tenant(2);
             var request = Tenant(1,
@@ -84,8 +84,11 @@ namespace Dramedex.Tests
             var dramedex = M<IDramedexManager>();
 
             Assert.Equal(2, (await dramedex.GetDistibutorIdentityForL360Async(request, "D-1")).Result.TenantId);
-            foreach (var value in new[] { "D-2", "D-3", "D-4", "D-5" })
-                Assert.Equal(ResponseStatus.Error, (await dramedex.GetDistibutorIdentityForL360Async(request, value)).Status);
+            var errors = new List<string>();
+            foreach (var value in new[] { "D-5", "D-4", "D-2", "D-3" })
+                errors.Add((await dramedex.GetDistibutorIdentityForL360Async(request, value)).Message);
+            Assert.Equal(new[] { "Please Enter Valid SourceName Or DistributorAccountId", "Distributor Organization Not Found - D-4",
+                "Distributor has no Tenant - D-2", "Generate Identity failed for Tenant - 9" }, errors);
         }
 
         [Fact]
@@ -319,11 +322,12 @@ namespace Dramedex.Tests
         }
 
         [Fact]
-        public async Task MonthlyEligibilityIsThisMonthsVolumeAgainstTheCommittedVolumePerMonth()
+        public async Task MonthlyEligibilityIsThisMonthsVolumeAgainstTheCommittedVolumePerMonthOfTheTenure()
         {
             var month = DateTime.UtcNow.ToString("yyyy-MM");
             var request = Tenant(1,
-                "INSERT INTO bizgazemobil_mbcmccmtcleads (mbcmccmtcleadid, contactid, committedvolume, agreementtenure) VALUES (6, 5, 120, 12), (7, 8, 120, 12);" +
+                "INSERT INTO bizgazemobil_mbcmccmtcleads (mbcmccmtcleadid, contactid, committedvolume, agreementtenure, agreementstartdate, agreementenddate) " +
+                "VALUES (6, 5, 120, 12, NULL, NULL), (7, 8, 120, 0, '2025-01-01', '2025-12-31');" +
                 "INSERT INTO vw_bizgazetransact_dsroverallvolume (organizationid, ownerid, quantity, journaldate) VALUES " +
                 "(5, 2, 6, '" + month + "-01'), (5, 3, 5, '" + month + "-02'), (5, 2, 50, '2000-01-01'), (8, 2, 9, '" + month + "-01');");
             var leads = M<IMbcMccMtcLeadsManager>();
