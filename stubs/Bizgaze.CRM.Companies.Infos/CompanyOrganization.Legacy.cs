@@ -5,14 +5,11 @@ namespace Bizgaze.CRM.Companies.Infos
 {
     public partial class CompanyLob
     {
-        public long OrganizationId { get; set; }
-        public long LobId { get; set; }
         public string Lob { get; set; }
     }
 
     public partial class CompanyOrganization
     {
-        public long OrganizationId { get; set; }
         public List<CompanyAddress> OrganizationAddresses { get; set; } = new List<CompanyAddress>();
     }
 

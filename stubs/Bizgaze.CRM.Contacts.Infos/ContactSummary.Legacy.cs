@@ -3,7 +3,6 @@ namespace Bizgaze.CRM.Contacts.Infos
 {
     public partial class ContactSummary
     {
-        public long ContactId { get; set; }
         public string DisplayName { get; set; }
     }
 }

@@ -14,10 +14,8 @@ namespace Bizgaze.CRM.Contacts.Infos
             .Columns("o.*", "c.contactname AS organizationname",
                 "(SELECT n.phonenumber FROM bizgazecrm_contactnumbers n WHERE n.contactid = o.organizationid ORDER BY n.isdefault DESC, n.contactnumberid LIMIT 1) AS phonenumber"));
 
-        public long OrganizationId { get; set; }
         public string OrganizationName { get; set; }
         public string PhoneNumber { get; set; }
-        public long CreatedBy { get; set; }
 
         public static partial class Fields
         {
@@ -71,11 +69,9 @@ namespace Bizgaze.CRM.Contacts.Infos
         public static EntitySchema Schema => new EntitySchema("bizgazecrm_contactnumbers");
 
         public long ContactNumberId { get; set; }
-        public long ContactId { get; set; }
         public string PhoneNumber { get; set; }
         public string PhoneType { get; set; }
         public bool IsDefault { get; set; }
-        public string CreatedDate { get; set; }
 
         [JsonIgnore]
         public long Id => ContactNumberId;
@@ -99,10 +95,7 @@ namespace Bizgaze.CRM.Contacts.Infos
         public static EntitySchema Schema => new EntitySchema("bizgazecrm_contactemails");
 
         public long ContactEmailId { get; set; }
-        public long ContactId { get; set; }
         public string EmailAddress { get; set; }
-        public bool IsDefault { get; set; }
-        public string CreatedDate { get; set; }
 
         [JsonIgnore]
         public long Id => ContactEmailId;

@@ -4,8 +4,5 @@ namespace Bizgaze.Transact.Accounting.Infos
     public partial class PaymentTerm
     {
         public long PaymentTermId { get; set; }
-        public string PaymentTermName { get; set; }
-        public long Days { get; set; }
-        public bool IsDefault { get; set; }
     }
 }

@@ -3,10 +3,6 @@ namespace Bizgaze.Transact.Automation.Infos
 {
     public partial class SeriesSetting
     {
-        public long SeriesSettingId { get; set; }
-        public long LobId { get; set; }
-        public long BranchId { get; set; }
-        public long InstalledAppId { get; set; }
         public long SeriesId { get; set; }
         public string SeriesName { get; set; }
         public long SeriesStatusId { get; set; }

@@ -5,7 +5,6 @@ namespace Bizgaze.Transact.Inventory.Infos
     {
         public long ItemId { get; set; }
         public string ItemName { get; set; }
-        public string SKU { get; set; }
         public decimal PackCount { get; set; }
         public decimal PackSize { get; set; }
         public long PriceListId { get; set; }

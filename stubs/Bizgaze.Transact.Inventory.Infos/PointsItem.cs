@@ -4,8 +4,6 @@ namespace Bizgaze.Transact.Inventory.Infos
     public partial class PointsItem
     {
         public long ItemId { get; set; }
-        public string ItemName { get; set; }
-        public long PriceListId { get; set; }
         public decimal UnitPrice { get; set; }
     }
 }

@@ -46,7 +46,7 @@ namespace Bizgaze.Transact.Inventory.Managers
             var ids = (itemIds ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
                 .Select(x => long.TryParse(x, out var id) ? id : 0).Where(x => x != 0).Distinct().ToList();
             parameters.AddRange(ids.Select((id, i) => new Parameter("@itemid" + i, id)));
-            var sql = "SELECT i.itemid, i.itemname, pi.pricelistid, pi.unitprice FROM bizgazetransact_items i " +
+            var sql = "SELECT i.itemid, pi.unitprice FROM bizgazetransact_items i " +
                 "INNER JOIN bizgazetransact_pricelistitems pi ON pi.itemid = i.itemid " +
                 "INNER JOIN bizgazetransact_pricelists pl ON pl.pricelistid = pi.pricelistid " +
                 "WHERE i.ispointsitem = 1 AND (" +

@@ -5,7 +5,6 @@ namespace Bizgaze.Transact.Offers.Requests
 {
     public partial class OfferContact
     {
-        public long OfferContactId { get; set; }
         public long OfferId { get; set; }
         public long OrganizationId { get; set; }
         public DateTime FromDate { get; set; }

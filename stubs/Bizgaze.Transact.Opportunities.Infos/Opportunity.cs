@@ -20,7 +20,6 @@ namespace Bizgaze.Transact.Opportunities.Infos
         public long CompanyId { get; set; }
         public long SalesPersonId { get; set; }
         public long SeriesId { get; set; }
-        public long StageId { get; set; }
         public long InstalledAppId { get; set; }
         public long FormId { get; set; }
         public long BillingAddressId { get; set; }

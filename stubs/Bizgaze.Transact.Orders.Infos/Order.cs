@@ -4,11 +4,7 @@ namespace Bizgaze.Transact.Orders.Infos
     public partial class Order
     {
         public long OrderId { get; set; }
-        public string OrderNo { get; set; }
-        public string RefNo { get; set; }
         public long StageId { get; set; }
-        public long OrderTypeId { get; set; }
-        public long OrganizationId { get; set; }
         public long OrgContactId { get; set; }
         public long LobId { get; set; }
         public long BranchId { get; set; }

@@ -4,8 +4,7 @@ namespace Unibase.Data.Enums
     public enum InstructionType
     {
         Text,
-        Sql,
-        StoredProcedure
+        Sql
     }
 
     public enum SortOrder

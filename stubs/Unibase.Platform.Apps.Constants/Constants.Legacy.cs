@@ -13,7 +13,6 @@ namespace Unibase.Platform.Apps.Constants
 
     public enum WorkflowScheduleCategory
     {
-        Web = 1,
         Mobile = 2
     }
 }

@@ -4,9 +4,6 @@ namespace Unibase.Platform.Apps.Infos
     public partial class InstalledApp
     {
         public long InstalledAppId { get; set; }
-        public string UniqueId { get; set; }
-        public string AppName { get; set; }
         public string TableName { get; set; }
-        public string PkColumn { get; set; }
     }
 }

@@ -31,8 +31,6 @@ namespace Unibase.Platform.Apps.Infos
     // A stage schedule of a record.
     public partial class StageSchedule
     {
-        public long StageScheduleId { get; set; }
-        public long StageId { get; set; }
         public int ScheduleStatus { get; set; }
         public string Description { get; set; }
         public System.DateTime ModifiedDate { get; set; }

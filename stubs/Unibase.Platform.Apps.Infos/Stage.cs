@@ -5,9 +5,7 @@ namespace Unibase.Platform.Apps.Infos
     {
         public long StageId { get; set; }
         public string StageName { get; set; }
-        public long StageStatusId { get; set; }
         public long InstalledAppId { get; set; }
         public long RefStatusId { get; set; }
-        public string StageStatusName { get; set; }
     }
 }

@@ -72,8 +72,6 @@ namespace Unibase.Platform.Apps.Managers
                 return Task.FromResult(ActionResponse<StageSchedule>.CreateErrorResponse("404", "Stage schedule " + stageScheduleId + " not found"));
             var schedule = new StageSchedule
             {
-                StageScheduleId = Convert.ToInt64(stageScheduleId),
-                StageId = inputs.StageId == null ? 0 : Convert.ToInt64(inputs.StageId),
                 ScheduleStatus = inputs.ScheduleStatus,
                 Description = inputs.Description,
                 ModifiedDate = modified

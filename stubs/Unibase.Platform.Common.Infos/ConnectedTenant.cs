@@ -3,10 +3,6 @@ namespace Unibase.Platform.Common.Infos
 {
     public partial class ConnectedTenant
     {
-        public long TenantId { get; set; }
-        public string TenantName { get; set; }
         public long ParentTenantId { get; set; }
-        public long AdminUserId { get; set; }
-        public long SourceId { get; set; }
     }
 }

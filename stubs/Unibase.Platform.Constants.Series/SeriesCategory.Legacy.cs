@@ -3,7 +3,6 @@ namespace Unibase.Platform.Constants.Series
 {
     public enum SeriesCategory : short
     {
-        AutoSeries = 1,
         ManualSeries = 2
     }
 }

@@ -42,13 +42,12 @@ namespace Unibase.Platform.Data
 
         public AppIdentity CurrentUser => Identity;
 
-        public OAuthUserInfo OAuthUser => new OAuthUserInfo { Tid = Identity?.TenantId ?? 0, Uid = Identity?.UserId ?? 0 };
+        public OAuthUserInfo OAuthUser => new OAuthUserInfo { Tid = Identity?.TenantId ?? 0 };
     }
 
-    // The signed-in user as the OAuth layer names it: tenant and user.
+    // The signed-in user as the OAuth layer names it: its tenant.
     public partial class OAuthUserInfo
     {
         public long Tid { get; set; }
-        public long Uid { get; set; }
     }
 }

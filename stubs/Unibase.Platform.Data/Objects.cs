@@ -18,10 +18,6 @@ namespace Unibase.Platform.Data
 
     public interface IEntity<TKey>
     {
-        TKey __Id { get; set; }
-        string __PkColumn { get; }
-        string __TableName { get; }
-        bool IsTransient();
     }
 
     public abstract class BaseEntity
@@ -33,15 +29,11 @@ namespace Unibase.Platform.Data
     {
         public AuditAttribute(bool enabled)
         {
-            Enabled = enabled;
         }
-
-        public bool Enabled { get; }
     }
 
     public interface IRequest
     {
-        ActionResponse Validate(ActionRequest request);
     }
 
     public abstract class BaseRequest

@@ -7,7 +7,6 @@ namespace Unibase.Platform.Files.Infos
     {
         public long DocumentId { get; set; }
         public string DocumentName { get; set; }
-        public long RefId { get; set; }
         public long FormPropertyId { get; set; }
         public long FileProviderId { get; set; }
         public List<DocumentFile> DocumentFiles { get; set; } = new List<DocumentFile>();
@@ -23,6 +22,5 @@ namespace Unibase.Platform.Files.Infos
         public string FileTitle { get; set; }
         public long DocumentTypeId { get; set; }
         public long FileProviderId { get; set; }
-        public long SourceFileId { get; set; }
     }
 }

@@ -3,14 +3,11 @@ namespace Unibase.Platform.Forms.Constants
 {
     public enum ApplicationPostBack
     {
-        None = 0,
-        RedirectToFormView = 1,
-        RedirectToList = 2
+        RedirectToFormView = 1
     }
 
     public enum UIStyle : short
     {
-        Page = 0,
         ModalBox = 1
     }
 }

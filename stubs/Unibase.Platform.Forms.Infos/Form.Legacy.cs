@@ -35,7 +35,6 @@ namespace Unibase.Platform.Forms.Infos
     public partial class DocType
     {
         public long DocTypeId { get; set; }
-        public long FormId { get; set; }
         public string DocTypeName { get; set; }
         public long SchemaId { get; set; }
         public List<DocProperty> DocProperties { get; set; } = new List<DocProperty>();
@@ -50,7 +49,6 @@ namespace Unibase.Platform.Forms.Infos
     // A doc property: a column of a doc type.
     public partial class DocProperty
     {
-        public long DocPropertyId { get; set; }
         public long DocTypeId { get; set; }
         public string DocTypeName { get; set; }
         public string DocPropertyName { get; set; }

@@ -4,8 +4,6 @@ namespace Unibase.Platform.Forms.Infos
     public partial class Form
     {
         public long FormId { get; set; }
-        public string UniqueId { get; set; }
-        public string FormName { get; set; }
         public long InstalledAppId { get; set; }
         public string TableName { get; set; }
         public string PkColumn { get; set; }

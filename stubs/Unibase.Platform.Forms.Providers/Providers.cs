@@ -24,12 +24,8 @@ namespace Unibase.Platform.Forms.Providers
 
     public interface IFormActionProvider
     {
-        string ControllerClass { get; }
         string FormActionName { get; }
-        string Description { get; }
-        UniqueKey UniqueId { get; }
         int ActionType { get; }
-        List<UniqueKey> AppliedApps { get; }
         Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject);
     }
 
@@ -46,14 +42,8 @@ namespace Unibase.Platform.Forms.Providers
 
     public interface IDocPropertyActionProvider
     {
-        string ControllerClass { get; }
         string FormActionName { get; }
-        string Description { get; }
-        int ActionType { get; }
-        UniqueKey UniqueId { get; }
-        List<UniqueKey> AppliedApps { get; }
         Task<ActionResponse> OnChangedAsync(ActionRequest request, DocPropertyActionObj obj);
-        Task<ActionResponse> OnChangingAsync(ActionRequest request, DocPropertyActionObj obj);
     }
 
     public abstract partial class BaseDocPropertyActionProvider : BaseProvider

@@ -3,9 +3,6 @@ namespace Unibase.Platform.Integrations.Infos
 {
     public partial class SyncSetting
     {
-        public long SyncSettingId { get; set; }
-        public long SourceId { get; set; }
-        public string Value { get; set; }
         public long RefId { get; set; }
         public string RefGuid { get; set; }
     }

@@ -3,14 +3,11 @@ namespace Unibase.Platform.Keys
 {
     public enum ModuleType
     {
-        Platform,
-        CRM,
         Transact
     }
 
     public enum UniqueType
     {
-        App,
         Action
     }
 

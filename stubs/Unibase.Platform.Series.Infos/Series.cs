@@ -4,9 +4,5 @@ namespace Unibase.Platform.Series.Infos
     public partial class Series
     {
         public long SeriesId { get; set; }
-        public string SeriesName { get; set; }
-        public long InstalledAppId { get; set; }
-        public long BranchId { get; set; }
-        public int SeriesStatusId { get; set; }
     }
 }

@@ -16,9 +16,6 @@ namespace Unibase.Platform.Users.Helpers
 
     public partial class UserDetail
     {
-        public long UserId { get; set; }
-        public string UserName { get; set; }
-        public string EmailAddress { get; set; }
         public List<Branch> UserBranches { get; set; } = new List<Branch>();
     }
 
@@ -40,7 +37,7 @@ namespace Unibase.Platform.Users.Helpers
         {
             var connection = UnibaseData.Connection(MakeService.Current);
             var user = UnibaseData.MapRows<UserDetail>(UnibaseData.Query(connection,
-                "SELECT userid, username, emailaddress FROM unibase_users WHERE userid = @userid",
+                "SELECT userid FROM unibase_users WHERE userid = @userid",
                 new List<Parameter> { new Parameter("@userid", userId) })).FirstOrDefault();
             if (user != null)
                 user.UserBranches = UnibaseData.MapRows<Branch>(UnibaseData.Query(connection,

@@ -13,12 +13,11 @@ namespace Unibase.Security.Principal
         public Dictionary<string, string> Settings { get; set; } = new Dictionary<string, string>();
 
         public UserSetting GetSetting(string name) =>
-            new UserSetting { SettingName = name, SettingValue = Settings.TryGetValue(name, out var value) ? value : null };
+            new UserSetting { SettingValue = Settings.TryGetValue(name, out var value) ? value : null };
     }
 
     public class UserSetting
     {
-        public string SettingName { get; set; }
         public string SettingValue { get; set; }
     }
 }
