@@ -3,7 +3,7 @@ namespace Bizgaze.CRM.Apps
 {
     public static partial class App
     {
-        // The installed app of publish events (its schedules are in stages_actschedule_4, its contacts in Contacts_4).
+        // The installed app of publish events (its schedules are in stages_actschedule_4).
         public const long PublishEventApp = 4;
     }
 }

@@ -19,7 +19,7 @@ namespace Bizgaze.Transact.Accounting.Managers
         public Task<SelectResponse<PaymentTerm>> GetDefaultPaymentTermAsync(SelectRequest request)
         {
             var table = UnibaseData.Query(GetConnection(request),
-                "SELECT paymenttermid, paymenttermname, days, isdefault FROM bizgazetransact_paymentterms " +
+                "SELECT paymenttermid FROM bizgazetransact_paymentterms " +
                 "WHERE isdefault = 1 AND coalesce(isactive, 1) = 1 ORDER BY paymenttermid", null);
             return Task.FromResult(SelectResponse<PaymentTerm>.CreateSuccessResponse(null, UnibaseData.MapRows<PaymentTerm>(table).FirstOrDefault()));
         }

@@ -20,7 +20,7 @@ namespace Bizgaze.Transact.Automation.Managers
         public Task<SelectResponse<List<SeriesSetting>>> GetSeriesSettingsAsync(SelectRequest request, long lobId, long branchId, long installedAppId)
         {
             var table = UnibaseData.Query(GetConnection(request),
-                "SELECT seriessettingid, lobid, branchid, installedappid, seriesid, seriesname, seriesstatusid FROM bizgazetransact_seriessettings " +
+                "SELECT seriesid, seriesname, seriesstatusid FROM bizgazetransact_seriessettings " +
                 "WHERE installedappid = @installedappid AND lobid = @lobid AND (branchid = @branchid OR coalesce(branchid, 0) = 0) " +
                 "ORDER BY CASE WHEN branchid = @branchid THEN 0 ELSE 1 END, seriessettingid",
                 new List<Parameter>

@@ -74,7 +74,7 @@ namespace Unibase.Platform.Apps.Managers
         {
             var select = new Select().From("unibase_stages s")
                 .InnerJoin("unibase_stagestatus ss", Exp.EqColumns("ss.stagestatusid", "s.stagestatusid"))
-                .Columns("s.stageid", "s.stagename", "s.stagestatusid", "s.installedappid", "ss.refstatusid", "ss.stagestatusname")
+                .Columns("s.stageid", "s.stagename", "s.installedappid", "ss.refstatusid")
                 .Where(condition)
                 .OrderBy(new SortList { new Sort("s.stageid", SortOrder.Asc) });
             var table = await GetDataTableAsync(request, select, null);

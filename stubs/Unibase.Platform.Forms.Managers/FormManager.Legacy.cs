@@ -43,9 +43,9 @@ namespace Unibase.Platform.Forms.Managers
             var connection = UnibaseData.Connection(MakeService.Current);
             var parameters = new List<Parameter> { new Parameter("@formid", formId) };
             var docTypes = UnibaseData.MapRows<DocType>(UnibaseData.Query(connection,
-                "SELECT doctypeid, formid, doctypename, schemaid FROM unibase_doctypes WHERE formid = @formid ORDER BY doctypeid", parameters));
+                "SELECT doctypeid, doctypename, schemaid FROM unibase_doctypes WHERE formid = @formid ORDER BY doctypeid", parameters));
             var properties = UnibaseData.MapRows<DocProperty>(UnibaseData.Query(connection,
-                "SELECT p.docpropertyid, p.doctypeid, t.doctypename, p.docpropertyname FROM unibase_docproperties p " +
+                "SELECT p.doctypeid, t.doctypename, p.docpropertyname FROM unibase_docproperties p " +
                 "INNER JOIN unibase_doctypes t ON t.doctypeid = p.doctypeid WHERE t.formid = @formid ORDER BY p.docpropertyid", parameters));
             foreach (var docType in docTypes)
                 docType.DocProperties = properties.Where(x => x.DocTypeId == docType.DocTypeId).ToList();
