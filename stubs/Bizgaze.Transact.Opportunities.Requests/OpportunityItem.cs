@@ -1,23 +1,9 @@
-// Stand-in for the Bizgaze/Unibase platform: one item of an opportunity being saved.
+// Stand-in for the Bizgaze/Unibase platform: one item of an opportunity being saved (a read item's shape, and more).
 namespace Bizgaze.Transact.Opportunities.Requests
 {
-    public partial class OpportunityItem
+    public partial class OpportunityItem : Infos.OpportunityItem
     {
-        public long OpportunityItemId { get; set; }
-        public long OpportunityId { get; set; }
-        public long ItemId { get; set; }
         public string ItemName { get; set; }
-        public long AlternateUnitId { get; set; }
-        public decimal DefaultSize { get; set; }
-        public decimal DiscountAmount { get; set; }
-        public long DiscountGroupId { get; set; }
-        public decimal DiscountPercent { get; set; }
-        public decimal DiscountValue { get; set; }
-        public bool ExchangeDC { get; set; }
-        public decimal ExpectedPrice { get; set; }
-        public bool HideOnInvoice { get; set; }
-        public bool IsAfterTax { get; set; }
-        public bool IsFoc { get; set; }
         public decimal OptOutAmount { get; set; }
         public decimal Packs { get; set; }
         public decimal Pieces { get; set; }
@@ -29,6 +15,5 @@ namespace Bizgaze.Transact.Opportunities.Requests
         public string RefNo { get; set; }
         public decimal TaxTotal { get; set; }
         public decimal RowTotal { get; set; }
-        public decimal UnitPrice { get; set; }
     }
 }

@@ -1,17 +1,10 @@
-// Stand-in for the Bizgaze/Unibase platform: an order item as read from bizgazetransact_orderitems.
+// Stand-in for the Bizgaze/Unibase platform: an order item as read from bizgazetransact_orderitems (an item to save, and more).
 namespace Bizgaze.Transact.Orders.Infos
 {
-    public partial class OrderItem
+    public partial class OrderItem : Requests.OrderItem
     {
-        public long OrderItemId { get; set; }
         public long OrderId { get; set; }
-        public long ItemId { get; set; }
         public string SKU { get; set; }
-        public long OrderItemStatusId { get; set; }
-        public decimal Packs { get; set; }
-        public decimal Pieces { get; set; }
-        public decimal Quantity { get; set; }
-        public decimal UnitPrice { get; set; }
         public decimal DiscountValue { get; set; }
         public decimal DiscountPercent { get; set; }
         public decimal RowDiscount { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for the Bizgaze/Unibase platform: the request that saves an order with its items.
+// Stand-in for the Bizgaze/Unibase platform: the request that saves an order with its items (a read order's shape, and more).
 using System;
 using System.Collections.Generic;
 using Bizgaze.Transact.Invoices.Enums;
@@ -6,9 +6,8 @@ using Bizgaze.Transact.Orders.Enums;
 
 namespace Bizgaze.Transact.Orders.Requests
 {
-    public partial class Order
+    public partial class Order : Infos.Order
     {
-        public long OrderId { get; set; }
         public string OrderNo { get; set; }
         public DateTime OrderDate { get; set; }
         public DateTime DueDate { get; set; }
@@ -17,19 +16,7 @@ namespace Bizgaze.Transact.Orders.Requests
         public DateTime RefDate { get; set; }
         public string Notes { get; set; }
         public long OrganizationId { get; set; }
-        public long OrgContactId { get; set; }
-        public long LobId { get; set; }
-        public long BranchId { get; set; }
-        public long CompanyId { get; set; }
-        public long InstalledAppId { get; set; }
-        public long SalesPersonId { get; set; }
-        public long SeriesId { get; set; }
-        public long PaymentTermId { get; set; }
         public long PaymentMethodId { get; set; }
-        public long ShippingAddressId { get; set; }
-        public long BillingAddressId { get; set; }
-        public long ShipFromAddressId { get; set; }
-        public long BillFromAddressId { get; set; }
         public InvoiceMode OrderMode { get; set; }
         public OrderStatus OrderStatus { get; set; }
         public OrderType OrderType { get; set; }
