@@ -21,7 +21,7 @@ namespace Bizgaze.CRM.Companies.Managers
         public Task<ActionResponse<CompanyLob>> GetLob(ActionRequest request, long organizationId)
         {
             var lob = UnibaseData.MapRows<CompanyLob>(UnibaseData.Query(GetConnection(request),
-                "SELECT ol.organizationid, l.lobid, l.lobname AS lob FROM bizgazecrm_organizationlobs ol INNER JOIN bizgazecrm_lobs l ON l.lobid = ol.lobid " +
+                "SELECT l.lobname AS lob FROM bizgazecrm_organizationlobs ol INNER JOIN bizgazecrm_lobs l ON l.lobid = ol.lobid " +
                 "WHERE ol.organizationid = @organizationid ORDER BY ol.organizationlobid",
                 new List<Parameter> { new Parameter("@organizationid", organizationId) })).FirstOrDefault();
             return Task.FromResult(ActionResponse<CompanyLob>.CreateSuccessResponse(lob == null ? "No line of business" : "Success", lob));

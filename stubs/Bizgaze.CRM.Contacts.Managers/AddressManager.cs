@@ -1,6 +1,5 @@
 // Stand-in for the Bizgaze/Unibase platform: contact addresses (bizgazecrm_contactaddress) with their city, district, state and country.
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using Bizgaze.CRM.Contacts.Infos;
 using Unibase.Data;

@@ -20,7 +20,7 @@ namespace Bizgaze.CRM.Contacts.Managers
         public Task<ActionResponse<ContactSummary>> GetAsync(ActionRequest request, long contactId)
         {
             var contact = UnibaseData.MapRows<ContactSummary>(UnibaseData.Query(GetConnection(request),
-                "SELECT contactid, contactname AS displayname FROM bizgazecrm_contacts WHERE contactid = @contactid",
+                "SELECT contactname AS displayname FROM bizgazecrm_contacts WHERE contactid = @contactid",
                 new List<Parameter> { new Parameter("@contactid", contactId) })).FirstOrDefault();
             return Task.FromResult(ActionResponse<ContactSummary>.CreateSuccessResponse(contact == null ? "Contact not found" : "Success", contact));
         }

@@ -1,5 +1,4 @@
 // Stand-in for the Bizgaze/Unibase platform: organizations (bizgazecrm_organizations) by id, version guid and assigned tenant, and their details.
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Bizgaze.CRM.Contacts.Infos;

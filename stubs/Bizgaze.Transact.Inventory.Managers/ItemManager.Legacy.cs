@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Dynamic;
-using System.Linq;
 using System.Threading.Tasks;
 using Bizgaze.Transact.Inventory.Infos;
 using Unibase.Platform.Data;

@@ -25,7 +25,7 @@ namespace Bizgaze.Transact.Inventory.Managers
             if (key.Length == 0)
                 return Task.FromResult(SelectResponse<Item>.CreateSuccessResponse(null, null));
             var table = UnibaseData.Query(GetConnection(request),
-                "SELECT itemid, itemname, sku, packcount, packsize, pricelistid, lobid FROM bizgazetransact_items " +
+                "SELECT itemid, itemname, packcount, packsize, pricelistid, lobid FROM bizgazetransact_items " +
                 "WHERE ltrim(sku, '0') = @sku ORDER BY itemid",
                 new List<Parameter> { new Parameter("@sku", key) });
             return Task.FromResult(SelectResponse<Item>.CreateSuccessResponse(null, UnibaseData.MapRows<Item>(table).FirstOrDefault()));

@@ -1,5 +1,4 @@
 // Stand-in for the Bizgaze/Unibase platform: the stages of installed apps and the stage change of a record.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,11 +1,11 @@
 // Stand-in for the Bizgaze/Unibase platform: documents of records, their rows in the request's database and their bytes under the data folder.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Unibase.Data;
 using Unibase.Platform.Data;
+using Unibase.Platform.Forms.Managers;
 using Unibase.Platform.Managers;
 using DocumentInfo = Unibase.Platform.Files.Infos.Document;
 using DocumentFileInfo = Unibase.Platform.Files.Infos.DocumentFile;
@@ -23,34 +23,21 @@ namespace Unibase.Platform.Files.Managers
     {
         // Saves the document (a new one, or the one whose id is given) and each of its files; a file's bytes are written to
         // _files/tenant{id}[.secondary]/{documentfileid}/{name} under the data folder, the path kept as "~/_files/...".
-        public Task<ActionResponse<long>> SaveDocumentAsync(ActionRequest request, DocumentRequest document)
+        public async Task<ActionResponse<long>> SaveDocumentAsync(ActionRequest request, DocumentRequest document)
         {
             if (document == null)
-                return Task.FromResult(ActionResponse<long>.CreateErrorResponse("1", "No document"));
-            var connection = GetConnection(request);
-            var documentId = document.DocumentId;
-            var documentValues = new List<Parameter>
+                return ActionResponse<long>.CreateErrorResponse("1", "No document");
+            var documentId = (await FormManager.SaveRowAsync(request, "unibase_documents", "documentid", new Dictionary<string, object>
             {
-                new Parameter("@documentname", document.DocumentName),
-                new Parameter("@refid", document.RefId),
-                new Parameter("@formpropertyid", document.FormPropertyId),
-                new Parameter("@fileproviderid", document.FileProviderId)
-            };
-            if (documentId != 0 && Exists(connection, "unibase_documents", "documentid", documentId))
-            {
-                documentValues.Add(new Parameter("@documentid", documentId));
-                UnibaseData.Execute(connection, "UPDATE unibase_documents SET documentname = @documentname, refid = @refid, " +
-                    "formpropertyid = @formpropertyid, fileproviderid = @fileproviderid WHERE documentid = @documentid", documentValues);
-            }
-            else
-            {
-                documentValues.Add(new Parameter("@documentid", documentId == 0 ? (object)null : documentId));
-                documentId = Convert.ToInt64(UnibaseData.Scalar(connection, "INSERT INTO unibase_documents (documentid, documentname, refid, formpropertyid, fileproviderid) " +
-                    "VALUES (@documentid, @documentname, @refid, @formpropertyid, @fileproviderid) RETURNING documentid", documentValues));
-            }
+                { "documentid", document.DocumentId },
+                { "documentname", document.DocumentName },
+                { "refid", document.RefId },
+                { "formpropertyid", document.FormPropertyId },
+                { "fileproviderid", document.FileProviderId }
+            })).Result;
             foreach (var file in document.DocFiles ?? new List<Files.Requests.DocumentFile>())
-                SaveFile(request, connection, documentId, file);
-            return Task.FromResult(ActionResponse<long>.CreateSuccessResponse("Document saved successfully", documentId));
+                await SaveFileAsync(request, documentId, file);
+            return ActionResponse<long>.CreateSuccessResponse("Document saved successfully", documentId);
         }
 
         // The documents saved for the record, each with its files; Result null where there are none.
@@ -69,34 +56,20 @@ namespace Unibase.Platform.Files.Managers
                 documents.Count == 0 ? null : documents);
         }
 
-        private static void SaveFile(ActionRequest request, ConnectionInfo connection, long documentId, Files.Requests.DocumentFile file)
+        private static async Task SaveFileAsync(ActionRequest request, long documentId, Files.Requests.DocumentFile file)
         {
-            var fileId = file.DocumentFileId;
-            var values = new List<Parameter>
+            var fileId = (await FormManager.SaveRowAsync(request, "unibase_documentfiles", "documentfileid", new Dictionary<string, object>
             {
-                new Parameter("@documentid", documentId),
-                new Parameter("@documentfilename", file.DocumentFileName),
-                new Parameter("@documentfilepath", file.DocumentFilePath),
-                new Parameter("@filetype", file.FileType),
-                new Parameter("@filetitle", file.FileTitle),
-                new Parameter("@documenttypeid", file.DocumentTypeId),
-                new Parameter("@fileproviderid", file.FileProviderId),
-                new Parameter("@sourcefileid", file.SourceFileId)
-            };
-            if (fileId != 0 && Exists(connection, "unibase_documentfiles", "documentfileid", fileId))
-            {
-                values.Add(new Parameter("@documentfileid", fileId));
-                UnibaseData.Execute(connection, "UPDATE unibase_documentfiles SET documentid = @documentid, documentfilename = @documentfilename, " +
-                    "documentfilepath = @documentfilepath, filetype = @filetype, filetitle = @filetitle, documenttypeid = @documenttypeid, " +
-                    "fileproviderid = @fileproviderid, sourcefileid = @sourcefileid WHERE documentfileid = @documentfileid", values);
-            }
-            else
-            {
-                values.Add(new Parameter("@documentfileid", fileId == 0 ? (object)null : fileId));
-                fileId = Convert.ToInt64(UnibaseData.Scalar(connection, "INSERT INTO unibase_documentfiles (documentfileid, documentid, documentfilename, " +
-                    "documentfilepath, filetype, filetitle, documenttypeid, fileproviderid, sourcefileid) VALUES (@documentfileid, @documentid, " +
-                    "@documentfilename, @documentfilepath, @filetype, @filetitle, @documenttypeid, @fileproviderid, @sourcefileid) RETURNING documentfileid", values));
-            }
+                { "documentfileid", file.DocumentFileId },
+                { "documentid", documentId },
+                { "documentfilename", file.DocumentFileName },
+                { "documentfilepath", file.DocumentFilePath },
+                { "filetype", file.FileType },
+                { "filetitle", file.FileTitle },
+                { "documenttypeid", file.DocumentTypeId },
+                { "fileproviderid", file.FileProviderId },
+                { "sourcefileid", file.SourceFileId }
+            })).Result;
             if (file.FileData == null || file.FileData.Length == 0)
                 return;
             var name = FileName(file);
@@ -104,7 +77,7 @@ namespace Unibase.Platform.Files.Managers
             var fullPath = Path.Combine(UnibaseData.DataFolder, relative);
             Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
             File.WriteAllBytes(fullPath, file.FileData);
-            UnibaseData.Execute(connection, "UPDATE unibase_documentfiles SET documentfilepath = @documentfilepath WHERE documentfileid = @documentfileid",
+            UnibaseData.Execute(UnibaseData.Connection(request.Identity), "UPDATE unibase_documentfiles SET documentfilepath = @documentfilepath WHERE documentfileid = @documentfileid",
                 new List<Parameter>
                 {
                     new Parameter("@documentfilepath", "~/" + relative.Replace(Path.DirectorySeparatorChar, '/')),
@@ -121,9 +94,5 @@ namespace Unibase.Platform.Files.Managers
                 name = "file";
             return new string(name.Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c).ToArray());
         }
-
-        private static bool Exists(ConnectionInfo connection, string table, string pkColumn, long id) =>
-            Convert.ToInt64(UnibaseData.Scalar(connection, "SELECT count(*) FROM " + table + " WHERE " + pkColumn + " = @id",
-                new List<Parameter> { new Parameter("@id", id) })) > 0;
     }
 }

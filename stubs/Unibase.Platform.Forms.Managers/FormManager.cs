@@ -60,7 +60,8 @@ namespace Unibase.Platform.Forms.Managers
         private static Dictionary<string, object> Lower(IDictionary<string, object> values) =>
             (values ?? new Dictionary<string, object>()).GroupBy(x => x.Key.ToLowerInvariant()).ToDictionary(x => x.Key, x => x.Last().Value);
 
-        private Task<ActionResponse<long>> SaveRowAsync(ActionRequest request, string table, string pkColumn, Dictionary<string, object> row)
+        // Saves the row into the table through the repository: the row whose key the values hold is updated, else a row is added.
+        internal static Task<ActionResponse<long>> SaveRowAsync(ActionRequest request, string table, string pkColumn, Dictionary<string, object> row)
         {
             row.TryGetValue(pkColumn.ToLowerInvariant(), out var pkValue);
             var id = pkValue == null || Convert.ToString(pkValue) == "" ? 0L : Convert.ToInt64(pkValue);

@@ -4,7 +4,6 @@ using System.Dynamic;
 using System.Threading.Tasks;
 using Unibase.Platform.Data;
 using Unibase.Platform.Forms.Requests;
-using Unibase.Platform.Keys;
 
 namespace Unibase.Platform.Forms.Providers
 {

@@ -1,10 +1,8 @@
 // Stand-in for the Bizgaze/Unibase platform: the helpers of older providers on requests, values and calls.
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Dynamic;
 using System.Globalization;
-using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -34,15 +32,9 @@ namespace Unibase.Platform.Objects.Helpers
         // A request of the same identity for the calls of another app.
         public static ActionRequest ForkUrApp(this ActionRequest request) => new ActionRequest(request);
 
-        // The branches of the request's user (unibase_userbranches, bizgazecrm_branches).
-        public static List<Branch> GetBranches(this ActionRequest request)
-        {
-            var table = UnibaseData.Query(UnibaseData.Connection(request.Identity),
-                "SELECT b.branchid AS id, b.branchname AS name FROM unibase_userbranches ub INNER JOIN bizgazecrm_branches b ON b.branchid = ub.branchid " +
-                "WHERE ub.userid = @userid ORDER BY b.branchid",
-                new List<Parameter> { new Parameter("@userid", request.Identity.UserId) });
-            return UnibaseData.MapRows<Branch>(table);
-        }
+        // The branches of the request's user.
+        public static List<Branch> GetBranches(this ActionRequest request) =>
+            UserManager.Branches(UnibaseData.Connection(request.Identity), request.Identity.UserId);
 
         // The call as it is, run on the app's own side.
         public static Task<T> Fork<T>(this Task<T> call) => call;

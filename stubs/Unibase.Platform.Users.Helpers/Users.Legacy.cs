@@ -40,12 +40,16 @@ namespace Unibase.Platform.Users.Helpers
                 "SELECT userid FROM unibase_users WHERE userid = @userid",
                 new List<Parameter> { new Parameter("@userid", userId) })).FirstOrDefault();
             if (user != null)
-                user.UserBranches = UnibaseData.MapRows<Branch>(UnibaseData.Query(connection,
-                    "SELECT b.branchid AS id, b.branchname AS name FROM unibase_userbranches ub INNER JOIN bizgazecrm_branches b ON b.branchid = ub.branchid " +
-                    "WHERE ub.userid = @userid ORDER BY b.branchid",
-                    new List<Parameter> { new Parameter("@userid", userId) }));
+                user.UserBranches = Branches(connection, userId);
             return Task.FromResult(user);
         }
+
+        // The branches the user works in (unibase_userbranches, bizgazecrm_branches), in id order.
+        internal static List<Branch> Branches(ConnectionInfo connection, long userId) =>
+            UnibaseData.MapRows<Branch>(UnibaseData.Query(connection,
+                "SELECT b.branchid AS id, b.branchname AS name FROM unibase_userbranches ub INNER JOIN bizgazecrm_branches b ON b.branchid = ub.branchid " +
+                "WHERE ub.userid = @userid ORDER BY b.branchid",
+                new List<Parameter> { new Parameter("@userid", userId) }));
     }
 
     public partial class BranchManager : BaseManager, IBranchManager
