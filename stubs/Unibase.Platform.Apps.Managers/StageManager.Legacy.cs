@@ -18,7 +18,7 @@ namespace Unibase.Platform.Apps.Managers
 
     public partial class StageManager : BaseManager, IStageManager
     {
-        private const string StageColumns = "SELECT s.stageid, s.stagename, s.stagestatusid, s.installedappid, " +
+        private const string StageColumns = "SELECT s.stageid, s.stagename, s.installedappid, " +
             "(SELECT min(w.workflowscheduleid) FROM unibase_workflowschedules w WHERE w.stageid = s.stageid) AS workflowscheduleid FROM unibase_stages s ";
 
         // The stages of the installed app, in id order.

@@ -15,11 +15,6 @@ namespace Unibase.Platform.Keys
     {
         public UniqueKey(string company, ModuleType moduleType, string module, string app, UniqueType uniqueType, string name)
         {
-            Value = string.Join("_", company, moduleType, module, app, uniqueType, name);
         }
-
-        public string Value { get; }
-
-        public override string ToString() => Value;
     }
 }
