@@ -23,33 +23,28 @@ CREATE TABLE unibase_stages (stageid INTEGER PRIMARY KEY, stagename TEXT, stages
 CREATE TABLE unibase_stagechanges (stagechangeid INTEGER PRIMARY KEY, installedappid INTEGER, versionguid TEXT, oldstageid INTEGER, stageid INTEGER, stoploop INTEGER DEFAULT 0);
 CREATE TABLE unibase_syncsettings (syncsettingid INTEGER PRIMARY KEY, sourceid INTEGER, value TEXT, refid INTEGER DEFAULT 0, refguid TEXT);
 CREATE TABLE unibase_integrationrequests (integrationrequestid INTEGER PRIMARY KEY, servicecode TEXT, payload TEXT);
-CREATE TABLE unibase_forms (formid INTEGER PRIMARY KEY, uniqueid TEXT, formname TEXT, installedappid INTEGER DEFAULT 0, tablename TEXT, pkcolumn TEXT);
+CREATE TABLE unibase_forms (formid INTEGER PRIMARY KEY, uniqueid TEXT, formname TEXT, installedappid INTEGER DEFAULT 0, tablename TEXT, pkcolumn TEXT, scriptname TEXT);
 CREATE TABLE unibase_series (seriesid INTEGER PRIMARY KEY, seriesname TEXT, installedappid INTEGER DEFAULT 0, branchid INTEGER DEFAULT 0, seriesstatusid INTEGER DEFAULT 1);
 CREATE TABLE unibase_documents (documentid INTEGER PRIMARY KEY, documentname TEXT, refid INTEGER, formpropertyid INTEGER DEFAULT 0, fileproviderid INTEGER DEFAULT 0);
 CREATE TABLE unibase_documentfiles (documentfileid INTEGER PRIMARY KEY, documentid INTEGER, documentfilename TEXT, documentfilepath TEXT, filetype TEXT, filetitle TEXT, documenttypeid INTEGER DEFAULT 0, fileproviderid INTEGER DEFAULT 0, sourcefileid INTEGER DEFAULT 0);
 -- CRM (helper crm): contacts, organizations, addresses and their places, numbers, emails, employees, LOBs, branches, loyalty points.
 CREATE TABLE IF NOT EXISTS bizgazecrm_contacts (contactid INTEGER PRIMARY KEY, contactname TEXT, cin TEXT, versionguid TEXT, remoteid TEXT);
-CREATE TABLE IF NOT EXISTS bizgazecrm_organizations (organizationid INTEGER PRIMARY KEY, stageid INTEGER DEFAULT 0, defaultorgcontactid INTEGER DEFAULT 0, assaignedtenantid INTEGER DEFAULT 0, versionguid TEXT);
+CREATE TABLE IF NOT EXISTS bizgazecrm_organizations (organizationid INTEGER PRIMARY KEY, stageid INTEGER DEFAULT 0, defaultorgcontactid INTEGER DEFAULT 0, assaignedtenantid INTEGER DEFAULT 0, versionguid TEXT, createdby INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazecrm_countries (countryid INTEGER PRIMARY KEY, countryname TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_states (stateid INTEGER PRIMARY KEY, statename TEXT, countryid INTEGER DEFAULT 0, versionguid TEXT, remoteid TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_districts (districtid INTEGER PRIMARY KEY, districtname TEXT, stateid INTEGER DEFAULT 0, versionguid TEXT, remoteid TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_cities (cityid INTEGER PRIMARY KEY, cityname TEXT, districtid INTEGER DEFAULT 0, versionguid TEXT, remoteid TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_contactaddress (contactaddressid INTEGER PRIMARY KEY, contactid INTEGER, addressname TEXT, addressline1 TEXT, zipcode TEXT, cityid INTEGER DEFAULT 0, isdefault INTEGER DEFAULT 0);
-CREATE TABLE IF NOT EXISTS bizgazecrm_contactnumbers (contactnumberid INTEGER PRIMARY KEY, contactid INTEGER, phonenumber TEXT, isdefault INTEGER DEFAULT 0);
-CREATE TABLE IF NOT EXISTS bizgazecrm_contactemails (contactemailid INTEGER PRIMARY KEY, contactid INTEGER, emailaddress TEXT, isdefault INTEGER DEFAULT 0);
+CREATE TABLE IF NOT EXISTS bizgazecrm_contactnumbers (contactnumberid INTEGER PRIMARY KEY, contactid INTEGER, phonenumber TEXT, isdefault INTEGER DEFAULT 0, phonetype TEXT, createddate TEXT);
+CREATE TABLE IF NOT EXISTS bizgazecrm_contactemails (contactemailid INTEGER PRIMARY KEY, contactid INTEGER, emailaddress TEXT, isdefault INTEGER DEFAULT 0, createddate TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_employees (employeeid INTEGER PRIMARY KEY, ownerid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazecrm_lobs (lobid INTEGER PRIMARY KEY, lobname TEXT);
 CREATE TABLE IF NOT EXISTS bizgazecrm_contactaddresslobs (contactaddresslobid INTEGER PRIMARY KEY, contactaddressid INTEGER, lobid INTEGER, managerid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazecrm_branches (branchid INTEGER PRIMARY KEY, branchname TEXT, companyid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazepaybacks_loyaltypoints (loyaltypointid INTEGER PRIMARY KEY, organizationid INTEGER, points REAL, createddate TEXT);
 CREATE TABLE unibase_formdocuments (formdocumentid INTEGER PRIMARY KEY, formid INTEGER, propertyname TEXT, tablename TEXT, pkcolumn TEXT, parentcolumn TEXT);
--- Older providers (helper legacy): the columns they read on CRM tables, the apps' stages, schedules, doc types, instant applications,
+-- Older providers (helper legacy): the apps' stages, schedules, doc types, instant applications,
 -- the organizations of the publish event app (4), users and their branches, tags, followers, records views, organization LOBs.
-ALTER TABLE bizgazecrm_organizations ADD COLUMN createdby INTEGER DEFAULT 0;
-ALTER TABLE bizgazecrm_contactnumbers ADD COLUMN phonetype TEXT;
-ALTER TABLE bizgazecrm_contactnumbers ADD COLUMN createddate TEXT;
-ALTER TABLE bizgazecrm_contactemails ADD COLUMN createddate TEXT;
-ALTER TABLE unibase_forms ADD COLUMN scriptname TEXT;
 CREATE TABLE IF NOT EXISTS unibase_workflowschedules (workflowscheduleid INTEGER PRIMARY KEY, stageid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS unibase_doctypes (doctypeid INTEGER PRIMARY KEY, formid INTEGER DEFAULT 0, doctypename TEXT, schemaid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS unibase_docproperties (docpropertyid INTEGER PRIMARY KEY, doctypeid INTEGER DEFAULT 0, docpropertyname TEXT);
