@@ -124,7 +124,9 @@ namespace Dramedex.Host
             dictionary.Remove("DocParameters");
             var result = response.Result;
             var answer = Answer(response, result == null ? null : new { result.Obj, result.PkValue, result.Actions });
-            answer["payload"] = JToken.FromObject(payload, Serializer);
+            // The payload as the provider left it, where the answer does not carry it already.
+            if (!ReferenceEquals(result?.Obj, payload))
+                answer["payload"] = JToken.FromObject(payload, Serializer);
             return answer;
         }
 
