@@ -1,6 +1,7 @@
 // Stand-in for the Bizgaze/Unibase platform: the action and select requests a provider or manager is handed.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using Unibase.Data;
@@ -92,15 +93,21 @@ namespace Unibase.Platform.Data
         }
 
         // Runs the query (the Info's own where none is set) in its default order, rows into T's properties by name.
-        public Task<SelectResponse<T>> ExecuteAsync<T>() where T : new()
+        public async Task<SelectResponse<T>> ExecuteAsync<T>() where T : new()
         {
             var info = new T();
-            var query = Query ?? (info as BaseInfo)?.GetQuery();
-            var select = new Select().FromQuery(query.ToString()).AllColumns().Where(_where)
-                .OrderBy(_sort ?? (info as IInfo)?.GetDefaultSort());
+            var table = await QueryAsync(Query ?? (info as BaseInfo)?.GetQuery(), _sort ?? (info as IInfo)?.GetDefaultSort());
+            return SelectResponse<T>.FromItems(UnibaseData.MapRows<T>(table));
+        }
+
+        // The rows the request selects, as a table: its query as a derived table, its conditions and order.
+        public Task<DataTable> ExecuteTableAsync() => QueryAsync(Query, _sort);
+
+        private Task<DataTable> QueryAsync(Select query, SortList sort)
+        {
+            var select = new Select().FromQuery(query.ToString()).AllColumns().Where(_where).OrderBy(sort);
             var parameters = query.GetParameters(SqlDialect.Default()).Concat(select.GetParameters(SqlDialect.Default())).ToList();
-            var rows = UnibaseData.MapRows<T>(UnibaseData.Query(UnibaseData.Connection(Identity), select.ToString(), parameters));
-            return Task.FromResult(SelectResponse<T>.FromItems(rows));
+            return Task.FromResult(UnibaseData.Query(UnibaseData.Connection(Identity), select.ToString(), parameters));
         }
     }
 }

@@ -33,14 +33,6 @@ namespace Unibase.Platform.Data
         // The entities the select reads.
         public List<EntityOptions> Entities { get; set; } = new List<EntityOptions>();
 
-        // The rows the request selects, as a table (its query, conditions and order, as ExecuteAsync runs them).
-        public Task<DataTable> ExecuteTableAsync()
-        {
-            var select = new Select().FromQuery(Query.ToString()).AllColumns().Where(_where).OrderBy(_sort);
-            var parameters = Query.GetParameters(SqlDialect.Default()).Concat(select.GetParameters(SqlDialect.Default())).ToList();
-            return Task.FromResult(UnibaseData.Query(UnibaseData.Connection(Identity), select.ToString(), parameters));
-        }
-
         // Rows whose key columns hold the keys' values (the first of a comma-separated list), of the app when one is given.
         public SelectRequest Equal(IEnumerable<FormKey> keys, long appId, string appIdColumn)
         {
