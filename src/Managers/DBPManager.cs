@@ -75,11 +75,11 @@ namespace Dramedex.Managers
                 if (targetTable.Rows.Count == 0)
                     continue;
 
-                var totalQty = UnibaseData.ToValue<decimal>(plan["totalqty"]);
+                var totalQty = Convert.ToDecimal(plan["totalqty"]);
                 var values = new Dictionary<string, object>();
                 foreach (var month in Months)
                 {
-                    var percentage = UnibaseData.ToValue<decimal>(targetTable.Rows[0][month.ToLower()]);
+                    var percentage = Convert.ToDecimal(targetTable.Rows[0][month.ToLower()]);
                     values[month.ToLower() + "qty"] = totalQty * percentage / 100;
                 }
                 _repository.Execute(arequest, new Update("bizgazetm_dbp_targetplannings").Values(values)

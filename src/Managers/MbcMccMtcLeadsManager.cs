@@ -41,7 +41,7 @@ namespace Dramedex.Managers
             var lead = await GetLeadTableAsync(SelectRequest.FromRequest(request), LeadId, versionguid);
             if (lead.Rows.Count == 0)
                 return ActionResponse.CreateErrorResponse("1", "MBC Lead Not Found");
-            var file = WriteCsv(request, "mbcmccmtclead_" + LeadId + ".csv", ToCsv(lead));
+            var file = CsvFile("mbcmccmtclead_" + LeadId + ".csv", ToCsv(lead));
             return ActionResponse.CreateSuccessResponse("MBC Lead Csv Created Successfully", file);
         }
 
@@ -61,7 +61,7 @@ namespace Dramedex.Managers
             var productTable = await GetDataTableAsync(srequest, products, products.GetParameters(SqlDialect.Default()));
 
             var csv = ToCsv(lead) + Environment.NewLine + ToCsv(productTable);
-            var file = WriteCsv(request, "mbcmccmtclead_" + LeadId + "_details.csv", csv);
+            var file = CsvFile("mbcmccmtclead_" + LeadId + "_details.csv", csv);
             return ActionResponse.CreateSuccessResponse("MBC Lead Details Csv Created Successfully", file);
         }
 
@@ -74,7 +74,7 @@ namespace Dramedex.Managers
                 return ActionResponse.CreateErrorResponse("1", "MBC Lead Not Found");
 
             var documents = await DependencyConfig.Resolve<IFileManager>().GetDocumentsByRefIdAsync(srequest, MbcMccMtcLeadId);
-            if (documents.Result == null || !documents.Result.Any())
+            if (documents.Result == null || !documents.Result.Any(d => d.DocumentName != CsvDocumentName))
                 return ActionResponse.CreateErrorResponse("1", "Please upload the documents of the MBC Lead");
 
             return await ChangeStageAsync(request, lead, InstalledAppId, StageId);
@@ -202,7 +202,7 @@ namespace Dramedex.Managers
             foreach (var lead in leads.Items)
             {
                 var volumeTable = await GetDMSVolumeAsync(srequest, lead.ContactId, month);
-                var volume = volumeTable.Rows.Cast<DataRow>().Sum(r => UnibaseData.ToValue<decimal>(r["volume"]));
+                var volume = volumeTable.Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["volume"]));
                 var tenure = lead.AgreementTenure > 0 ? lead.AgreementTenure : MonthsBetween(lead.AgreementStartDate, lead.AgreementEndDate);
                 var monthlyCommitted = tenure > 0 ? lead.CommittedVolume / tenure : lead.CommittedVolume;
 
@@ -235,7 +235,7 @@ namespace Dramedex.Managers
         // The secondary sales volume of an organization per distributor tenant, for one month where given.
         private Task<DataTable> GetDMSVolumeAsync(SelectRequest request, long contactid, DateTime? month)
         {
-            var query = "select ownerid as tenantid, sum(quantity) as volume from vw_bizgazetransact_dsroverallvolume where organizationid = @organizationid"
+            var query = "select ownerid as tenantid, coalesce(sum(quantity), 0) as volume from vw_bizgazetransact_dsroverallvolume where organizationid = @organizationid"
                 + (month.HasValue ? " and substr(journaldate, 1, 7) = @month" : "")
                 + " group by ownerid";
             var select = new Select().FromQuery(query).Columns("volume", "tenantid")
@@ -295,20 +295,15 @@ namespace Dramedex.Managers
         private static string CsvValue(string value) =>
             value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + value.Replace("\"", "\"\"") + "\"" : value;
 
-        // Writes the CSV under the tenant's files (_files/tenant{id}[.secondary]/mbcmccmtcleads in the data folder) and answers it
-        // as the file the document providers read: its type, its path as the platform keeps it ("~/_files/...") and its bytes in base64.
-        private static FileInfo WriteCsv(ActionRequest request, string fileName, string csv)
+        // The CSV as the file the document providers read: its type, its name as its path and its bytes in base64
+        // (the file manager's document save writes the file).
+        private static FileInfo CsvFile(string fileName, string csv)
         {
-            var relative = "_files/tenant" + request.Identity.TenantId + (request.Identity.IsSecondary ? ".secondary" : "") + "/mbcmccmtcleads/" + fileName;
-            var fullPath = System.IO.Path.Combine(UnibaseData.DataFolder, relative);
-            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(fullPath));
-            var bytes = Encoding.UTF8.GetBytes(csv);
-            System.IO.File.WriteAllBytes(fullPath, bytes);
             return new FileInfo
             {
                 FileType = "csv",
-                FilePath = "~/" + relative,
-                FileData = Convert.ToBase64String(bytes)
+                FilePath = fileName,
+                FileData = Convert.ToBase64String(Encoding.UTF8.GetBytes(csv))
             };
         }
 

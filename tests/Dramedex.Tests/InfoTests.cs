@@ -30,7 +30,10 @@ namespace Dramedex.Tests
                 "INSERT INTO bizgazemobil_nbarangeselling (invoiceid, journaldate) VALUES (1, '2026-03-01'), (2, '2026-01-01');" +
                 "INSERT INTO bizgazemobil_dsrtargetconfigsettings (dsrtargetconfigsettingid, slab) VALUES (1, 10), (2, 20);" +
                 "INSERT INTO dramedex_opportunityleadstatus (leadstatusid, opportunitylistname) VALUES (4, 'Qualified');" +
-                "INSERT INTO mobilcrm_leadinformation (mobilleadid, leadid, contactid, leadstatusid) VALUES (9, 'L-9', 5, 4), (8, 'L-8', 5, 0);" +
+                "INSERT INTO mobilcrm_leadinformation (mobilleadid, leadid, contactid, leadstatusid, mobilservaccounttypeid) VALUES (9, 'L-9', 5, 4, 3), (8, 'L-8', 5, 0, 3);" +
+                "INSERT INTO bizgazecrm_organizations (organizationid) VALUES (5);" +
+                "INSERT INTO bizgazecrm_mobilservplans (contactid, mobilservplanaccounttypeid) VALUES (5, 3);" +
+                "INSERT INTO mobilservcrm_accounttypes (mobilservaccounttypeid, mobilservaccounttypename) VALUES (3, 'Fleet');" +
                 "INSERT INTO bizgazemobil_mbcmccmtcleads (mbcmccmtcleadid, leadname) VALUES (6, 'B'), (5, 'A');"));
 
             Assert.Equal(new object[] { 70L, 71L }, await ListAsync<Competitor>(x => x.CompetitorId));
@@ -44,6 +47,7 @@ namespace Dramedex.Tests
             Assert.Equal(new object[] { 20m, 10m }, await ListAsync<ConfigSettings>(x => x.Slab));
             Assert.Equal(new object[] { "L-8", "L-9" }, await ListAsync<LeadInformation>(x => x.LeadId));
             Assert.Equal(new object[] { null, "Qualified" }, await ListAsync<LeadInformation>(x => x.LeadStatusName));
+            Assert.Equal(new object[] { "8 3 Fleet", "9 3 Fleet" }, await ListAsync<LeadInformation>(x => $"{x.DramedexLeadId} {x.DramedexServAccountTypeId} {x.DramedexServAccountTypeName}"));
             Assert.Equal(new object[] { "A", "B" }, await ListAsync<MbcMccMtcLeads>(x => x.LeadName));
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -27,6 +28,15 @@ namespace Dramedex.Tests
             var answer = await RunExampleAsync("l360-organization-pre", r => r["payload"]["stageid"] = "No such stage");
 
             Assert.Equal("No such stage", (string)answer["payload"]["stageid"]);
+        }
+
+        [Fact]
+        public async Task OrganizationPreOfAWarmSaleMarksTheContactVerifiedAndEnrolsItInFifteenDays()
+        {
+            await RunExampleAsync("l360-organization-pre", r => r["payload"]["checkdemoorreplacement"] = 1, "INSERT INTO contacts_4 (contactid) VALUES (10);");
+
+            Assert.Equal("1|1|1|M|1", Scalar(1, "SELECT verificationstatus || '|' || isotpverified || '|' || ismobiledevice || '|' || saleenrolledsource || '|' || enabletext FROM contacts_4 WHERE contactid = 10"));
+            Assert.Equal(DateTime.Now.AddDays(15).Date, DateTime.Parse((string)Scalar(1, "SELECT osenrolldate FROM contacts_4 WHERE contactid = 10")).Date);
         }
 
         [Fact]

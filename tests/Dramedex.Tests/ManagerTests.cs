@@ -69,7 +69,6 @@ namespace Dramedex.Tests
             Assert.StartsWith("mbcmccmtcleadid,", lines[0]);
             Assert.StartsWith("6,", lines[1]);
             Assert.Contains("\"Acme, Motors\"", lines[1]);
-            Assert.True(File.Exists(Path.Combine(UnibaseData.DataFolder, file.FilePath.Substring(2))));
         }
 
         // Job 22
@@ -251,7 +250,8 @@ namespace Dramedex.Tests
         [Fact]
         public async Task StageMovesOnlyOnceTheLeadHasADocumentOrTheTmRmAndMarketingApprovals()
         {
-            var request = Tenant(1, MbcApp + "INSERT INTO bizgazemobil_mbcmccmtcleads (mbcmccmtcleadid, versionguid, stageid, rmapprovalstatus) VALUES (6, 'g6', 40, 1);");
+            var request = Tenant(1, MbcApp + "INSERT INTO bizgazemobil_mbcmccmtcleads (mbcmccmtcleadid, versionguid, stageid, rmapprovalstatus) VALUES (6, 'g6', 40, 1);" +
+                "INSERT INTO unibase_documents (documentname, refid) VALUES ('MBCMCC Document Details', 6);");
             var leads = M<IMbcMccMtcLeadsManager>();
 
             Assert.Equal("Please upload the documents of the MBC Lead", (await leads.CheckMbcMccMtcLeadsDocumentsByMbcMccMtcLeadIdAsync(request, 6, 30, "g6", 41)).Message);

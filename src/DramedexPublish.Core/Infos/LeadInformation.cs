@@ -98,7 +98,7 @@ namespace Dramedex.Infos
                 "lst.opportunitylistname as leadstatusname,li.city,li.postalcode,li.street,li.requestsentdate,li.createddate,"+
                 "li.accountid,li.mobilservaccounttypeid,li.stateprovince,li.country,li.distributoraccountid,"+
                 "eyc.opportunitylistname as estimatedname,li.firstname,li.isleadconverted,li.marketingprogram,"+
-                "li.website,li.xomaccountid,li.owneremail,c.contactname as organizationname,ms.mobilservaccounttypename",
+                "li.website,li.xomaccountid,li.owneremail,c.contactname as organizationname,ms.mobilservaccounttypename as dramedexservaccounttypename,li.mobilleadid as dramedexleadid,li.mobilservaccounttypeid as dramedexservaccounttypeid",
                 "customersubchannelname ,sizebuyername ,customerbehaviourname,li.ebid,eb.contactname as Ebname"
                 )
                 .LeftOuterJoin("mobilcases_customersegment cs", Exp.EqColumns("cs.customersegmentid", "li.customersegmentid"))

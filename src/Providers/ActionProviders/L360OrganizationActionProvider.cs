@@ -40,46 +40,6 @@ namespace Dramedex.Providers.ActionProviders
             }
         }
 
-        // The CRM's entities an organization is read with, the view type of leads and the service that lists records views.
-        public static class CRM
-        {
-            public const long LeadViewTypeId = 1;
-            public const string odataService = "odata";
-
-            public static class Entities
-            {
-                public const string Organizations = "bizgazecrm_organizations";
-                public const string OrganizationFields = "bizgazecrm_organizationfields";
-                public const string OrganizationContacts = "bizgazecrm_organizationcontacts";
-                public const string Contacts = "bizgazecrm_contacts";
-                public const string ContactFields = "bizgazecrm_contactfields";
-                public const string ContactAddresses = "bizgazecrm_contactaddress";
-                public const string ContactNumbers = "bizgazecrm_contactnumbers";
-                public const string ContactEmails = "bizgazecrm_contactemails";
-                public const string GstinDetails = "bizgazecrm_gstindetails";
-            }
-        }
-
-        public static class Forms
-        {
-            public static class FollowerTypes
-            {
-                public const string Leads = "Leads";
-            }
-        }
-
-        // The statements of the post actions that save an organization's contacts and GSTIN details.
-        public static class ContactsForOrgsPostActionProvider
-        {
-            public const string AddContactId = "AddContactToOrganization";
-            public const string AddOrgContactId = "AddOrganizationContact";
-        }
-
-        public static class GstinDetailsPostActionProvider
-        {
-            public const string AddGstin = "AddGstinDetails";
-        }
-
         // The name of the user the request runs as.
         private string GetName() => MakeService.Current?.Name;
 
@@ -108,7 +68,7 @@ namespace Dramedex.Providers.ActionProviders
         // The email address of a user (by user id, else by email address or user name); null where there is no such user.
         private string GetEmailWithUserId(ActionRequest request, object user)
         {
-            var row = FindUser(user, request.Identity);
+            var row = FindUser(user);
             return row == null || row["emailaddress"] == DBNull.Value ? null : row["emailaddress"].ToString();
         }
 
@@ -122,16 +82,16 @@ namespace Dramedex.Providers.ActionProviders
         private bool isAnyFilled(IDictionary<string, object> values) =>
             values != null && values.Values.Any(x => x != null && !string.IsNullOrWhiteSpace(Convert.ToString(x, CultureInfo.InvariantCulture)));
 
-        // The user's row of unibase_users, in the database of the identity given (else the current one); null where there is none.
-        private static DataRow FindUser(object user, Unibase.Security.Principal.AppIdentity identity = null)
+        // The user's row of unibase_users; null where there is none.
+        private static DataRow FindUser(object user)
         {
             var key = Convert.ToString(user, CultureInfo.InvariantCulture)?.Trim();
             if (string.IsNullOrEmpty(key))
                 return null;
-            var table = UnibaseData.Query(UnibaseData.Connection(identity ?? MakeService.Current),
+            var table = MakeService.SQLDatabase().ExecuteDataTableAsync(
                 "SELECT userid, username, emailaddress FROM unibase_users WHERE CAST(userid AS TEXT) = @key OR lower(emailaddress) = lower(@key) OR lower(username) = lower(@key) ORDER BY userid",
-                new List<Parameter> { new Parameter("@key", key) });
-            return table.Rows.Count == 0 ? null : table.Rows[0];
+                new Parameter("@key", key)).GetAwaiter().GetResult();
+            return table.HasRows() ? table.Rows[0] : null;
         }
     }
 }
