@@ -52,8 +52,5 @@ CREATE TABLE dramedex_arcustomers (arcustomerid INTEGER PRIMARY KEY, assignedten
 -- The people invited to a meeting.
 CREATE TABLE mobilcommunications_invitepeople (invitepeopleid INTEGER PRIMARY KEY, meetingid INTEGER DEFAULT 0, contactid INTEGER DEFAULT 0, installedappid INTEGER DEFAULT 0, createdby INTEGER DEFAULT 0, createddate TEXT, lastupdatedby INTEGER DEFAULT 0, lastupdateddate TEXT);
 
--- The competitor view (Competitor's table name).
-CREATE TABLE vw_bizgazetransact_ordercompetitorinfo (ordercompetitorid INTEGER, competitorid INTEGER, competitorname TEXT, orderid INTEGER, isawarded INTEGER, notes TEXT, unitprice REAL, quantity REAL, website TEXT, strengths TEXT, weaknesses TEXT, reason TEXT, opportunityreasonid INTEGER, deliverymethodname TEXT, isopportunity INTEGER, description TEXT);
-
 -- Comments saved on opportunities (L360 comments); kept where the platform's schema has the table already.
 CREATE TABLE IF NOT EXISTS unibase_comments (commentid INTEGER PRIMARY KEY, parentid INTEGER DEFAULT 0, commentbody TEXT, commentsubject TEXT, fromuserid INTEGER DEFAULT 0, refguid TEXT, refid INTEGER DEFAULT 0, messageurl TEXT, issystemgenerated INTEGER DEFAULT 0, imageurl TEXT, installpageid INTEGER DEFAULT 0, commenttypeid INTEGER DEFAULT 0, commentsfrom TEXT, followers TEXT, distributoraccountid TEXT, createdby INTEGER DEFAULT 0, createddate TEXT);

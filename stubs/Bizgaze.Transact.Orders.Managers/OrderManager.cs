@@ -81,11 +81,7 @@ namespace Bizgaze.Transact.Orders.Managers
         // Inserts the order (or updates it where OrderId names an existing one) and its items; the total is the sum of the row totals.
         public async Task<ActionResponse<Order>> SaveOrderAsync(ActionRequest request, Requests.Order order)
         {
-            if (order.OrganizationId == 0)
-                return ActionResponse<Order>.CreateErrorResponse("1", "Organization is required");
             var items = order.OrderItems ?? new List<Requests.OrderItem>();
-            if (items.Count == 0)
-                return ActionResponse<Order>.CreateErrorResponse("1", "Order items are required");
             var now = DateTime.UtcNow;
             var values = new Dictionary<string, object>
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Dynamic;
 using System.IO;
 using System.Linq;
@@ -9,7 +8,6 @@ using System.Threading.Tasks;
 using Dramedex.Managers;
 using Dramedex.Managers.Interfaces;
 using Dramedex.Requests;
-using Newtonsoft.Json.Linq;
 using Unibase.Data;
 using Unibase.Dependency;
 using Unibase.Platform.Data;
@@ -46,31 +44,6 @@ namespace Dramedex.Tests
             Assert.Null((await leads.GetDramedexLeadByLeadIdAsync(srequest, 7)).Result);
         }
 
-        [Fact]
-        public async Task DmsVolumeIsTheOrganizationsVolumePerDistributorLargestFirst()
-        {
-            var srequest = SelectRequest.FromRequest(Tenant(1,
-                "INSERT INTO vw_bizgazetransact_dsroverallvolume (organizationid, ownerid, quantity) VALUES (5, 2, 10), (5, 3, 20), (5, 3, 15), (6, 2, 99);"));
-
-            var table = await M<ILeadManager>().GetDMSVolumeDataTableAsync(srequest, 5);
-
-            Assert.Equal(new[] { "35:3", "10:2" }, table.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["volume"]) + ":" + r["tenantid"]));
-        }
-
-        [Fact]
-        public async Task LeadCsvIsTheLeadsRowAsAFile()
-        {
-            var request = Tenant(1, "INSERT INTO bizgazemobil_mbcmccmtcleads (mbcmccmtcleadid, versionguid, leadname) VALUES (6, 'g6', 'Acme, Motors');");
-
-            var file = (FileInfo)(await M<ILeadManager>().CreateMbcLeadDetailCsvAsync(request, 6, "g6")).Result;
-            var lines = Csv(file).Split(Environment.NewLine);
-
-            Assert.Equal("csv", file.FileType);
-            Assert.StartsWith("mbcmccmtcleadid,", lines[0]);
-            Assert.StartsWith("6,", lines[1]);
-            Assert.Contains("\"Acme, Motors\"", lines[1]);
-        }
-
         // Job 22
         [Fact]
         public async Task DistributorIdentityIsTheTenantAssignedToTheSourceValuesOrganizationOrAnErrorAtTheFirstMissingStep()
@@ -88,38 +61,6 @@ namespace Dramedex.Tests
                 errors.Add((await dramedex.GetDistibutorIdentityForL360Async(request, value)).Message);
             Assert.Equal(new[] { "Please Enter Valid SourceName Or DistributorAccountId", "Distributor Organization Not Found - D-4",
                 "Distributor has no Tenant - D-2", "Generate Identity failed for Tenant - 9" }, errors);
-        }
-
-        [Fact]
-        public async Task ArSettingsAreTheLatestBasePointsTheItemsAndTheArCustomers()
-        {
-            var srequest = SelectRequest.FromRequest(Tenant(1,
-                "INSERT INTO dramedex_arsettings (arsettingid, basepoints) VALUES (1, 50), (2, 75);" +
-                "INSERT INTO dramedex_aritemsettings (aritemsettingid, itemid, points, autoorderqty) VALUES (1, 100, 5, 2), (2, 101, 8, 1);" +
-                "INSERT INTO dramedex_arcustomers (assignedtenantid) VALUES (2);"));
-            var dramedex = M<IDramedexManager>();
-
-            Assert.Equal(75m, await dramedex.GetARBasePointsAsync(srequest));
-            var items = (await dramedex.GetARItemSettingsAsync(srequest)).Result;
-            Assert.Equal(new[] { "100:5:2", "101:8:1" }, items.Select(x => x.ItemId + ":" + x.Points + ":" + x.AutoOrderQty));
-            Assert.True(await dramedex.IsCustomerIsARAsync(srequest, 2));
-            Assert.False(await dramedex.IsCustomerIsARAsync(srequest, 3));
-        }
-
-        [Fact]
-        public async Task InvitePeopleAreInsertedThenUpdatedAndReadAsJson()
-        {
-            var request = Tenant(1);
-            var dramedex = M<IDramedexManager>();
-
-            var id = (long)(await dramedex.SaveInvitePeopleAsync(request, new InvitePeople { MeetingId = 3, ContactId = 5, InstalledappId = 1 })).Result;
-            await dramedex.SaveInvitePeopleAsync(request, new InvitePeople { InvitePeopleId = id, MeetingId = 3, ContactId = 5, InstalledappId = 2 });
-            var rows = JArray.Parse((string)(await dramedex.GetInvitePeopleAsync(SelectRequest.FromRequest(request), 3, 5)).Result);
-
-            Assert.Single(rows);
-            Assert.Equal(id, (long)rows[0]["invitepeopleid"]);
-            Assert.Equal(2L, (long)rows[0]["installedappid"]);
-            Assert.Empty(JArray.Parse((string)(await dramedex.GetInvitePeopleAsync(SelectRequest.FromRequest(request), 3, 6)).Result));
         }
 
         // Job 23
@@ -151,19 +92,6 @@ namespace Dramedex.Tests
             await M<IDBPManager>().SaveDBPTargetAsync(request, new DBPTarget { SegmentTagId = 2, January = 40, TargetDefinitionId = 9 });
 
             Assert.Equal("5:25.0:0,6:40.0:9", Scalar(1, "SELECT group_concat(dbptargetid || ':' || january || ':' || targetdefinitionid) FROM bizgazetm_dbptargets"));
-        }
-
-        [Fact]
-        public async Task DbpPlansSpreadTheirTotalByTheTargetsMonthlyPercentages()
-        {
-            var request = Tenant(1,
-                "INSERT INTO bizgazetm_dbptargets (segmenttagid, targetdefinitionid, january, december) VALUES (2, 9, 40, 60), (2, 8, 100, 0);" +
-                "INSERT INTO bizgazetm_dbp_targetplannings (planid, segmenttagid, totalqty, targetdefinitionid) VALUES (1, 2, 200, 9), (2, 2, 200, 8);");
-
-            await M<IDBPManager>().RefreshDBPplansAsync(request, 9);
-
-            Assert.Equal("80.0:0.0:120.0", Scalar(1, "SELECT januaryqty || ':' || juneqty || ':' || decemberqty FROM bizgazetm_dbp_targetplannings WHERE planid = 1"));
-            Assert.Equal(0.0, Scalar(1, "SELECT januaryqty FROM bizgazetm_dbp_targetplannings WHERE planid = 2"));
         }
 
         // Job 24

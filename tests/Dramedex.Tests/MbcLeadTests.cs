@@ -11,7 +11,8 @@ namespace Dramedex.Tests
         [Fact]
         public async Task MbcRenewalFillsTheLeadFromTheOrganizationAndItsDmsVolume()
         {
-            var answer = await RunExampleAsync("mbc-renewal");
+            // Another organization's volume counts for none.
+            var answer = await RunExampleAsync("mbc-renewal", sql: "INSERT INTO vw_bizgazetransact_dsroverallvolume (organizationid, ownerid, quantity) VALUES (502, 22, 999);");
 
             var obj = answer["result"]["Obj"];
             Assert.Equal("U50404TN2010PTC1", (string)obj["globalcin"]);
@@ -59,12 +60,12 @@ namespace Dramedex.Tests
         [Fact]
         public async Task MbcCsvDocumentsSavesTheLeadsCsvAsItsDocument()
         {
-            var answer = await RunExampleAsync("mbc-csv-documents");
+            var answer = await RunExampleAsync("mbc-csv-documents", sql: "UPDATE bizgazemobil_mbcmccmtcleads SET leadname = 'Speed Motors, MBC';");
 
             Assert.Equal("Success", (string)answer["status"]);
             Assert.Equal(31L, Scalar(1, "SELECT refid FROM unibase_documents WHERE documentname = 'MBCMCC Document Details'"));
             var path = (string)Scalar(1, "SELECT documentfilepath FROM unibase_documentfiles");
-            Assert.Contains("Speed Motors MBC", File.ReadAllText(Path.Combine(UnibaseData.DataFolder, path.TrimStart('~', '/'))));
+            Assert.Contains("\"Speed Motors, MBC\"", File.ReadAllText(Path.Combine(UnibaseData.DataFolder, path.TrimStart('~', '/'))));
         }
 
         [Fact]

@@ -49,7 +49,8 @@ namespace Dramedex.Tests
         [Fact]
         public async Task ArOnBoardingGivesBasePointsAndAPointsOrderOnTheFirstPurchaseOrder()
         {
-            var answer = await RunExampleAsync("ar-onboarding");
+            // The latest base points count, not an older setting's.
+            var answer = await RunExampleAsync("ar-onboarding", r => AddSql(r, 1, "INSERT INTO dramedex_arsettings (arsettingid, basepoints) VALUES (0, 60);"));
 
             Assert.Equal("Sales Order Saved Successfully", (string)answer["message"]);
             Assert.Equal(100.0, Scalar(1, "SELECT points FROM bizgazepaybacks_loyaltypoints WHERE organizationid = 40"));
@@ -58,13 +59,17 @@ namespace Dramedex.Tests
         }
 
         [Fact]
-        public async Task ArOnBoardingNamesAMissingParentTenantAndLeavesOtherOrdersAlone()
+        public async Task ArOnBoardingNamesAMissingParentTenantAndLeavesOtherOrdersAndNonArDistributorsAlone()
         {
             var noParent = await RunExampleAsync("ar-onboarding", r => ((JArray)r["sql"]).RemoveAt(1));
             Assert.Equal("Generate Identity failed for Tenant - 1", (string)noParent["message"]);
 
             var notFirst = await RunExampleAsync("ar-onboarding", r => r["docParameters"][0]["parameters"]["lobid"] = 4);
             Assert.Equal("success", (string)notFirst["message"]);
+            Assert.Equal(0L, Scalar(1, "SELECT count(*) FROM bizgazepaybacks_loyaltypoints"));
+
+            var notAr = await RunExampleAsync("ar-onboarding", r => AddSql(r, 1, "DELETE FROM dramedex_arcustomers;"));
+            Assert.Equal("success", (string)notAr["message"]);
             Assert.Equal(0L, Scalar(1, "SELECT count(*) FROM bizgazepaybacks_loyaltypoints"));
         }
     }

@@ -1,7 +1,0 @@
-// Stand-in for the Bizgaze/Unibase platform: the namespace Bizgaze.CRM.Constants.Apps that the plug-in imports (an internal marker, so that the namespace exists in the assembly).
-namespace Bizgaze.CRM.Constants.Apps
-{
-    internal static class NamespaceMarker
-    {
-    }
-}

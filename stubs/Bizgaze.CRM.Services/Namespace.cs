@@ -1,7 +1,0 @@
-// Stand-in for the Bizgaze/Unibase platform: the namespace Bizgaze.CRM.Services that the plug-in imports (an internal marker, so that the namespace exists in the assembly).
-namespace Bizgaze.CRM.Services
-{
-    internal static class NamespaceMarker
-    {
-    }
-}

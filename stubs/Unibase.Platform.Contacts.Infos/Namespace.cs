@@ -1,8 +1,0 @@
-// Stand-in for the Bizgaze/Unibase platform: namespace Unibase.Platform.Contacts.Infos, imported by the plug-in.
-namespace Unibase.Platform.Contacts.Infos
-{
-    // A namespace exists in the built assembly only when it holds a type.
-    internal static class NamespaceMarker
-    {
-    }
-}
