@@ -160,6 +160,8 @@ namespace Dramedex.Host
                     foreach (var property in o.Properties())
                         expando[property.Name] = ToPlain(property.Value);
                     return expando;
+                case JArray a when a.All(item => item is JObject):
+                    return a.Select(item => (IDictionary<string, object>)ToPlain(item)).ToList();
                 case JArray a:
                     return a.Select(ToPlain).ToList();
                 case JValue v:

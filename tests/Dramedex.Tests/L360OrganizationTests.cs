@@ -40,6 +40,15 @@ namespace Dramedex.Tests
         }
 
         [Fact]
+        public async Task OrganizationPreTakesTheFirstPostedOrganizationAsThePreviousOne()
+        {
+            var answer = await RunExampleAsync("l360-organization-pre", r => r["payload"]["insert_bizgazecrm_organizations"] = JArray.Parse("[{ \"organizationid\": 299 }, { \"organizationid\": 300 }]"));
+
+            Assert.Equal(299L, (long)answer["payload"]["previousorganizationid"]);
+            Assert.Equal(new[] { 300L }, answer["payload"]["insert_bizgazecrm_organizations"].Select(x => (long)x["organizationid"]));
+        }
+
+        [Fact]
         public async Task OrganizationPostAddsTagsAndFollowers()
         {
             var answer = await RunExampleAsync("l360-organization-post");
