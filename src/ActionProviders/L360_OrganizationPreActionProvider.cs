@@ -290,7 +290,7 @@ namespace Dramedex.Providers.ActionProviders
             int SaleInsertId = (int)Actions.SaleInsert;
             if (response1.IsSuccess)
             {
-                bool processOng = false;
+                bool processOng = dictObj.TryGetValue("checkactivationstatus", out object? activationStatus) && !string.IsNullOrEmpty(activationStatus?.ToString()) && Convert.ToBoolean(activationStatus.ToString());
                 foreach (KeyValuePair<string, object> keyValuePair in dictObj.ToList())
                 {
                     if (keyValuePair.Value != null)
@@ -459,7 +459,7 @@ namespace Dramedex.Providers.ActionProviders
                         userScheduleMobile = AppsHelpers.UserScheduleMobile_Telecom;
                 }
             }
-            else
+            else if (response1.IsSuccess)
             {
                 extensionCheckForNewSale = Bizgaze.CRM.TableConstants.ExtensionCheckForNewSale(Bizgaze.CRM.Constants.MobileConstants.StageSchedulePOD, Sale.Schema.SqlName,MobileConstants.EnrolledByMobile);
                 if (extensionCheckForNewSale == "V")
@@ -608,7 +608,7 @@ namespace Dramedex.Providers.ActionProviders
                 var assignedUserId = string.IsNullOrWhiteSpace(table.Rows[0]["assigneduserid"]?.ToString()) ? (object) "null" : table.Rows[0]["assigneduserid"];
 
                 select.AddParameters(
-                    "Extension={{\"serviceid\": \"" + table.Rows[0][MobileConstants.ServiceId] +
+                    "Extension={\"serviceid\": \"" + table.Rows[0][MobileConstants.ServiceId] +
                     "\", \"attemptorderid\":\"" +
                     table.Rows[0][Organization.Fields.AttemptOrderId] + "\"}", "new JSONB");
                 select.UpdateParameters(new DataValue(Organization.Fields.LeadStatus,
@@ -726,12 +726,14 @@ namespace Dramedex.Providers.ActionProviders
                     @select.AddParameters(Stage.Fields.FormId + "=" + FormConstants.Sale);
                     @select.AddParameters(Stage.Fields.ScheduleTable + "='" +
                                           Sale.Schema.SqlName + "'");
+                    @select.AddParameters(Stage.Fields.StageScheduleId + "=" + Convert.ToInt64(dictObj["stagescheduleid"]));
                     parameters = new List<Unibase.Data.Parameter>();
                     parameters.AddRange(new Unibase.Data.Parameter[]
                     {
                         new(Stage.Fields.ScheduleStatus, WorkflowScheduleStatus.Completed),
                         new(Stage.Fields.FormId, FormConstants.Sale),
-                        new(Stage.Fields.ScheduleTable, Sale.Schema.SqlName)
+                        new(Stage.Fields.ScheduleTable, Sale.Schema.SqlName),
+                        new(Stage.Fields.StageScheduleId, dictObj["stagescheduleid"])
                     });
 
                     dt = await MakeService.SQLDatabase()
@@ -779,8 +781,8 @@ namespace Dramedex.Providers.ActionProviders
                                         WorkflowScheduleId = dictObj["stagescheduleworkflowscheduleid"],
                                         ApprovalWorkflowId = dictObj["stagescheduleapprovalworkflowid"],
                                         ReferenceScheduleId = dictObj["stagescheduleid"],
-                                        FormId = defaultPKValue,
-                                        Id = dictObj["id"],
+                                        FormId = FormConstants.Sale,
+                                        Id = defaultPKValue,
                                         PostBack = postBackValue,
                                         UIStyle = uiStyleValue,
                                         ApplicantId = dictObj[MobileConstants.SaleId],

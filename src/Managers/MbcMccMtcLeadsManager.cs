@@ -105,6 +105,7 @@ namespace Dramedex.Managers
         {
             var documents = await DependencyConfig.Resolve<IFileManager>().GetDocumentsByRefIdAsync(request, MbcMccMtcLeadId);
             var path = documents.Result?
+                .Where(d => d.DocumentName != CsvDocumentName)
                 .SelectMany(d => d.DocumentFiles)
                 .Select(f => f.DocumentFilePath)
                 .FirstOrDefault(p => !string.IsNullOrEmpty(p));

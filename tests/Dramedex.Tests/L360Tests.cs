@@ -49,19 +49,21 @@ namespace Dramedex.Tests
             Assert.Equal("040-555|98480|asha@fleet.in|Fleet of 40 trucks", string.Join("|", payload["phone"], payload["mobilePhone"], payload["email"], payload["description"]));
         }
 
-        [Fact]
-        public async Task PayLoadTakesTheFormsCityAndState()
+        [Theory]
+        [InlineData("Secunderabad,Hyderabad,Telangana", null, "Secunderabad|Telangana|India|2 Park Lane|500003|98480")]
+        [InlineData("Secunderabad", "DELETE FROM bizgazecrm_contactnumbers WHERE contactid = 201;", "Secunderabad||India|2 Park Lane|500003|")]
+        public async Task PayLoadTakesTheFormsCityAndStateAndSendsWhatIsMissingEmpty(string city, string sql, string expected)
         {
             await RunExampleAsync("l360-payload", r =>
             {
                 r["payload"]["cityid"] = 2;
-                r["payload"]["cityid_addresscity"] = "Secunderabad,Hyderabad,Telangana";
+                r["payload"]["cityid_addresscity"] = city;
                 r["payload"]["addressline1"] = "2 Park Lane";
                 r["payload"]["zipcode"] = "500003";
-            });
+            }, sql);
 
             var payload = JArray.Parse(((string)Scalar(1, Recorded)).Substring("l360_updatelead ".Length))[0];
-            Assert.Equal("Secunderabad|Telangana|India|2 Park Lane|500003", string.Join("|", payload["city"], payload["stateProvince"], payload["country"], payload["street"], payload["postalCode"]));
+            Assert.Equal(expected, string.Join("|", payload["city"], payload["stateProvince"], payload["country"], payload["street"], payload["postalCode"], payload["mobilePhone"]));
         }
 
         [Fact]

@@ -198,8 +198,8 @@ namespace Dramedex.Tests
         public async Task DocumentFilePathIsTheLeadsFileOrNotFound()
         {
             var srequest = SelectRequest.FromRequest(Tenant(1,
-                "INSERT INTO unibase_documents (documentid, documentname, refid) VALUES (1, 'PAN', 6), (2, 'GST', 7);" +
-                "INSERT INTO unibase_documentfiles (documentid, documentfilepath) VALUES (1, '~/_files/tenant1/1/pan.pdf'), (2, '~/_files/tenant1/2/gst.pdf');"));
+                "INSERT INTO unibase_documents (documentid, documentname, refid) VALUES (0, 'MBCMCC Document Details', 6), (1, 'PAN', 6), (2, 'GST', 7);" +
+                "INSERT INTO unibase_documentfiles (documentid, documentfilepath) VALUES (0, '~/_files/tenant1/0/details.csv'), (1, '~/_files/tenant1/1/pan.pdf'), (2, '~/_files/tenant1/2/gst.pdf');"));
             var leads = M<IMbcMccMtcLeadsManager>();
 
             Assert.Equal("~/_files/tenant1/1/pan.pdf", (await leads.GetDocumentFilePathAsync(srequest, 6)).Result);

@@ -25,6 +25,14 @@ namespace Dramedex.Tests
         }
 
         [Fact]
+        public async Task MbcRenewalOfAnOrganizationWithoutAddressFillsTheRest()
+        {
+            var answer = await RunExampleAsync("mbc-renewal", sql: "DELETE FROM bizgazecrm_contactaddress;");
+
+            Assert.Equal("U50404TN2010PTC1|Renewal|", string.Join("|", answer["result"]["Obj"]["globalcin"], answer["result"]["Obj"]["renewtype"], answer["result"]["Obj"]["cityid"]));
+        }
+
+        [Fact]
         public async Task MbcRenewalOfAnUnknownContactLeavesThePayloadAsItWas()
         {
             var answer = await RunExampleAsync("mbc-renewal", r => r["payload"]["contactid"] = 999);
@@ -92,7 +100,9 @@ namespace Dramedex.Tests
         [InlineData("secondary", null, "City,State,District does not match")]
         [InlineData("productid", 78, "Product Data Not Found")]
         [InlineData("productid", 79, "No Data Found")]
-        public async Task MbcLeadSaveAnswersEachMismatch(string field, object value, string message)
+        [InlineData("installedappid", 11, "Installedapp does not match")]
+        [InlineData("stageid", 102, "Stage does not matched")]
+        public async Task MbcLeadSaveAnswersEachMismatchAndSavesNothing(string field, object value, string message)
         {
             var answer = await RunExampleAsync("mbc-lead-save", r =>
             {
@@ -100,10 +110,12 @@ namespace Dramedex.Tests
                     ((JArray)r["sql"])[1].Remove();
                 else
                     r["docParameters"][field == "productid" ? 1 : 0]["parameters"][field] = JToken.FromObject(value);
-            });
+            }, "INSERT INTO unibase_stagestatus (stagestatusid, refstatusid, stagestatusname) VALUES (3, 3, 'Closed');" +
+                "INSERT INTO unibase_stages (stageid, stagename, stagestatusid, installedappid) VALUES (102, 'Closed', 3, 10);");
 
             Assert.Equal("Error", (string)answer["status"]);
             Assert.Equal(message, (string)answer["message"]);
+            Assert.Equal(0L, Scalar(1, "SELECT count(*) FROM bizgazemobil_mbcmccmtcleads", true));
         }
 
         [Fact]
@@ -146,6 +158,14 @@ namespace Dramedex.Tests
 
             Assert.Equal(message, (string)answer["message"]);
             Assert.Equal(stageId, Scalar(1, "SELECT stageid FROM bizgazemobil_mbcmccmtcleads"));
+        }
+
+        [Fact]
+        public async Task MbcSecondaryStageChangeOfALeadThePrimaryDoesNotHoldFails()
+        {
+            var answer = await RunExampleAsync("mbc-secondary-stage-change", sql: "DELETE FROM bizgazemobil_mbcmccmtcleads;");
+
+            Assert.Equal("Error|Record not found", answer["status"] + "|" + answer["message"]);
         }
     }
 }

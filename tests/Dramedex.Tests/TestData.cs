@@ -65,7 +65,7 @@ namespace Dramedex.Tests
             ((JArray)request["sql"]).Add(new JObject { ["tenant"] = tenantId, ["file"] = file });
         }
 
-        private static string ExamplesFolder
+        protected static string ExamplesFolder
         {
             get
             {

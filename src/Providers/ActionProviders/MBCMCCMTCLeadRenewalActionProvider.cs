@@ -57,11 +57,14 @@ namespace Dramedex.Providers.ActionProviders
 
                 dynamicFields["contactid"] = contactId;
                 dynamicFields["globalcin"] = getOrganization.Result.CIN;
-                dynamicFields["pincode"] = getOrganization.Result.Address[0].ZipCode;
-                dynamicFields["cityid"] = getOrganization.Result.Address[0].CityId;
-                dynamicFields["stateid"] = getOrganization.Result.Address[0].StateId;
-                dynamicFields["districtid"] = getOrganization.Result.Address[0].DistrictId;
-                dynamicFields["address"] = getOrganization.Result.Address[0].AddressName;
+                if (getOrganization.Result.Address?.Count > 0)
+                {
+                    dynamicFields["pincode"] = getOrganization.Result.Address[0].ZipCode;
+                    dynamicFields["cityid"] = getOrganization.Result.Address[0].CityId;
+                    dynamicFields["stateid"] = getOrganization.Result.Address[0].StateId;
+                    dynamicFields["districtid"] = getOrganization.Result.Address[0].DistrictId;
+                    dynamicFields["address"] = getOrganization.Result.Address[0].AddressName;
+                }
 
                 dynamicFields["dmsvolume"] = dmsvolume;
                 dynamicFields["distributorid"] = distributorid;

@@ -65,6 +65,7 @@ namespace Dramedex.Providers.ActionProviders
 				var _UserManager = DependencyConfig.Resolve<IUserManager>();
 				sec_aRequest.Identity = await _UserManager.GenerateSecondaryIdentityAsync(sec_aRequest);
 				sec_sRequest.Identity = await _UserManager.GenerateSecondaryIdentityAsync(sec_sRequest);
+				using var secTrans = await sec_aRequest.BeginTransactionAsync();
 				foreach (DocParameter data in docParametersList)
 				{
 					var isNewEntity = true;
@@ -224,6 +225,10 @@ namespace Dramedex.Providers.ActionProviders
 							}
 
 						}
+						else
+						{
+							return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Installedapp does not match");
+						}
 
 						Select q5 = new Select()
 									.From("unibase_stages")
@@ -245,6 +250,10 @@ namespace Dramedex.Providers.ActionProviders
 							{
 								return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Stage does not matched");
 							}
+						}
+						else
+						{
+							return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Stage does not matched");
 						}
 					
 					}
@@ -314,6 +323,10 @@ namespace Dramedex.Providers.ActionProviders
 					await BaseManager._repository.SaveAsync(sec_aRequest, options, data.Parameters);
 
 
+				}
+				if (secTrans.StartedLocal)
+				{
+					await sec_aRequest.CommitTransactionAsync();
 				}
 				if (requestTrans.StartedLocal)
 				{

@@ -101,6 +101,8 @@ namespace Dramedex.Providers.ActionProviders
                     RefId = leadId
                 };
                 var resultUploadTempEndFileMbcMccLeadDetail = await fileManager.SaveDocumentAsync(request, docMbcMccLeadDetail);
+                if (resultUploadTempEndFileMbcMccLeadDetail.Status != ResponseStatus.Success)
+                    return ActionResponse<FormActionResponse>.CreateErrorResponse("1", resultUploadTempEndFileMbcMccLeadDetail.Message);
     
                 
                 

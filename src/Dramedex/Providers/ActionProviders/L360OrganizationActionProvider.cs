@@ -62,7 +62,7 @@ namespace Dramedex.Providers.ActionProviders
 				}
 			};
 			var d = ((IDictionary<string, object>)obj);
-			d.Remove("BranchId");
+			d.Remove("BranchId", out var branchIdValue);
 			d.Remove("CompanyId");
 			d.Remove("CountryId");
 
@@ -148,11 +148,11 @@ namespace Dramedex.Providers.ActionProviders
 			else
 				organizationparam.RequestObject.Add("LOB", "Prospect");
 			{
-				if (!string.IsNullOrEmpty(d.GetValue<string>("SalesPerson")) && !string.IsNullOrEmpty(d.GetValue<string>("BranchId")))
+				if (!string.IsNullOrEmpty(d.GetValue<string>("SalesPerson")) && !branchIdValue.IsNull())
 
 				{
 					branchparam.RequestObject.Add("User", d.GetValue<string>("SalesPerson"));
-					branchparam.RequestObject.Add("BranchId", d.GetValue<long>("BranchId"));
+					branchparam.RequestObject.Add("BranchId", Convert.ToInt64(branchIdValue));
 				}
 				else if (!string.IsNullOrEmpty(d.GetValue<string>("SalesPerson")))
 
@@ -163,7 +163,8 @@ namespace Dramedex.Providers.ActionProviders
 			}
 
 
-			contparam.RequestObject["User"]["Email"] = emailparam.RequestObject["Email"];
+			if (emailparam.RequestObject.ContainsKey("Email"))
+				contparam.RequestObject["User"]["Email"] = emailparam.RequestObject["Email"];
 
 			if (IdValue != null)
 			{
@@ -188,10 +189,10 @@ namespace Dramedex.Providers.ActionProviders
 			{
 				var OrgparamObject = new ExpandoObject().ToKeyValue();
 				requestObject["CustomerId"] = IdValue.ToString();
-				if (requestObject.ContainsKey("LeadSource") && !requestObject["LeadSource"].IsNull())
+				if (d.ContainsKey("LeadSource") && !d["LeadSource"].IsNull())
 					organizationparam.RequestObject["L360OrganizationsLeadInformation"] = new[] { requestObject };
-				if (OrgparamObject.ContainsKey("CurrentStatus") && !OrgparamObject["CurrentStatus"].IsNull())
-					organizationparam.RequestObject["L360OrganizationsLeadInformation"] = new[] { OrgparamObject };
+				if (requestObject.ContainsKey("CurrentStatus") && !((object)requestObject["CurrentStatus"]).IsNull())
+					organizationparam.RequestObject["L360OrganizationsLeadInformation"] = new[] { requestObject };
 				docParametersList.Add(organizationparam);
 			}
 			else
@@ -222,6 +223,7 @@ namespace Dramedex.Providers.ActionProviders
 					if (orgaddr != null)
 					{
 						contactAddrparam.RequestObject["AddressId"] = orgaddr.Value;
+						docParametersList.Add(contactAddrparam);
 
 					}
 
@@ -304,7 +306,7 @@ namespace Dramedex.Providers.ActionProviders
 						requestObject.SetValue("EntityId", GetId(leadId.ToString()));
 						requestObject.SetValue("IsFollower", false);
 						requestObject.SetValue("IsExternalUser", true);
-						requestObject.SetValue("User", d.GetValue<string>("Follower"));
+						requestObject.SetValue("User", follower.ToString());
 						requestObject.SetValue("ActionName", "LeadPost");
 						var addRequest = new ActionRequest(request).SetParameters(requestObject);
 

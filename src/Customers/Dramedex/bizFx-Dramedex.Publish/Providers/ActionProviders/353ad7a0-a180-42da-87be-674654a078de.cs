@@ -167,6 +167,10 @@ namespace Dramedex.Publish.Providers.ActionProviders
                     
 
                 }
+                else
+                {
+                    return ActionResponse.CreateErrorResponse("1", "Installedapp Does not Match");
+                }
 
 
 
@@ -255,6 +259,10 @@ namespace Dramedex.Publish.Providers.ActionProviders
 
                     }
                 }
+                else
+                {
+                    return ActionResponse.CreateErrorResponse("1", "stage Does not Match");
+                }
 
 
                 ChangeStage changestage = new ChangeStage()
@@ -271,7 +279,9 @@ namespace Dramedex.Publish.Providers.ActionProviders
                 }
                 Primary_arequest.AutomationSettings.StopLoop = true;
 
-                await stageManager.ChangeStageAsync(Primary_arequest, changestage);
+                var changeResponse = await stageManager.ChangeStageAsync(Primary_arequest, changestage);
+                if (changeResponse.Status != ResponseStatus.Success)
+                    return changeResponse;
 
                 return Unibase.Platform.Data.ActionResponse.CreateSuccessResponse("stage changed Successfully", null);
             }

@@ -191,7 +191,7 @@ namespace Dramedex.Providers.ActionProviders
                             {
                                 email = contactEmailDefault.Result.EmailAddress;
                             }
-                            if (contactNumberDefault.Result.PhoneNumber != null)
+                            if (contactNumberDefault.Result?.PhoneNumber != null)
                             {
                                 mobilePhone = contactNumberDefault.Result.PhoneNumber;
                             }
@@ -230,7 +230,7 @@ namespace Dramedex.Providers.ActionProviders
                                             request1["city"] = string.IsNullOrEmpty(arr[0]) ? "" : arr[0];
                                             request1["country"] = string.IsNullOrEmpty(sapadress.Result.CountryName) ? "" : sapadress.Result.CountryName;
                                             request1["street"] = string.IsNullOrEmpty(Values["addressline1"].ToString()) ? "" : Values["addressline1"].ToString();
-                                            request1["stateProvince"] = string.IsNullOrEmpty(arr[2].ToString()) ? "" : arr[2].ToString();
+                                            request1["stateProvince"] = arr.Length < 3 || string.IsNullOrEmpty(arr[2].ToString()) ? "" : arr[2].ToString();
                                             request1["postalCode"] = string.IsNullOrEmpty(Values["zipcode"].ToString()) ? "" : Values["zipcode"].ToString();
                                         }
                                     }
@@ -289,6 +289,8 @@ namespace Dramedex.Providers.ActionProviders
 
                                 Payload.Add(request1 as ExpandoObject);
                                 var output = await DependencyConfig.Resolve<IIntegratorManager>().ExecuteRequestByServiceCodeAsync(request, "l360_updatelead", new ExecuteService() { ArrayPayLoad = Payload });
+                                if (output.Status != ResponseStatus.Success)
+                                    return ActionResponse<FormActionResponse>.CreateErrorResponse("error", output.Message);
 
                             }
                         }
