@@ -28,6 +28,10 @@ namespace Dramedex.Tests
                 r["docParameters"][0]["parameters"]["contactid"] = "";
             });
             Assert.Equal("3:40:501:0", Scalar(1, Invitations));
+
+            var edited = await RunExampleAsync("meeting-invite-people", r => r["docParameters"][0]["parameters"]["contactid"] = "");
+            Assert.Equal("success", (string)edited["message"]);
+            Assert.Equal("3:40:501:0", Scalar(1, Invitations));
         }
 
         private const string Opportunity = "SELECT opportunityname || '|' || leadid || '|' || organizationid || '|' || orgcontactid || '|' || billingaddressid || '|' || lobid || '|' || companyid || '|' || branchid || '|' || salespersonid || '|' || opportunitytype || '|' || estimatedyearlyconsumpton FROM bizgazetransact_opportunities";
@@ -47,6 +51,15 @@ namespace Dramedex.Tests
             await RunExampleAsync("lead-sales-opportunity", r => AddSql(r, 1, "UPDATE unibase_stagestatus SET refstatusid = 1;"));
 
             Assert.Equal("Sales|200|0|0|300|9|2|6|7|4|5000.0", Scalar(1, Opportunity));
+        }
+
+        [Fact]
+        public async Task LeadSalesOpportunityOfAnEmptyEstimateEstimatesNone()
+        {
+            var answer = await RunExampleAsync("lead-sales-opportunity", r => AddSql(r, 1, "UPDATE dramedex_opportunityestimatedyearlyconsumption SET opportunitylistname = '';"));
+
+            Assert.Equal("success", (string)answer["message"]);
+            Assert.Equal("Sales|0|200|201|300|9|2|6|7|4|0.0", Scalar(1, Opportunity));
         }
 
         [Fact]

@@ -68,6 +68,8 @@ namespace Dramedex.Tests
             Assert.Equal("Invalid contact 99", (string)answer["message"]);
         }
 
+        private const string TransitActions = "SELECT evaluatetransitactions FROM dramedex_opportunitydetails WHERE objectkey = 50";
+
         [Fact]
         public async Task OpportunityCancellationRequestsTheRefundOfEachEmi()
         {
@@ -75,7 +77,16 @@ namespace Dramedex.Tests
 
             Assert.Equal("Success", (string)answer["status"]);
             Assert.All(answer["result"]["Obj"]["EMIItems"], x => Assert.Equal("Refund Requested", (string)x["Status"]));
-            Assert.Contains("ClientModificationAction", (string)Scalar(1, "SELECT evaluatetransitactions FROM dramedex_opportunitydetails WHERE objectkey = 50"));
+            Assert.Equal("[\"ReviewAction\",\"ClientModificationAction\"]", Scalar(1, TransitActions));
+        }
+
+        [Fact]
+        public async Task OpportunityCancellationOfARefurbishedItemWithoutTransitActionsAddsTheClientModification()
+        {
+            var answer = await RunExampleAsync("l360-opportunity", sql: "UPDATE dramedex_opportunitydetails SET evaluatetransitactions = '';");
+
+            Assert.Equal("Success", (string)answer["status"]);
+            Assert.Equal("[\"ClientModificationAction\"]", Scalar(1, TransitActions));
         }
 
         [Fact]

@@ -38,6 +38,10 @@ namespace Dramedex.Tests
         }
 
         [Fact]
+        public void DramedexServReportsItsOwnClass() =>
+            Assert.Equal(typeof(L360_CreateDramedexServSourcePreActionProvider).FullName, new L360_CreateDramedexServSourcePreActionProvider().ControllerClass);
+
+        [Fact]
         public async Task PayLoadSendsTheLeadWithItsDefaultContactAndAddress()
         {
             var answer = await RunExampleAsync("l360-payload");
@@ -82,9 +86,9 @@ namespace Dramedex.Tests
         }
 
         // 8b: L360OpportunityPreActionProvider.Do, a public call (no action name) on an opportunity of organization 200.
-        private async Task<string> UpdateOpportunityAsync(string lead, System.Action<JObject> change = null)
+        private async Task<string> UpdateOpportunityAsync(string sql, System.Action<JObject> change = null)
         {
-            var request = Tenant(1, lead +
+            var request = Tenant(1,
                 "INSERT INTO unibase_forms (formid, tablename, pkcolumn) VALUES (70, 'bizgazetransact_opportunities', 'opportunityid');" +
                 "INSERT INTO unibase_forms (formid, uniqueid, tablename, pkcolumn) VALUES (72, 'Bizgaze_Platform_Crm_Marketing_Segmentation_Create_Marketing_Segmentation', 'mobilcrm_leadinformation', 'mobilleadid');" +
                 "INSERT INTO unibase_formdocuments (formid, propertyname, tablename, pkcolumn, parentcolumn) VALUES (70, 'OpportunityItems', 'bizgazetransact_opportunityitems', 'opportunityitemid', 'opportunityid');" +
@@ -95,8 +99,8 @@ namespace Dramedex.Tests
                 "INSERT INTO mobilcases_sectorchannel VALUES (2, 1, 'Mining');" +
                 "INSERT INTO mobilcases_sizebuyer VALUES (3, 2, 'Large');" +
                 "INSERT INTO bizgazetransact_opportunitytypes VALUES (4, 'New Business');" +
-                "INSERT INTO bizgazetransact_items (itemid, sku, packsize, lobid) VALUES (80, 'SKU-80', 5, 9);" +
-                "INSERT INTO bizgazetransact_opportunityitems (opportunityitemid, opportunityid, itemid, unitprice) VALUES (90, 50, 80, 100);");
+                "INSERT INTO bizgazetransact_items (itemid, sku, packsize, lobid) VALUES (80, 'SKU-80', 5, 9), (81, 'SKU-81', 1, 10);" +
+                "INSERT INTO bizgazetransact_opportunityitems (opportunityitemid, opportunityid, itemid, unitprice) VALUES (90, 50, 80, 100);" + sql);
             var payload = JObject.Parse(@"{ ""isintegration"": true, ""opportunityno"": ""OPP-1"", ""customersegment"": ""Industrial"", ""sectorchannel"": ""Mining"",
                 ""size"": ""Large"", ""opportunitytype"": ""New Business"", ""stage"": ""Negotiation"", ""opportunityname"": ""Mining fleet"", ""description"": ""40 trucks"",
                 ""flagshipvolume"": 100, ""premiumvolume"": 50, ""standardvolume"": 0, ""oemvolume"": 0, ""greasevolume"": 0, ""estimatedyearlyconsumpton"": 1000,
@@ -134,11 +138,18 @@ namespace Dramedex.Tests
         [InlineData("opportunitytype", "Renewal", "OpportunityType not found")]
         [InlineData("stage", "Won", "Won Stage Not Found")]
         [InlineData("opportunityitems", "[{\"productcode\": \"SKU-82\"}]", "Item with SKU SKU-82 not found")]
+        [InlineData("opportunityitems", "[{\"productcode\": \"SKU-80\"}, {\"productcode\": \"SKU-81\"}]", "Items are from multiple Lobs")]
         public async Task DoAnswersAnEmptyOrUnknownValueAndLeavesTheOpportunity(string field, object value, string message)
         {
             Assert.Equal(message, await UpdateOpportunityAsync("", p => p[field] = JToken.FromObject(value)));
 
             Assert.Equal(0L, Scalar(1, "SELECT stageid FROM bizgazetransact_opportunities"));
         }
+
+        [Theory]
+        [InlineData("UPDATE bizgazetransact_opportunities SET formid = 71;")]
+        [InlineData("UPDATE unibase_forms SET tablename = '' WHERE formid = 72;")]
+        public async Task DoAnswersAFormThatFailsToSave(string sql) =>
+            Assert.Equal("Form not found", await UpdateOpportunityAsync(sql));
     }
 }

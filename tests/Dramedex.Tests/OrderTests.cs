@@ -6,6 +6,8 @@ namespace Dramedex.Tests
 {
     public class OrderTests : TestData
     {
+        private const string Items = "SELECT group_concat(orderitemid) FROM bizgazetransact_orderitems";
+
         [Fact]
         public async Task DramedexOrderResolvesAGoodPayloadAndDropsTheItemsItNoLongerHas()
         {
@@ -22,11 +24,11 @@ namespace Dramedex.Tests
             Assert.Equal(2L, (long)obj["branchid"]);
             Assert.Equal(8L, (long)obj["seriesid"]);
             Assert.Equal((81L, 9L, 24m, 20m, 1m), ((long)item["OrderItemId"], (long)item["ItemId"], (decimal)item["Quantity"], (decimal)item["UnitPrice"], (decimal)item["DiscountValue"]));
-            Assert.Equal("81", Scalar(1, "SELECT group_concat(orderitemid) FROM bizgazetransact_orderitems"));
+            Assert.Equal("81", Scalar(1, Items));
         }
 
         [Fact]
-        public async Task DramedexOrderListsEveryError()
+        public async Task DramedexOrderListsEveryErrorAndKeepsItsItems()
         {
             var answer = await RunExampleAsync("dramedex-order", r =>
             {
@@ -36,14 +38,27 @@ namespace Dramedex.Tests
 
             Assert.Equal("Error", (string)answer["status"]);
             Assert.StartsWith("LobName doesn't exist in Payload\nLobName is required\nItem with SKU 99 do not Exist for Ref No. SO-1001.", (string)answer["message"]);
+            Assert.Equal("81,82", Scalar(1, Items));
         }
 
         [Fact]
-        public async Task DramedexOrderOfALobWithoutSeriesIsRefused()
+        public async Task DramedexOrderLineTakesNoValueFromTheLineBefore()
+        {
+            var answer = await RunExampleAsync("dramedex-order", r => r["payload"]["OrderItems"] =
+                "[{\"itemid_sku\": \"42\", \"portalcode\": \"7\", \"packs\": 1, \"pieces\": 3, \"rowtotal\": 10, \"rowdiscount\": 0, \"discountvalue\": 2, \"discountpercent\": 5, \"description\": \"Gift\", \"exchangedc\": false, \"isfoc\": false}," +
+                " {\"itemid_sku\": \"43\", \"portalcode\": \"7\", \"packs\": 1, \"pieces\": \"\", \"rowtotal\": 10, \"rowdiscount\": 0, \"discountvalue\": \"\", \"discountpercent\": \"\", \"description\": null, \"exchangedc\": false, \"isfoc\": false}]");
+            var item = JArray.Parse((string)answer["result"]["Obj"]["OrderItems"])[1];
+
+            Assert.Equal((0m, 0m, 0m, ""), ((decimal)item["Pieces"], (decimal)item["DiscountValue"], (decimal)item["DiscountPercent"], (string)item["Description"]));
+        }
+
+        [Fact]
+        public async Task DramedexOrderOfALobWithoutSeriesIsRefusedAndKeepsItsItems()
         {
             var answer = await RunExampleAsync("dramedex-order", r => r["payload"]["lobid"] = 4);
 
             Assert.Equal("No Series Found", (string)answer["message"]);
+            Assert.Equal("81,82", Scalar(1, Items));
         }
 
         [Fact]

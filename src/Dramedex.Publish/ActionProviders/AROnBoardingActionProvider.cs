@@ -81,6 +81,10 @@ namespace Dramedex.Providers.ActionProviders
                     {
                         Primary_OrganizationId = orgDetails.Result.OrganizationId;
                     }
+                    else
+                    {
+                        return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Organization not found for Tenant - " + DistributorTenantId);
+                    }
                 var PointsResponse = await _schemeManager.SaveLoyaltyPointsAsync(request, Primary_OrganizationId, Points);
                 if(PointsResponse.Status==Unibase.Platform.Data.ResponseStatus.Error)
                 {

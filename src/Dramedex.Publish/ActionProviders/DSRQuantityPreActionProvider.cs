@@ -123,7 +123,7 @@ namespace Dramedex.Providers.ActionProviders
 
             if (response.Result != null)
             {
-                if (response.Result.ItemName == itemName)
+                if (response.Result.ItemName == itemName && !("," + ItemIds).Contains("," + response.Result.ItemId + ","))
                 {
                     ItemIds += response.Result.ItemId + ",";
                 }

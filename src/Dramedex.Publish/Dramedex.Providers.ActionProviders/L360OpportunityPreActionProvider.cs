@@ -195,9 +195,9 @@ namespace Dramedex.Providers.ActionProviders
 						var _material = itemSerial["material"];
 						if (Convert.ToString(_material).Contains("Refurbished"))
 						{
-							var _eTOSerial = JsonConvert.DeserializeObject<string[]>(opportunityDetailData.Model[0].EvaluateTransitActions);
+							var _eTOSerial = JsonConvert.DeserializeObject<string[]>(opportunityDetailData.Model[0].EvaluateTransitActions ?? "") ?? new string[0];
 
-							var _appendETA = string.Join(",", _eTOSerial) + "," + "ClientModificationAction";
+							var _appendETA = JsonConvert.SerializeObject(_eTOSerial.Append("ClientModificationAction"));
 
 							var _param = new ExpandoObject();
 							var _pObjects = (IDictionary<string, object>)_param;

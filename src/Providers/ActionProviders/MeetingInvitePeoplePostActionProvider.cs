@@ -73,7 +73,7 @@ namespace Dramedex.Providers.ActionProviders
             if (parameters.ContainsKey("contactid"))
             {
                 var contactid = parameters["contactid"].ToString();
-                if (!isNewCreation)
+                if (!isNewCreation && contactid != "")
                 {
                     var existingInvitePeople = await _dramedexManager.GetInvitePeopleAsync(selectRequest, curr_id, Convert.ToInt64(contactid));
                     var invitePeopleList = JsonSerializer.Deserialize<List<Dictionary<string, object>>>(existingInvitePeople.Result.ToString());

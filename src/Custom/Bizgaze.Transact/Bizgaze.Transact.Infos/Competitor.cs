@@ -64,7 +64,7 @@ namespace Dramedex.Infos
                         "opc.opportunitycompetitorid",
                         "opc.opportunityid",
                          "opc.opportunityreasonid",
-                        "opc.opportunitycompetitorid",
+                        "opc.opportunitycompetitorid AS OrderCompetitorId",
                         "cn.ContactName AS CompetitorName"
                 };
 

@@ -324,6 +324,10 @@ namespace Dramedex.Providers.ActionProviders
                         foreach (var item_ in OrderItems)
                         {
                             var OrderItem_Req = new OrderItem();
+                            Pieces = 0;
+                            DiscountValue = 0;
+                            DiscountPercent = 0;
+                            Description = "";
                             IDictionary<string, object> ordItmsObj = new ExpandoObject();
                             foreach (var ob_ in item_ as IDictionary<string, object>)
                             {
@@ -621,19 +625,11 @@ namespace Dramedex.Providers.ActionProviders
                             }
                         }
                         dictObj["OrderItems"] = System.Text.Json.JsonSerializer.Serialize(OrderItems_Req);
-                        // fetch Order items which are removed in payload and delete them from db
+                        // fetch Order items which are removed in payload; they are deleted from db once the order has no error
                         if (OrderId != 0)
                         {
                             var orderItemsToRemove = (await _orderManager._GetOrderItemsAsync(srequest, OrderId)).Result.Where(old => !OrderItems_Req.Any(newItems => newItems.ItemId == old.ItemId)).ToList();
                             orderItemsToRemove.ForEach(x => RemoveOrderItemIds = RemoveOrderItemIds + x.OrderItemId.ToString() + ",");
-                            if (!string.IsNullOrEmpty(RemoveOrderItemIds))
-                            {
-                                var delResponse = await _orderManager.DeleteOrderItemsAsync(request, OrderId, RemoveOrderItemIds);
-                                if (delResponse.Status == ResponseStatus.Error)
-                                {
-                                    errors.Add(delResponse.Message);
-                                }
-                            }
                         }
                     }
                     else
@@ -840,6 +836,15 @@ namespace Dramedex.Providers.ActionProviders
                         #endregion
                     }
                     #endregion
+
+                    if (errors.Count == 0 && !string.IsNullOrEmpty(RemoveOrderItemIds))
+                    {
+                        var delResponse = await _orderManager.DeleteOrderItemsAsync(request, OrderId, RemoveOrderItemIds);
+                        if (delResponse.Status == ResponseStatus.Error)
+                        {
+                            errors.Add(delResponse.Message);
+                        }
+                    }
 
                     if (errors.Count > 0)
                     {

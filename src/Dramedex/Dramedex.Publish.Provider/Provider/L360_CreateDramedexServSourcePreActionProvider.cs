@@ -16,7 +16,7 @@ namespace Dramedex.Providers.ActionProviders
 {
     public class L360_CreateDramedexServSourcePreActionProvider : BaseFormActionProvider, IFormActionProvider
     {
-        public string ControllerClass => "Dramedex.Providers.ActionProviders.L360_CreateLeadSourcePreActionProvider";
+        public string ControllerClass => "Dramedex.Providers.ActionProviders.L360_CreateDramedexServSourcePreActionProvider";
         public string FormActionName => "L360_CreateDramedexServ";
         public string Description => "L360_DramedexServ Source ActionProvider";
         public UniqueKey UniqueId => Transact.Actions.CreateDramedexServ;

@@ -124,7 +124,7 @@ namespace Dramedex.Providers.ActionProviders
                         }
                         catch
                         {
-                            estimatedCnt = Convert.ToDecimal(leadValue.Result.EstimatedName.Split('>').Last());
+                            decimal.TryParse(leadValue.Result.EstimatedName?.Split('>').Last(), out estimatedCnt);
                         }
                         
                         var addNew = new Bizgaze.Transact.Opportunities.Requests.Opportunity

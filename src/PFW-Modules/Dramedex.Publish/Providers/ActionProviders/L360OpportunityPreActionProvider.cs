@@ -243,16 +243,13 @@ namespace Dramedex.Providers.ActionProviders
                                 {
                                     ActionRequest actionreq = new() { Identity = request.Identity };
                                     dynamic segmentationRes = await _formManager.SaveDynFormAsync(actionreq, ires.Result.FormId, d);
-                                    if (segmentationRes.Status == Unibase.Platform.Data.ResponseStatus.AccessDenied)
+                                    if (segmentationRes.Status != Unibase.Platform.Data.ResponseStatus.Success)
                                         return ActionResponse<FormActionResponse>.CreateErrorResponse("417", segmentationRes.Message.ToString());
                                    
                                 }
                                 else
                                 {
-                                    var fResponse = new FormActionResponse();
-                                    fResponse.Obj = requestObject as ExpandoObject;
-                                    fResponse.PkValue = defaultPKValue;
-                                    return ActionResponse<FormActionResponse>.CreateSuccessResponse("success", fResponse);
+                                    return ActionResponse<FormActionResponse>.CreateErrorResponse("417", "Marketing Segmentation Form Not Found");
                                 }
                             }
                             else
@@ -421,6 +418,7 @@ namespace Dramedex.Providers.ActionProviders
                                             return ActionResponse<FormActionResponse>.CreateErrorResponse("417", "Item Not Found");
                                         }
                                         ItemsReq.Add(itr);
+                                        di++;
                                     }
                                     else
                                     {
@@ -443,7 +441,7 @@ namespace Dramedex.Providers.ActionProviders
 
 
                         dynamic res = await _formManager.SaveDynFormAsync(request, oppRes.Result.FormId, reqAPI);
-                        if (res.Status != Unibase.Platform.Data.ResponseStatus.AccessDenied)
+                        if (res.Status == Unibase.Platform.Data.ResponseStatus.Success)
                         {
 
 
