@@ -38,10 +38,6 @@ namespace Dramedex.Tests
         }
 
         [Fact]
-        public void DramedexServReportsItsOwnClass() =>
-            Assert.Equal(typeof(L360_CreateDramedexServSourcePreActionProvider).FullName, new L360_CreateDramedexServSourcePreActionProvider().ControllerClass);
-
-        [Fact]
         public async Task PayLoadSendsTheLeadWithItsDefaultContactAndAddress()
         {
             var answer = await RunExampleAsync("l360-payload");

@@ -22,7 +22,7 @@ namespace Dramedex.Providers.ActionProviders
     {
         public string ControllerClass
         {
-            get { return "Dramedex.Providers.ActionProviders.MBCMCCMTCLeadCsvDocuments"; }
+            get { return "Dramedex.Providers.ActionProviders.MBCMCCMTCLeadCsvDocumentActionProvider"; }
         }
         
         public string FormActionName
