@@ -187,11 +187,8 @@ namespace Dramedex.Providers.ActionProviders
 			requestObject["CurrentStatus"] = d.GetValue<string>("CurrentStatus");
 			if (organizationparam.StatementId == "OrganizationEdit")
 			{
-				var OrgparamObject = new ExpandoObject().ToKeyValue();
 				requestObject["CustomerId"] = IdValue.ToString();
-				if (d.ContainsKey("LeadSource") && !d["LeadSource"].IsNull())
-					organizationparam.RequestObject["L360OrganizationsLeadInformation"] = new[] { requestObject };
-				if (requestObject.ContainsKey("CurrentStatus") && !((object)requestObject["CurrentStatus"]).IsNull())
+				if ((d.ContainsKey("LeadSource") && !d["LeadSource"].IsNull()) || !((object)requestObject["CurrentStatus"]).IsNull())
 					organizationparam.RequestObject["L360OrganizationsLeadInformation"] = new[] { requestObject };
 				docParametersList.Add(organizationparam);
 			}
