@@ -7,3 +7,5 @@ namespace Dramedex.Data.ResponseObjects { }
 namespace Dramedex.zzCustomer.Helpers { }
 namespace Dramedex.Providers.DocumentProviders { }
 namespace Dramedex.Transact.Helpers { }
+namespace Dramedex.Transact.Apps { }
+namespace Dramedex.Providers.ActionProviders.Common { }

@@ -1,4 +1,4 @@
--- Stand-in for the Bizgaze/Unibase platform: the platform tables that the jobs read and write (SQLite).
+-- Stand-in for the Bizgaze/Unibase platform: the platform tables that the plug-in reads and writes (SQLite).
 CREATE TABLE unibase_tenants (tenantid INTEGER PRIMARY KEY, tenantname TEXT, parenttenantid INTEGER DEFAULT 0, adminuserid INTEGER DEFAULT 0, sourceid INTEGER DEFAULT 0);
 CREATE TABLE unibase_settings (settingname TEXT PRIMARY KEY, settingvalue TEXT);
 -- Bizgaze.Transact (helper transact): items, price lists, payment terms, series settings, orders, offers, opportunities.
@@ -43,7 +43,7 @@ CREATE TABLE IF NOT EXISTS bizgazecrm_contactaddresslobs (contactaddresslobid IN
 CREATE TABLE IF NOT EXISTS bizgazecrm_branches (branchid INTEGER PRIMARY KEY, branchname TEXT, companyid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS bizgazepaybacks_loyaltypoints (loyaltypointid INTEGER PRIMARY KEY, organizationid INTEGER, points REAL, createddate TEXT);
 CREATE TABLE unibase_formdocuments (formdocumentid INTEGER PRIMARY KEY, formid INTEGER, propertyname TEXT, tablename TEXT, pkcolumn TEXT, parentcolumn TEXT);
--- Older providers (helper legacy): the apps' stages, schedules, doc types, instant applications,
+-- The apps' stages, schedules, doc types, instant applications,
 -- the contacts and organizations of the publish event app (4), users and their branches, tags, followers, records views, organization LOBs.
 CREATE TABLE IF NOT EXISTS unibase_workflowschedules (workflowscheduleid INTEGER PRIMARY KEY, stageid INTEGER DEFAULT 0);
 CREATE TABLE IF NOT EXISTS unibase_doctypes (doctypeid INTEGER PRIMARY KEY, formid INTEGER DEFAULT 0, doctypename TEXT, schemaid INTEGER DEFAULT 0);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Dramedex.Tests
 {
-    // Job 26: every Info lists its rows through a SelectRequest, its query in its default order.
+    // Every Info lists its rows through a SelectRequest, its query in its default order.
     public class InfoTests : TestData
     {
         private SelectRequest _request;

@@ -18,7 +18,7 @@ using OpportunityItemRequest = Bizgaze.Transact.Opportunities.Requests.Opportuni
 
 namespace Dramedex.Tests
 {
-    // Jobs 21-25: the plug-in's own managers, resolved from the container as the platform resolves them, on seeded tenants.
+    // The plug-in's own managers, resolved from the container as the platform resolves them, on seeded tenants.
     public class ManagerTests : TestData
     {
         private const string MbcApp =
@@ -30,7 +30,6 @@ namespace Dramedex.Tests
 
         private static string Csv(FileInfo file) => Encoding.UTF8.GetString(Convert.FromBase64String(file.FileData));
 
-        // Job 21
         [Fact]
         public async Task LeadIsFoundByLeadIdContactIdAndL360LeadId()
         {
@@ -44,7 +43,6 @@ namespace Dramedex.Tests
             Assert.Null((await leads.GetDramedexLeadByLeadIdAsync(srequest, 7)).Result);
         }
 
-        // Job 22
         [Fact]
         public async Task DistributorIdentityIsTheTenantAssignedToTheSourceValuesOrganizationOrAnErrorAtTheFirstMissingStep()
         {
@@ -63,7 +61,6 @@ namespace Dramedex.Tests
                 "Distributor has no Tenant - D-2", "Generate Identity failed for Tenant - 9" }, errors);
         }
 
-        // Job 23
         [Fact]
         public async Task DbpPlanningsAreSavedAndTheLastIsAnsweredWithItsState()
         {
@@ -94,7 +91,6 @@ namespace Dramedex.Tests
             Assert.Equal("5:25.0:0,6:40.0:9", Scalar(1, "SELECT group_concat(dbptargetid || ':' || january || ':' || targetdefinitionid) FROM bizgazetm_dbptargets"));
         }
 
-        // Job 24
         [Fact]
         public async Task CompetitorsAreThoseOfTheOpportunity()
         {
@@ -174,7 +170,6 @@ namespace Dramedex.Tests
             Assert.Equal(0L, Scalar(1, "SELECT count(*) FROM bizgazetransact_opportunities"));
         }
 
-        // Job 25
         [Fact]
         public async Task StageMovesOnlyOnceTheLeadHasADocumentOrTheTmRmAndMarketingApprovals()
         {
