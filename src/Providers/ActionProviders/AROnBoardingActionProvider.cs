@@ -175,10 +175,10 @@ namespace Dramedex.Providers.ActionProviders
                 }
             }
 
-            FormActionResponse FormActionResponse1 = new FormActionResponse();
-            FormActionResponse1.Obj = dictObj as ExpandoObject;
-            FormActionResponse1.PkValue = PkVal;
-            return ActionResponse<FormActionResponse>.CreateSuccessResponse("success", FormActionResponse1);
+            FormActionResponse formActionResponse = new FormActionResponse();
+            formActionResponse.Obj = dictObj as ExpandoObject;
+            formActionResponse.PkValue = PkVal;
+            return ActionResponse<FormActionResponse>.CreateSuccessResponse("success", formActionResponse);
         }
 
         public List<Unibase.Platform.Keys.UniqueKey> AppliedApps => new List<Unibase.Platform.Keys.UniqueKey>();

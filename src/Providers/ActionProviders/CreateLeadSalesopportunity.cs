@@ -117,7 +117,7 @@ namespace Dramedex.Providers.ActionProviders
                             }
 
                         }
-                        decimal estimatedCnt = Convert.ToDecimal(0);
+                        decimal estimatedCnt = 0;
                         try
                         {
                             estimatedCnt = Convert.ToDecimal(leadValue.Result.EstimatedName.Split('-').Last());

@@ -51,10 +51,9 @@ namespace Dramedex.Providers.ActionProviders
             var docs = providerObject.DocParametersList;
             long PKid = providerObject.DefaultPKValue;
             IDictionary<string, object> dictObj = vars;
-            var doc = dictObj["DocParameters"];
-            var doc1 = (List<DocParameter>)doc;
-            IDictionary<string, object> doc2 = doc1[0].Parameters;
-            var id = Convert.ToInt64(doc2["targetdefinitionid"]);
+            var docParameters = (List<DocParameter>)dictObj["DocParameters"];
+            IDictionary<string, object> parameters = docParameters[0].Parameters;
+            var id = Convert.ToInt64(parameters["targetdefinitionid"]);
 
             await DependencyConfig.Resolve<IDBPManager>().RefreshDBPplansAsync(request, id);
 

@@ -32,7 +32,7 @@ namespace Dramedex.Providers.ActionProviders
 
             IDictionary<string, dynamic> reqDictObj = reqObject;
 
-            var items = Unibase.Dependency.DependencyConfig.Resolve<IItemManager>();
+            var itemManager = Unibase.Dependency.DependencyConfig.Resolve<IItemManager>();
 
             string ItemIds = "";
 
@@ -118,7 +118,7 @@ namespace Dramedex.Providers.ActionProviders
             }
 
             var sku_modified = Convert.ChangeType((reqDictObj["sku"]).ToString(), typeof(string)).ToString();
-            var response = await items.GetItemBySKUAsync(selectRequest, sku_modified);
+            var response = await itemManager.GetItemBySKUAsync(selectRequest, sku_modified);
 
 
             if (response.Result != null)

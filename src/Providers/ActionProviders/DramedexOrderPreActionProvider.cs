@@ -13,6 +13,7 @@ using Bizgaze.Transact.Automation.Infos;
 using Bizgaze.Transact.Automation.Managers;
 using Bizgaze.Transact.Inventory.Infos;
 using Bizgaze.Transact.Inventory.Managers;
+using Bizgaze.Transact.Orders.Enums;
 using Bizgaze.Transact.Orders.Infos;
 using Bizgaze.Transact.Orders.Managers;
 using Dramedex.Transact;
@@ -266,10 +267,10 @@ namespace Dramedex.Providers.ActionProviders
                             var shippingAddress = dictObj["ShippingAddress"].ToString();
                             if (!string.IsNullOrEmpty(shippingAddress))
                             {
-                                var baObj = System.Text.Json.JsonSerializer.Deserialize(shippingAddress, typeof(System.Dynamic.ExpandoObject)) as IDictionary<string, object>;
-                                addressName = baObj["AddressNameString"].ToString();
-                                cityName = baObj["CityName"].ToString();
-                                addressText = baObj["AddressNameString"].ToString();
+                                var saObj = System.Text.Json.JsonSerializer.Deserialize(shippingAddress, typeof(System.Dynamic.ExpandoObject)) as IDictionary<string, object>;
+                                addressName = saObj["AddressNameString"].ToString();
+                                cityName = saObj["CityName"].ToString();
+                                addressText = saObj["AddressNameString"].ToString();
                             }
                             errors.Add("Shipping Address code " + TextValue + " does not exist in DMS for Order No. " + RefNo + " with " + addressName + ", " + cityName + ", " + addressText);
                         }
@@ -383,7 +384,7 @@ namespace Dramedex.Providers.ActionProviders
                             if (ordItmsObj.ContainsKey("packs"))
                             {
                                 var _packs = ordItmsObj["packs"].ToString();
-                                if (string.IsNullOrEmpty(_packs.ToString()))
+                                if (string.IsNullOrEmpty(_packs))
                                 {
                                     errors.Add("Packs is required");
                                 }
@@ -400,7 +401,7 @@ namespace Dramedex.Providers.ActionProviders
                             if (ordItmsObj.ContainsKey("pieces"))
                             {
                                 var _pieces = ordItmsObj["pieces"].ToString();
-                                if (!string.IsNullOrEmpty(_pieces.ToString()))
+                                if (!string.IsNullOrEmpty(_pieces))
                                 {
                                     Pieces = Convert.ToDecimal(_pieces);
                                 }
@@ -467,7 +468,7 @@ namespace Dramedex.Providers.ActionProviders
                             if (ordItmsObj.ContainsKey("rowtotal"))
                             {
                                 var _rtotal = ordItmsObj["rowtotal"].ToString();
-                                if (string.IsNullOrEmpty(_rtotal.ToString()))
+                                if (string.IsNullOrEmpty(_rtotal))
                                 {
                                     errors.Add("RowTotal is required");
                                 }
@@ -502,7 +503,7 @@ namespace Dramedex.Providers.ActionProviders
                             if (ordItmsObj.ContainsKey("rowdiscount"))
                             {
                                 var _rdiscount = ordItmsObj["rowdiscount"].ToString();
-                                if (string.IsNullOrEmpty(_rdiscount.ToString()))
+                                if (string.IsNullOrEmpty(_rdiscount))
                                 {
                                     RowDiscount = 0;
                                 }
@@ -566,7 +567,7 @@ namespace Dramedex.Providers.ActionProviders
                             #endregion
 
                             #region "Order-Items-PortalCode"
-                            if (OrderTypeId == 1 && SourceId > 0)
+                            if (OrderTypeId == (int)OrderType.SalesOrder && SourceId > 0)
                             {
                                 if (ordItmsObj.ContainsKey("portalcode"))
                                 {
@@ -641,7 +642,7 @@ namespace Dramedex.Providers.ActionProviders
                     #region "Branch and BillFromAddress"
                     if (dictObj.ContainsKey("shipfromaddressid_value"))
                     {
-                        if (OrderTypeId == 1)
+                        if (OrderTypeId == (int)OrderType.SalesOrder)
                         {
                             var val_ = Convert.ToString(dictObj["shipfromaddressid_value"]);
                             if (!string.IsNullOrEmpty(val_))
@@ -704,7 +705,7 @@ namespace Dramedex.Providers.ActionProviders
 
                     var AddressId = 0L;
                     var BranchId = 0L;
-                    if (OrderTypeId == 1)
+                    if (OrderTypeId == (int)OrderType.SalesOrder)
                     {
                         AddressId = BillingAddressId;
                         BranchId = BillFromAddressId;
@@ -716,7 +717,7 @@ namespace Dramedex.Providers.ActionProviders
                     }
 
                     #region "BranchId, BillFromAddressId"
-                    if (OrderTypeId == 1)
+                    if (OrderTypeId == (int)OrderType.SalesOrder)
                     {
                         dictObj["branchid"] = BranchId;
                         dictObj["branchid_value"] = BranchName;
@@ -784,7 +785,7 @@ namespace Dramedex.Providers.ActionProviders
                         var AppName = "";
                         switch (OrderTypeId)
                         {
-                            case 1:
+                            case (int)OrderType.SalesOrder:
                                 AppName = "Bizgaze_Extension_Transact_SalesOrder_App_SalesOrder";
                                 break;
                             case 2:

@@ -45,7 +45,7 @@ namespace Dramedex.Providers.ActionProviders
                     foreach (var item in requestObject)
                     {
 
-                        string key = (string)item.Key;
+                        string key = item.Key;
                         object value = item.Value;
                         ((IDictionary<String, Object>)req).Add(key.ToLower(), value);
 
@@ -101,8 +101,7 @@ namespace Dramedex.Providers.ActionProviders
                             orgId = oppRes.Result.LeadId;
                         }
                         var leadinformation = await _leadManager.GetDramedexLeadByLeadIdAsync(requestSelect, orgId);
-                        var l = leadinformation;
-                        DataTable leadinformationId = null;
+                        DataTable lookupTable = null;
                         long customerSegmentId = 0;
                         long sectorChannelId = 0;
                         long subsectorSubChannelId = 0;
@@ -119,10 +118,10 @@ namespace Dramedex.Providers.ActionProviders
                             var parameterList = new List<Parameter>();
                             var dbContext = DependencyConfig.Resolve<IDbContext>();
                             parameterList.Add(new Parameter("@segmentname", customersegmentname));
-                            leadinformationId = await dbContext.GetTableAsync(GetConnection(request), selectquery1.ToString(), InstructionType.Text, parameterList);
-                            if (leadinformationId!=null && leadinformationId.Rows.Count>0)
+                            lookupTable = await dbContext.GetTableAsync(GetConnection(request), selectquery1.ToString(), InstructionType.Text, parameterList);
+                            if (lookupTable!=null && lookupTable.Rows.Count>0)
                             {
-                                customerSegmentId = Convert.ToInt64(leadinformationId.Rows[0][0]);
+                                customerSegmentId = Convert.ToInt64(lookupTable.Rows[0][0]);
                             }
                             if (customerSegmentId == 0)
                                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Customer Segment not found");
@@ -138,10 +137,10 @@ namespace Dramedex.Providers.ActionProviders
                             var parameterList2 = new List<Parameter>();
                             var dbContext2 = DependencyConfig.Resolve<IDbContext>();
                             parameterList2.Add(new Parameter("@sectorchannelname", sectorchannelname));
-                            leadinformationId = await dbContext2.GetTableAsync(GetConnection(request), selectquery2.ToString(), InstructionType.Text, parameterList2);
-                            if (leadinformationId != null && leadinformationId.Rows.Count > 0)
+                            lookupTable = await dbContext2.GetTableAsync(GetConnection(request), selectquery2.ToString(), InstructionType.Text, parameterList2);
+                            if (lookupTable != null && lookupTable.Rows.Count > 0)
                             {
-                                sectorChannelId = Convert.ToInt64(leadinformationId.Rows[0][0]);
+                                sectorChannelId = Convert.ToInt64(lookupTable.Rows[0][0]);
                             }
                             if (sectorChannelId == 0)
                                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Sector Channel not found");
@@ -157,10 +156,10 @@ namespace Dramedex.Providers.ActionProviders
                             var parameterList3 = new List<Parameter>();
                             var dbContext3 = DependencyConfig.Resolve<IDbContext>();
                             parameterList3.Add(new Parameter("@subsectorchannelname", subsectorsubchannelname));
-                            leadinformationId = await dbContext3.GetTableAsync(GetConnection(request), selectquery3.ToString(), InstructionType.Text, parameterList3);
-                            if (leadinformationId != null && leadinformationId.Rows.Count > 0)
+                            lookupTable = await dbContext3.GetTableAsync(GetConnection(request), selectquery3.ToString(), InstructionType.Text, parameterList3);
+                            if (lookupTable != null && lookupTable.Rows.Count > 0)
                             {
-                                subsectorSubChannelId = Convert.ToInt64(leadinformationId.Rows[0][0]);
+                                subsectorSubChannelId = Convert.ToInt64(lookupTable.Rows[0][0]);
                             }
                             if (subsectorSubChannelId == 0)
                                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Sub SectorSubChannel not found");
@@ -176,10 +175,10 @@ namespace Dramedex.Providers.ActionProviders
                             var parameterList4 = new List<Parameter>();
                             var dbContext4 = DependencyConfig.Resolve<IDbContext>();
                             parameterList4.Add(new Parameter("@customersubchannelname", customersubchanneltypename));
-                            leadinformationId = await dbContext4.GetTableAsync(GetConnection(request), selectquery4.ToString(), InstructionType.Text, parameterList4);
-                            if (leadinformationId != null && leadinformationId.Rows.Count > 0)
+                            lookupTable = await dbContext4.GetTableAsync(GetConnection(request), selectquery4.ToString(), InstructionType.Text, parameterList4);
+                            if (lookupTable != null && lookupTable.Rows.Count > 0)
                             {
-                                customerSubChannelTypeId = Convert.ToInt64(leadinformationId.Rows[0][0]);
+                                customerSubChannelTypeId = Convert.ToInt64(lookupTable.Rows[0][0]);
                             }
                             if (customerSubChannelTypeId == 0)
                                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Customer Subchannel Type not found");
@@ -195,10 +194,10 @@ namespace Dramedex.Providers.ActionProviders
                             var parameterList5 = new List<Parameter>();
                             var dbContext5 = DependencyConfig.Resolve<IDbContext>();
                             parameterList5.Add(new Parameter("@sizebuyername", sizename));
-                            leadinformationId = await dbContext5.GetTableAsync(GetConnection(request), selectquery5.ToString(), InstructionType.Text, parameterList5);
-                            if (leadinformationId != null && leadinformationId.Rows.Count > 0)
+                            lookupTable = await dbContext5.GetTableAsync(GetConnection(request), selectquery5.ToString(), InstructionType.Text, parameterList5);
+                            if (lookupTable != null && lookupTable.Rows.Count > 0)
                             {
-                                sizeBuyerId = Convert.ToInt64(leadinformationId.Rows[0][0]);
+                                sizeBuyerId = Convert.ToInt64(lookupTable.Rows[0][0]);
                             }
                             if (sizeBuyerId == 0)
                                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Sub SectorSubChannel not found");
@@ -206,7 +205,7 @@ namespace Dramedex.Providers.ActionProviders
                         }
 
 
-                        if (l.Result != null)
+                        if (leadinformation.Result != null)
                         {
                             var query2 = new Dictionary<string, object>() {
                                     {"lastupdatedby",request.Identity.UserId },
@@ -272,10 +271,10 @@ namespace Dramedex.Providers.ActionProviders
                             var parameterList = new List<Parameter>();
                             var dbContext = DependencyConfig.Resolve<IDbContext>();
                             parameterList.Add(new Parameter("@opportunitytypename", opportunitytypename));
-                            leadinformationId = await dbContext.GetTableAsync(GetConnection(request), selectquery1.ToString(), InstructionType.Text, parameterList);
-                            if (leadinformationId != null && leadinformationId.Rows.Count > 0)
+                            lookupTable = await dbContext.GetTableAsync(GetConnection(request), selectquery1.ToString(), InstructionType.Text, parameterList);
+                            if (lookupTable != null && lookupTable.Rows.Count > 0)
                             {
-                                opptype = Convert.ToInt64(leadinformationId.Rows[0][0]);
+                                opptype = Convert.ToInt64(lookupTable.Rows[0][0]);
                             }
 
                             if (opptype == 0)
@@ -294,10 +293,10 @@ namespace Dramedex.Providers.ActionProviders
                             var parameterList = new List<Parameter>();
                             var dbContext = DependencyConfig.Resolve<IDbContext>();
                             parameterList.Add(new Parameter("@opportunitysubtypename", opportunitysubtypename));
-                            leadinformationId = await dbContext.GetTableAsync(GetConnection(request), selectquery1.ToString(), InstructionType.Text, parameterList);
-                            if (leadinformationId != null && leadinformationId.Rows.Count > 0)
+                            lookupTable = await dbContext.GetTableAsync(GetConnection(request), selectquery1.ToString(), InstructionType.Text, parameterList);
+                            if (lookupTable != null && lookupTable.Rows.Count > 0)
                             {
-                                oppsubtype = Convert.ToInt64(leadinformationId.Rows[0][0]);
+                                oppsubtype = Convert.ToInt64(lookupTable.Rows[0][0]);
                             }
 
                             if (oppsubtype == 0)
@@ -353,7 +352,7 @@ namespace Dramedex.Providers.ActionProviders
                                 foreach (var item2 in (item as System.Collections.Generic.IDictionary<string, object>))
                                 {
 
-                                    string key = (string)item2.Key;
+                                    string key = item2.Key;
                                     object value = item2.Value;
                                     ((IDictionary<String, Object>)requestitems).Add(key.ToLower(), value);
                                 }
@@ -432,7 +431,7 @@ namespace Dramedex.Providers.ActionProviders
                                 itr = null;
                                 requestitems = null;
                             }
-                            reqAPI.OpportunityItems = JsonSerializer.Serialize(ItemsReq, (JsonSerializerOptions)null);
+                            reqAPI.OpportunityItems = JsonSerializer.Serialize(ItemsReq);
                             reqAPI.opportunityitemid = opportunityitemid;
                             ItemsReq = null;
                         }

@@ -25,7 +25,7 @@ namespace Dramedex.Providers.ActionProviders
 
         // The transit action of that name among those evaluated (a JSON list, or a comma-separated one), case ignored;
         // null where it is not among them.
-        private string _etaEnd(string evaluateTransitActions, string action)
+        private string FindTransitAction(string evaluateTransitActions, string action)
         {
             if (string.IsNullOrWhiteSpace(evaluateTransitActions))
                 return null;

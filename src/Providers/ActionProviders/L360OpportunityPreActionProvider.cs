@@ -85,10 +85,10 @@ namespace Dramedex.Providers.ActionProviders
 
 					if (_formResponse.Model.ScriptName == "_Opportunity" && stepName == "L360 Cancellation")
 					{
-						var spendTOPrevMonthDAta = await GetData(1, opportunity.OpportunityId);
-						var spendPrevTOMonthDAta = await GetData(2, opportunity.OpportunityId);
+						var withdrawals = await GetData(1, opportunity.OpportunityId);
+						var deposits = await GetData(2, opportunity.OpportunityId);
 
-						if (spendTOPrevMonthDAta == null || spendPrevTOMonthDAta == null || ((DataTable)spendTOPrevMonthDAta).Rows.Count == 0 || ((DataTable)spendPrevTOMonthDAta).Rows.Count == 0)
+						if (withdrawals == null || deposits == null || ((DataTable)withdrawals).Rows.Count == 0 || ((DataTable)deposits).Rows.Count == 0)
 						{
 							_enricher.Add("ErrorMessage", "There is No Withdraw/Deposit");
 
@@ -115,10 +115,10 @@ namespace Dramedex.Providers.ActionProviders
 					}
 					else if (_formResponse.Model.ScriptName == "_OpportunityDetailView" && stepName == "L360 Cancellation")
 					{
-						var spendTOPrevMonthDAta = await GetData(1, opportunity.OpportunityId);
-						var spendPrevTOMonthDAta = await GetData(2, opportunity.OpportunityId);
+						var withdrawals = await GetData(1, opportunity.OpportunityId);
+						var deposits = await GetData(2, opportunity.OpportunityId);
 
-						if (spendTOPrevMonthDAta == null || spendPrevTOMonthDAta == null || ((DataTable)spendTOPrevMonthDAta).Rows.Count == 0 || ((DataTable)spendPrevTOMonthDAta).Rows.Count == 0)
+						if (withdrawals == null || deposits == null || ((DataTable)withdrawals).Rows.Count == 0 || ((DataTable)deposits).Rows.Count == 0)
 						{
 							_enricher.Add("ErrorMessage", "There is No Withdraw/Deposit");
 
@@ -178,11 +178,11 @@ namespace Dramedex.Providers.ActionProviders
 				var _orderType = opportunityDetailData.Model[0].OrderType;
 				var _securityClause = Convert.ToDouble(opportunityDetailData.Model[0].SecurityDepositClause);
 
-				var _eTO = opportunityDetailData.Model[0].EvaluateTransitActions;
+				var _evaluateTransitActions = opportunityDetailData.Model[0].EvaluateTransitActions;
 
-				var _eTransitActionstatus = _etaEnd(_eTO, "clientmodificationaction");
+				var _clientModificationAction = FindTransitAction(_evaluateTransitActions, "clientmodificationaction");
 
-				if ((_orderType == "L360" || _orderType == "L6014") && _securityClause == 30 && string.IsNullOrEmpty(_eTransitActionstatus))
+				if ((_orderType == "L360" || _orderType == "L6014") && _securityClause == 30 && string.IsNullOrEmpty(_clientModificationAction))
 				{
 					var itemData = await itemManager.GetAsync(new SelectRequest(Dramedex.Transact.Referrals.Inventory.Items.ivItemSerialInfo)
 														.Equal(opportunityDetailData.Model[0].ItemModelBrand.Key.ObjectKey, request.AppId, Dramedex.Transact.Referrals.Inventory.Items.ObjectKey)
@@ -195,9 +195,9 @@ namespace Dramedex.Providers.ActionProviders
 						var _material = itemSerial["material"];
 						if (Convert.ToString(_material).Contains("Refurbished"))
 						{
-							var _eTOSerial = JsonConvert.DeserializeObject<string[]>(opportunityDetailData.Model[0].EvaluateTransitActions ?? "") ?? new string[0];
+							var _transitActions = JsonConvert.DeserializeObject<string[]>(opportunityDetailData.Model[0].EvaluateTransitActions ?? "") ?? new string[0];
 
-							var _appendETA = JsonConvert.SerializeObject(_eTOSerial.Append("ClientModificationAction"));
+							var _appendETA = JsonConvert.SerializeObject(_transitActions.Append("ClientModificationAction"));
 
 							var _param = new ExpandoObject();
 							var _pObjects = (IDictionary<string, object>)_param;

@@ -102,8 +102,8 @@ namespace Dramedex.Providers.ActionProviders
 			var organizationparam = docParameters?.Find(x => x.DocType == Dramedex.Entities.Organizations);
 			var orgcontactparam = docParameters?.Find(x => x.DocType == Dramedex.Entities.ContactsForOrgs);
 			var dramedexLeadGenParam = docParameters?.Find(x => x.DocType ==Dramedex.Entities.LeadGeneration);
-			var Value = d.GetValue<string>("User");
-			if (string.IsNullOrWhiteSpace(Value))
+			var selectedUser = d.GetValue<string>("User");
+			if (string.IsNullOrWhiteSpace(selectedUser))
 			{
 				var userId = GetCurrentUser(request);
 				emailparam.RequestObject.Add("Name", GetName(userId));
@@ -114,8 +114,8 @@ namespace Dramedex.Providers.ActionProviders
 
 			else
 			{
-				emailparam.RequestObject.Add("Name", GetName(Value));
-				var email = GetEmailWithUserId(request, Value);
+				emailparam.RequestObject.Add("Name", GetName(selectedUser));
+				var email = GetEmailWithUserId(request, selectedUser);
 
 				if (!string.IsNullOrWhiteSpace(email))
 					emailparam.RequestObject.Add("Email", email);
@@ -168,14 +168,14 @@ namespace Dramedex.Providers.ActionProviders
 
 			if (IdValue != null)
 			{
-				var gstinpararm = new DocParameter { DocType = Dramedex.Entities.GstinDetails, RequestObject = new ExpandoObject().ToKeyValue() };
-				gstinpararm.RequestObject["GstinNo"] = d.GetValue<string>("GstinNo");
-				gstinpararm.RequestObject["Organization"] = IdValue.ToString();
+				var gstinParam = new DocParameter { DocType = Dramedex.Entities.GstinDetails, RequestObject = new ExpandoObject().ToKeyValue() };
+				gstinParam.RequestObject["GstinNo"] = d.GetValue<string>("GstinNo");
+				gstinParam.RequestObject["Organization"] = IdValue.ToString();
 
 				organizationparam.RequestObject["Id"] = IdValue.ToString();
-				organizationparam.RequestObject["GstinDetails"] = new[] { gstinpararm.RequestObject };
-				gstinpararm.SetStatementId(GstinDetailsPostActionProvider.AddGstin);
-				docParametersList.Add(gstinpararm);
+				organizationparam.RequestObject["GstinDetails"] = new[] { gstinParam.RequestObject };
+				gstinParam.SetStatementId(GstinDetailsPostActionProvider.AddGstin);
+				docParametersList.Add(gstinParam);
 				orgcontactparam.RequestObject["ContactName"] = d.GetValue<string>("Name");
 				orgcontactparam.RequestObject["IsPrimary"] = true;
 				orgcontactparam.RequestObject["Contact"]["Id"] = d.GetValue<long?>("Contact");
@@ -197,7 +197,7 @@ namespace Dramedex.Providers.ActionProviders
 				if (dramedexLeadGenParam != null)
 				{
 				if (string.IsNullOrWhiteSpace(dramedexLeadGenParam.StatementId))
-					dramedexLeadGenParam.SetStatementId(SetDramedexLeadGenParam(dramedexLeadGenParam.RequestObject));
+					dramedexLeadGenParam.SetStatementId(GetDramedexLeadGenStatementId(dramedexLeadGenParam.RequestObject));
 					dramedexLeadGenParam.RequestObject["L360OrganizationsLeadInformation"] = new[] { requestObject };
 					docParametersList.Add(dramedexLeadGenParam);
 				}
@@ -229,30 +229,30 @@ namespace Dramedex.Providers.ActionProviders
 						if (IdValue != null)
 
 						{
-							var orgscontparam = new Dictionary<string, object>()
+							var leadSource = new Dictionary<string, object>()
 						{
 							{ "Id", d.GetValue<long?>("LeadSource") },
 
 
 						};
-							contparam.RequestObject["LeadSources"] = new[] { orgscontparam };
+							contparam.RequestObject["LeadSources"] = new[] { leadSource };
 
 						}
 
 					if (contactnumParam != null)
 					{
-						var requestballl = new DocParameter { DocType = Dramedex.Entities.Numbers, RequestObject = new ExpandoObject().ToKeyValue() };
-						requestballl.RequestObject["Number"] = d.GetValue<string>("Number");
-						contactnumParam.RequestObject["ContactNumbers"] = new[] { requestballl.RequestObject };
+						var numberEntry = new DocParameter { DocType = Dramedex.Entities.Numbers, RequestObject = new ExpandoObject().ToKeyValue() };
+						numberEntry.RequestObject["Number"] = d.GetValue<string>("Number");
+						contactnumParam.RequestObject["ContactNumbers"] = new[] { numberEntry.RequestObject };
 						if (string.IsNullOrWhiteSpace(contactnumParam.StatementId))
-							contactnumParam.SetStatementId(AddContactNumberToOrgContacyt);
+							contactnumParam.SetStatementId(AddContactNumberToOrgContact);
 					}
 
 					if (contactemailsParam != null)
 					{
-						var requestba = new DocParameter { DocType = Dramedex.Entities.Emails, RequestObject = new ExpandoObject().ToKeyValue() };
-						requestba.RequestObject["Email"] = d.GetValue<string>("Email");
-						contactemailsParam.RequestObject["ContactEmails"] = new[] { requestba.RequestObject };
+						var emailEntry = new DocParameter { DocType = Dramedex.Entities.Emails, RequestObject = new ExpandoObject().ToKeyValue() };
+						emailEntry.RequestObject["Email"] = d.GetValue<string>("Email");
+						contactemailsParam.RequestObject["ContactEmails"] = new[] { emailEntry.RequestObject };
 						if (string.IsNullOrWhiteSpace(contactemailsParam.StatementId))
 							contactemailsParam.SetStatementId(AddEmailsOrgCont);
 					}
@@ -342,7 +342,7 @@ namespace Dramedex.Providers.ActionProviders
 						return PrepareExceptionResponse<FormActionResponse>(followerResponse);
 				}
 				string branchname = null;
-				string uservalue = Value;
+				string uservalue = selectedUser;
 				if (d.GetValue<string>("SalesPerson") != null)
 				{
 					var branchCode = request.GetParameter<string>("AppCode");
@@ -361,7 +361,7 @@ namespace Dramedex.Providers.ActionProviders
 
 				if (d.GetValue<string>("SalesPerson") == null)
 				{
-					if (!string.IsNullOrWhiteSpace(Value))
+					if (!string.IsNullOrWhiteSpace(selectedUser))
 					{
 						var branchCode = request.GetParameter<string>("AppCode");
 						if (branchCode != null)
@@ -379,14 +379,14 @@ namespace Dramedex.Providers.ActionProviders
 					else
 					{
 						var id = GetCurrentUser(request);
-						Branch filters = null;
+						Branch branch = null;
 						var branchManager = request.GetService<IBranchManager>();
-						var users = await request.GetService<IUserManager>().ForkForCRM().GetAsync(id);
-						var branchResponse = await branchManager.ForkForCRM().GetByAsync(users);
-						filters = branchResponse;
-						if (users.UserBranches != null && users.UserBranches.Count > 0)
+						var user = await request.GetService<IUserManager>().ForkForCRM().GetAsync(id);
+						var branchResponse = await branchManager.ForkForCRM().GetByAsync(user);
+						branch = branchResponse;
+						if (user.UserBranches != null && user.UserBranches.Count > 0)
 						{
-							branchname = filters.Name;
+							branchname = branch.Name;
 
 						}
 					}

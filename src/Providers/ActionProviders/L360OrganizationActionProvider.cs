@@ -17,7 +17,7 @@ namespace Dramedex.Providers.ActionProviders
     public partial class L360OrganizationActionProvider : BaseFormActionProvider, IFormActionProvider
     {
         // The statements that save an organization contact's numbers and emails.
-        public const string AddContactNumberToOrgContacyt = "AddContactNumberToOrgContact";
+        public const string AddContactNumberToOrgContact = "AddContactNumberToOrgContact";
         public const string AddEmailsOrgCont = "AddEmailsToOrgContact";
 
         // The doc types of the L360 organization form.
@@ -75,7 +75,7 @@ namespace Dramedex.Providers.ActionProviders
         private string GetCurrentUserEmailId(ActionRequest request) => GetEmailWithUserId(request, GetCurrentUser(request));
 
         // The statement that saves the lead generation: an edit where it has an id, else an add.
-        private string SetDramedexLeadGenParam(IDictionary<string, object> values) =>
+        private string GetDramedexLeadGenStatementId(IDictionary<string, object> values) =>
             values != null && values.TryGetValue("Id", out var id) && GetId(id) != 0 ? "DramedexLeadGenEdit" : "DramedexLeadGenAdd";
 
         // Whether any value is filled in.

@@ -26,34 +26,34 @@ namespace Dramedex.Providers.ActionProviders
         private async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, object IdValue, ExpandoObject obj, List<Unibase.Platform.Forms.Requests.DocParameter> docParametersList, long defaultPKValue)
         {
             IDictionary<string, dynamic> objExpandoDict = obj;
-            var objStr = objExpandoDict["distributoraccountid"].ToString();
+            var distributorAccountId = objExpandoDict["distributoraccountid"].ToString();
             var accountId = objExpandoDict["accountid"].ToString();
             if (objExpandoDict.ContainsKey("contactid"))
                 objExpandoDict["contactid"] = Convert.ToInt64(accountId);
-            var formRequest = SelectRequest.FromRequest(request);
-            var form = await DependencyConfig.Resolve<IFormManager>().GetFormAsync(formRequest, Convert.ToInt64(IdValue));
+            var selectRequest = SelectRequest.FromRequest(request);
+            var form = await DependencyConfig.Resolve<IFormManager>().GetFormAsync(selectRequest, Convert.ToInt64(IdValue));
             var orgManager = DependencyConfig.Resolve<IOrganizationManager>();
-            var sourceManger = DependencyConfig.Resolve<ISourceManager>();
+            var sourceManager = DependencyConfig.Resolve<ISourceManager>();
             var userManager = DependencyConfig.Resolve<IUserManager>();
             var addressManager = DependencyConfig.Resolve<IAddressManager>();
-            var srcResp = await sourceManger.GetSyncSettingAsync(formRequest, formRequest.Identity.SourceId, objStr);
+            var srcResp = await sourceManager.GetSyncSettingAsync(selectRequest, selectRequest.Identity.SourceId, distributorAccountId);
             if (srcResp.Result == null)
                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Please Enter Valid SourceName Or DistributorAccountId");
-            var distributorOrgDetails = await orgManager.GetOrganizationByGuidAsync(formRequest, srcResp.Result.RefGuid);
+            var distributorOrgDetails = await orgManager.GetOrganizationByGuidAsync(selectRequest, srcResp.Result.RefGuid);
             long tenantId = distributorOrgDetails.Result.AssaignedTenantId;
-            var integratorManger = DependencyConfig.Resolve<IIntegratorManager>();
+            var integratorManager = DependencyConfig.Resolve<IIntegratorManager>();
             var identity = await userManager.GenerateAdminAuthenticationAsync(tenantId);
             if (identity == null)
                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Generate Identity failed for Tenant - " + tenantId);
             request = new ActionRequest { Identity = identity };
             var processorRequest = new ActionRequest { Identity = identity };
-            var tasksnRresponse = await integratorManger.ExecuteRequestByServiceCodeAsync(processorRequest,"mobilservplan_mobilservplan", new Unibase.Platform.Integrations.Requests.ExecuteService()
+            var serviceResponse = await integratorManager.ExecuteRequestByServiceCodeAsync(processorRequest,"mobilservplan_mobilservplan", new Unibase.Platform.Integrations.Requests.ExecuteService()
             {
                 PayLoad = objExpandoDict as ExpandoObject
             });
-            if (tasksnRresponse.Status == ResponseStatus.Error)
-                return ActionResponse<FormActionResponse>.CreateErrorResponse("1", processorRequest.Identity.Name + " - " + tasksnRresponse.Message);
-            return ActionResponse<FormActionResponse>.CreateSuccessResponse(processorRequest.Identity.Name + " - " + tasksnRresponse.Message, new FormActionResponse()
+            if (serviceResponse.Status == ResponseStatus.Error)
+                return ActionResponse<FormActionResponse>.CreateErrorResponse("1", processorRequest.Identity.Name + " - " + serviceResponse.Message);
+            return ActionResponse<FormActionResponse>.CreateSuccessResponse(processorRequest.Identity.Name + " - " + serviceResponse.Message, new FormActionResponse()
             {
                 Obj = null,
                 PkValue = defaultPKValue

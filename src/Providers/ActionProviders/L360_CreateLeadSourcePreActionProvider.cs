@@ -57,48 +57,48 @@ namespace Dramedex.Providers.ActionProviders
             var identityManager = DependencyConfig.Resolve<IUserManager>();
             var addressManager = DependencyConfig.Resolve<IAddressManager>();
 
-            var TenantId = await sourceManager.GetSyncSettingAsync(sreq, sreq.Identity.SourceId, partyId);
+            var syncSettingResponse = await sourceManager.GetSyncSettingAsync(sreq, sreq.Identity.SourceId, partyId);
 
-            if (TenantId.Result == null)
+            if (syncSettingResponse.Result == null)
             {
                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Please Enter Valid SourceName Or DistributorAccountId");
             }
 
-            var dbOrg = await orgManager.GetOrganizationByGuidAsync(sreq, TenantId.Result.RefGuid);
+            var dbOrg = await orgManager.GetOrganizationByGuidAsync(sreq, syncSettingResponse.Result.RefGuid);
 
             long AssaignedTenantId = dbOrg.Result.AssaignedTenantId;
             var integratorManager = DependencyConfig.Resolve<IIntegratorManager>();
-            var identity1 = await identityManager.GenerateAdminAuthenticationAsync(AssaignedTenantId);
+            var identity = await identityManager.GenerateAdminAuthenticationAsync(AssaignedTenantId);
 
-            if (identity1 == null)
+            if (identity == null)
             {
                 return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Generate Identity failed for Tenant - " + (AssaignedTenantId));
             }
 
-            request = new ActionRequest { Identity = identity1 };
-            var subactionrequest1 = new ActionRequest { Identity = identity1 };
+            request = new ActionRequest { Identity = identity };
+            var processorRequest = new ActionRequest { Identity = identity };
 
-            var requestObject2 = new ExecuteService
+            var executeService = new ExecuteService
             {
-                PayLoad = obj as ExpandoObject
+                PayLoad = obj
             };
 
-            var response2 = await integratorManager.ExecuteRequestByServiceCodeAsync(subactionrequest1, "organizations_createleads", requestObject2);
+            var serviceResponse = await integratorManager.ExecuteRequestByServiceCodeAsync(processorRequest, "organizations_createleads", executeService);
 
-            if (response2.Status == ResponseStatus.Failed)
+            if (serviceResponse.Status == ResponseStatus.Failed)
             {
-                return ActionResponse<FormActionResponse>.CreateErrorResponse("1", subactionrequest1.Identity.Name + " - " + response2.Message);
+                return ActionResponse<FormActionResponse>.CreateErrorResponse("1", processorRequest.Identity.Name + " - " + serviceResponse.Message);
             }
 
             var result = new FormActionResponse();
             result.Obj = null;
             result.PkValue = defaultPKValue;
-            return ActionResponse<FormActionResponse>.CreateSuccessResponse(subactionrequest1.Identity.Name + " - " + response2.Message, result);
+            return ActionResponse<FormActionResponse>.CreateSuccessResponse(processorRequest.Identity.Name + " - " + serviceResponse.Message, result);
         }
 
         public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
         {
-            return await ExecuteAsync(request, providerObject.IdValue, providerObject.RequestObject as ExpandoObject, providerObject.DocParametersList, providerObject.DefaultPKValue);
+            return await ExecuteAsync(request, providerObject.IdValue, providerObject.RequestObject, providerObject.DocParametersList, providerObject.DefaultPKValue);
         }
 
         public List<UniqueKey> AppliedApps => new List<UniqueKey>();

@@ -203,91 +203,91 @@ namespace Dramedex.Providers.ActionProviders
                         }
                         else
                         {
-                            SelectResponse<Address> sapadress = new SelectResponse<Address>();
-                            sapadress = await DependencyConfig.Resolve<IAddressManager>().GetDefaultAddressByContactIdAsync(selectRequest, Convert.ToInt64(orgId));
-                            IDictionary<string, object> request1 = new ExpandoObject();
+                            SelectResponse<Address> defaultAddress = new SelectResponse<Address>();
+                            defaultAddress = await DependencyConfig.Resolve<IAddressManager>().GetDefaultAddressByContactIdAsync(selectRequest, Convert.ToInt64(orgId));
+                            IDictionary<string, object> leadPayload = new ExpandoObject();
                             List<ExpandoObject> Payload = new List<ExpandoObject>();
 
-                            bool flag = true;
-                            if (sapadress?.Result == null && Values.ContainsKey("contactaddressid") && Values.ContainsKey("cityid"))
+                            bool sendUpdate = true;
+                            if (defaultAddress?.Result == null && Values.ContainsKey("contactaddressid") && Values.ContainsKey("cityid"))
                             {
-                                flag = false;
+                                sendUpdate = false;
                             }
 
-                            if (flag)
+                            if (sendUpdate)
                             {
-                                if (sapadress.Result != null)
+                                if (defaultAddress.Result != null)
                                 {
-                                    if (sapadress.Result.StateName == null)
+                                    if (defaultAddress.Result.StateName == null)
                                     {
                                         return ActionResponse<FormActionResponse>.CreateErrorResponse("error", "StateProvince is Required");
                                     }
                                     if (Values.ContainsKey("cityid"))
                                     {
-                                        string[] arr = Values["cityid_addresscity"].ToString().Split(',');
-                                        if (arr.Length > 0)
+                                        string[] cityParts = Values["cityid_addresscity"].ToString().Split(',');
+                                        if (cityParts.Length > 0)
                                         {
-                                            request1["city"] = string.IsNullOrEmpty(arr[0]) ? "" : arr[0];
-                                            request1["country"] = string.IsNullOrEmpty(sapadress.Result.CountryName) ? "" : sapadress.Result.CountryName;
-                                            request1["street"] = string.IsNullOrEmpty(Values["addressline1"].ToString()) ? "" : Values["addressline1"].ToString();
-                                            request1["stateProvince"] = arr.Length < 3 || string.IsNullOrEmpty(arr[2].ToString()) ? "" : arr[2].ToString();
-                                            request1["postalCode"] = string.IsNullOrEmpty(Values["zipcode"].ToString()) ? "" : Values["zipcode"].ToString();
+                                            leadPayload["city"] = string.IsNullOrEmpty(cityParts[0]) ? "" : cityParts[0];
+                                            leadPayload["country"] = string.IsNullOrEmpty(defaultAddress.Result.CountryName) ? "" : defaultAddress.Result.CountryName;
+                                            leadPayload["street"] = string.IsNullOrEmpty(Values["addressline1"].ToString()) ? "" : Values["addressline1"].ToString();
+                                            leadPayload["stateProvince"] = cityParts.Length < 3 || string.IsNullOrEmpty(cityParts[2]) ? "" : cityParts[2];
+                                            leadPayload["postalCode"] = string.IsNullOrEmpty(Values["zipcode"].ToString()) ? "" : Values["zipcode"].ToString();
                                         }
                                     }
                                     else
                                     {
-                                        request1["city"] = string.IsNullOrEmpty(sapadress.Result.CityName) ? "" : sapadress.Result.CityName;
-                                        request1["country"] = string.IsNullOrEmpty(sapadress.Result.CountryName) ? "" : sapadress.Result.CountryName;
-                                        request1["street"] = string.IsNullOrEmpty(sapadress.Result.Addressline1) ? "" : sapadress.Result.Addressline1;
-                                        request1["stateProvince"] = string.IsNullOrEmpty(sapadress.Result.StateName) ? "" : sapadress.Result.StateName;
-                                        request1["postalCode"] = string.IsNullOrEmpty(sapadress.Result.ZipCode) ? "" : sapadress.Result.ZipCode;
+                                        leadPayload["city"] = string.IsNullOrEmpty(defaultAddress.Result.CityName) ? "" : defaultAddress.Result.CityName;
+                                        leadPayload["country"] = string.IsNullOrEmpty(defaultAddress.Result.CountryName) ? "" : defaultAddress.Result.CountryName;
+                                        leadPayload["street"] = string.IsNullOrEmpty(defaultAddress.Result.Addressline1) ? "" : defaultAddress.Result.Addressline1;
+                                        leadPayload["stateProvince"] = string.IsNullOrEmpty(defaultAddress.Result.StateName) ? "" : defaultAddress.Result.StateName;
+                                        leadPayload["postalCode"] = string.IsNullOrEmpty(defaultAddress.Result.ZipCode) ? "" : defaultAddress.Result.ZipCode;
 
                                     }
                                 }
                                 else
                                 {
-                                    request1["city"] = string.IsNullOrEmpty(sapResponse.Result.City) ? "" : sapResponse.Result.City;
-                                    request1["country"] = string.IsNullOrEmpty(sapResponse.Result.Country) ? "" : sapResponse.Result.Country;
-                                    request1["street"] = string.IsNullOrEmpty(sapResponse.Result.Street) ? "" : sapResponse.Result.Street;
-                                    request1["stateProvince"] = string.IsNullOrEmpty(sapResponse.Result.StateProvince) ? "" : sapResponse.Result.StateProvince;
-                                    request1["postalCode"] = string.IsNullOrEmpty(sapResponse.Result.PostalCode) ? "" : sapResponse.Result.PostalCode;
+                                    leadPayload["city"] = string.IsNullOrEmpty(sapResponse.Result.City) ? "" : sapResponse.Result.City;
+                                    leadPayload["country"] = string.IsNullOrEmpty(sapResponse.Result.Country) ? "" : sapResponse.Result.Country;
+                                    leadPayload["street"] = string.IsNullOrEmpty(sapResponse.Result.Street) ? "" : sapResponse.Result.Street;
+                                    leadPayload["stateProvince"] = string.IsNullOrEmpty(sapResponse.Result.StateProvince) ? "" : sapResponse.Result.StateProvince;
+                                    leadPayload["postalCode"] = string.IsNullOrEmpty(sapResponse.Result.PostalCode) ? "" : sapResponse.Result.PostalCode;
                                 }
 
 
-                                request1["company"] = string.IsNullOrEmpty(sapResponse.Result.OrganizationName) ? "" : sapResponse.Result.OrganizationName;
-                                request1["customerSegment"] = string.IsNullOrEmpty(CustomerSegmentName) ? "" : CustomerSegmentName;
-                                request1["customerSubChannelType"] = string.IsNullOrEmpty(CustomerSubChannelName) ? "" : CustomerSubChannelName;
-                                request1["description"] = string.IsNullOrEmpty(Description_l360) ? "" : Description_l360;
-                                request1["distributorAccountId"] = string.IsNullOrEmpty(sapResponse.Result.DistributorAccountId.ToString()) ? "" : sapResponse.Result.DistributorAccountId.ToString();
-                                request1["distributorLubeEngineerEmail"] = string.IsNullOrEmpty(sapResponse.Result.DistributorLubeEngineerMail) ? "" : sapResponse.Result.DistributorLubeEngineerMail;
-                                request1["email"] = email;
-                                request1["estimatedYearlyConsumption"] = string.IsNullOrEmpty(EstimatedYearlyConsumptionName) ? "" : EstimatedYearlyConsumptionName;
+                                leadPayload["company"] = string.IsNullOrEmpty(sapResponse.Result.OrganizationName) ? "" : sapResponse.Result.OrganizationName;
+                                leadPayload["customerSegment"] = string.IsNullOrEmpty(CustomerSegmentName) ? "" : CustomerSegmentName;
+                                leadPayload["customerSubChannelType"] = string.IsNullOrEmpty(CustomerSubChannelName) ? "" : CustomerSubChannelName;
+                                leadPayload["description"] = string.IsNullOrEmpty(Description_l360) ? "" : Description_l360;
+                                leadPayload["distributorAccountId"] = string.IsNullOrEmpty(sapResponse.Result.DistributorAccountId.ToString()) ? "" : sapResponse.Result.DistributorAccountId.ToString();
+                                leadPayload["distributorLubeEngineerEmail"] = string.IsNullOrEmpty(sapResponse.Result.DistributorLubeEngineerMail) ? "" : sapResponse.Result.DistributorLubeEngineerMail;
+                                leadPayload["email"] = email;
+                                leadPayload["estimatedYearlyConsumption"] = string.IsNullOrEmpty(EstimatedYearlyConsumptionName) ? "" : EstimatedYearlyConsumptionName;
 
 
-                                request1["firstName"] = string.IsNullOrEmpty(sapResponse.Result.FirstName) ? "" : sapResponse.Result.FirstName;
+                                leadPayload["firstName"] = string.IsNullOrEmpty(sapResponse.Result.FirstName) ? "" : sapResponse.Result.FirstName;
 
-                                request1["isLeadConverted"] = sapResponse.Result.IsLeadConverted;
+                                leadPayload["isLeadConverted"] = sapResponse.Result.IsLeadConverted;
 
-                                request1["lastName"] = string.IsNullOrEmpty(sapResponse.Result.LastName) ? "" : sapResponse.Result.LastName;
-                                request1["leadId"] = string.IsNullOrEmpty(sapResponse.Result.LeadId) ? "" : sapResponse.Result.LeadId;
-                                request1["marketingProgram"] = string.IsNullOrEmpty(sapResponse.Result.MarketingProgram) ? "" : sapResponse.Result.MarketingProgram;
-                                request1["ownerEmail"] = string.IsNullOrEmpty(sapResponse.Result.Owneremail) ? "" : sapResponse.Result.Owneremail;
-                                request1["phone"] = string.IsNullOrEmpty(phone) ? "" : phone;
+                                leadPayload["lastName"] = string.IsNullOrEmpty(sapResponse.Result.LastName) ? "" : sapResponse.Result.LastName;
+                                leadPayload["leadId"] = string.IsNullOrEmpty(sapResponse.Result.LeadId) ? "" : sapResponse.Result.LeadId;
+                                leadPayload["marketingProgram"] = string.IsNullOrEmpty(sapResponse.Result.MarketingProgram) ? "" : sapResponse.Result.MarketingProgram;
+                                leadPayload["ownerEmail"] = string.IsNullOrEmpty(sapResponse.Result.Owneremail) ? "" : sapResponse.Result.Owneremail;
+                                leadPayload["phone"] = string.IsNullOrEmpty(phone) ? "" : phone;
 
-                                request1["mobilePhone"] = string.IsNullOrEmpty(mobilePhone) ? "" : mobilePhone;
+                                leadPayload["mobilePhone"] = string.IsNullOrEmpty(mobilePhone) ? "" : mobilePhone;
 
-                                request1["primaryDistributorSalesRepEmail"] = string.IsNullOrEmpty(sapResponse.Result.PrimaryDistributorSalesrepEmail) ? "" : sapResponse.Result.PrimaryDistributorSalesrepEmail;
-                                request1["requestSentDate"] = string.IsNullOrEmpty(sapResponse.Result.RequestSentDate.ToString()) ? "" : sapResponse.Result.RequestSentDate.ToString();
-                                request1["sectorChannel"] = string.IsNullOrEmpty(SectorChannelName) ? "" : SectorChannelName;
-                                request1["size"] = string.IsNullOrEmpty(SizeBuyerName) ? "" : SizeBuyerName;
-                                request1["status"] = string.IsNullOrEmpty(LeadStatusName_L360) ? "" : LeadStatusName_L360;
-                                request1["subSectorSubChannel"] = string.IsNullOrEmpty(SubSectorChannelName) ? "" : SubSectorChannelName;
-                                request1["title"] = string.IsNullOrEmpty(title) ? "" : title;
-                                request1["unitOfMeasure"] = string.IsNullOrEmpty(UnitOfMeasureName) ? "" : UnitOfMeasureName;
-                                request1["website"] = string.IsNullOrEmpty(sapResponse.Result.WebSite) ? "" : sapResponse.Result.WebSite;
+                                leadPayload["primaryDistributorSalesRepEmail"] = string.IsNullOrEmpty(sapResponse.Result.PrimaryDistributorSalesrepEmail) ? "" : sapResponse.Result.PrimaryDistributorSalesrepEmail;
+                                leadPayload["requestSentDate"] = string.IsNullOrEmpty(sapResponse.Result.RequestSentDate.ToString()) ? "" : sapResponse.Result.RequestSentDate.ToString();
+                                leadPayload["sectorChannel"] = string.IsNullOrEmpty(SectorChannelName) ? "" : SectorChannelName;
+                                leadPayload["size"] = string.IsNullOrEmpty(SizeBuyerName) ? "" : SizeBuyerName;
+                                leadPayload["status"] = string.IsNullOrEmpty(LeadStatusName_L360) ? "" : LeadStatusName_L360;
+                                leadPayload["subSectorSubChannel"] = string.IsNullOrEmpty(SubSectorChannelName) ? "" : SubSectorChannelName;
+                                leadPayload["title"] = string.IsNullOrEmpty(title) ? "" : title;
+                                leadPayload["unitOfMeasure"] = string.IsNullOrEmpty(UnitOfMeasureName) ? "" : UnitOfMeasureName;
+                                leadPayload["website"] = string.IsNullOrEmpty(sapResponse.Result.WebSite) ? "" : sapResponse.Result.WebSite;
 
 
-                                Payload.Add(request1 as ExpandoObject);
+                                Payload.Add(leadPayload as ExpandoObject);
                                 var output = await DependencyConfig.Resolve<IIntegratorManager>().ExecuteRequestByServiceCodeAsync(request, "l360_updatelead", new ExecuteService() { ArrayPayLoad = Payload });
                                 if (output.Status != ResponseStatus.Success)
                                     return ActionResponse<FormActionResponse>.CreateErrorResponse("error", output.Message);

@@ -136,16 +136,16 @@ namespace Dramedex.Providers.ActionProviders
 
             var skipReassign = false;
             long contactid = Convert.ToInt64(dictObj["contactid"]);
-            var _reassign = new SelectRequest(Organization.Schema);
-            _reassign.AddWhere(Organization.Fields.CreatedBy, contactid);
-            SelectResponse<Organization>? orgResp = await _reassign.ExecuteAsync<Organization>();
+            var organizationsRequest = new SelectRequest(Organization.Schema);
+            organizationsRequest.AddWhere(Organization.Fields.CreatedBy, contactid);
+            SelectResponse<Organization>? orgResp = await organizationsRequest.ExecuteAsync<Organization>();
             if (orgResp != null)
                 if (orgResp.Items.HasItems())
                     skipReassign = true;
 
             if (!skipReassign)
             {
-                IDocTypeManager formTypeManager = MakeService.FormManager.DocTypeManager();
+                IDocTypeManager docTypeManager = MakeService.FormManager.DocTypeManager();
 
                 var seriesRequest = new GenerateSeries
                 {
@@ -167,7 +167,7 @@ namespace Dramedex.Providers.ActionProviders
                     seriesId = seriesResponse.Entity!.SeriesId;
                 }
                 SelectResponse<DocType>? getDocTypeResponse =
-                    await formTypeManager.ListDocTypeByFormIdAsync(180);
+                    await docTypeManager.ListDocTypeByFormIdAsync(180);
 
                 if (dictObj.ContainsKey(Organization.Schema.InsertSchemaName))
                 {
@@ -196,13 +196,13 @@ namespace Dramedex.Providers.ActionProviders
                     dictObj[Contact.Fields.Id] = contactIdValue;
                     dictObj[Contact.Fields.ContactName] = contactNameValue;
                     var contactList = new List<IDictionary<string, object>>();
-                    var dynamic = new Dictionary<string, object?>();
-                    dynamic.Add(Contact.Fields.Id,
+                    var contactRow = new Dictionary<string, object?>();
+                    contactRow.Add(Contact.Fields.Id,
                         AppsHelpers.GetIDValue(request?.DocParametersList, contactIdDocProp));
-                    dynamic.Add(DocType.Fields.SchemaId, contactDocType.SchemaId);
-                    dynamic.Add(DocType.Fields.DocTypeName, contactDocType.DocTypeName);
-                    dynamic.Add(Contact.Fields.ContactName, contactNameValue);
-                    contactList.Add(dynamic);
+                    contactRow.Add(DocType.Fields.SchemaId, contactDocType.SchemaId);
+                    contactRow.Add(DocType.Fields.DocTypeName, contactDocType.DocTypeName);
+                    contactRow.Add(Contact.Fields.ContactName, contactNameValue);
+                    contactList.Add(contactRow);
 
                     dictObj.Add(contactDocType.DocTypeName, contactList);
 
@@ -213,7 +213,7 @@ namespace Dramedex.Providers.ActionProviders
                                 AppsHelpers.GetIDValue(request?.DocParametersList, contactIdDocProp))
                             .OrderByDescending(ContactNumber.Fields.CreatedDate)
                             .ExecuteAsync<ContactNumber>();
-                    var list1 = new List<IDictionary<string, object>>();
+                    var contactNumbers = new List<IDictionary<string, object>>();
                     foreach (ContactNumber? item in sqContactNumber.Items)
                     {
                         DocType? contactNumberDocType = getDocTypeResponse.Items.Find(x =>
@@ -227,15 +227,15 @@ namespace Dramedex.Providers.ActionProviders
                         DocProperty? phoneTypeDocProp =
                             contactNumberDocType.DocProperties.Find(x =>
                                 x.DocPropertyName == "phonetype");
-                        var dynamic2 = new Dictionary<string, object?>();
-                        dynamic2.Add(ContactNumber.Fields.Id, item.Id);
-                        dynamic2.Add(ContactNumber.Fields.PhoneNumber, item.PhoneNumber);
-                        dynamic2.Add(ContactNumber.Fields.PhoneType, item.PhoneType);
-                        dynamic2.Add(ContactNumber.Fields.IsPrimary, item.IsPrimary);
-                        list1.Add(dynamic2);
+                        var contactNumberRow = new Dictionary<string, object?>();
+                        contactNumberRow.Add(ContactNumber.Fields.Id, item.Id);
+                        contactNumberRow.Add(ContactNumber.Fields.PhoneNumber, item.PhoneNumber);
+                        contactNumberRow.Add(ContactNumber.Fields.PhoneType, item.PhoneType);
+                        contactNumberRow.Add(ContactNumber.Fields.IsPrimary, item.IsPrimary);
+                        contactNumbers.Add(contactNumberRow);
                     }
 
-                    dictObj.Add(ContactNumber.Schema.InsertSchemaName, list1);
+                    dictObj.Add(ContactNumber.Schema.InsertSchemaName, contactNumbers);
 
                     //Email
                     SelectResponse<Email> sqEmail =
@@ -244,7 +244,7 @@ namespace Dramedex.Providers.ActionProviders
                                 AppsHelpers.GetIDValue(request?.DocParametersList, contactIdDocProp))
                             .OrderByDescending(Email.Fields.CreatedDate)
                             .ExecuteAsync<Email>();
-                    var list = new List<IDictionary<string, object>>();
+                    var emails = new List<IDictionary<string, object>>();
                     foreach (Email? item in sqEmail.Items)
                     {
                         DocType? emailDocType = getDocTypeResponse.Items.Find(x =>
@@ -256,15 +256,15 @@ namespace Dramedex.Providers.ActionProviders
                             emailDocType.DocProperties.Find(x =>
                                 x.DocPropertyName == "emailaddress");
 
-                        var dynamic1 = new Dictionary<string, object?>();
-                        dynamic1.Add(Email.Fields.Id,
+                        var emailRow = new Dictionary<string, object?>();
+                        emailRow.Add(Email.Fields.Id,
                             item.Id);
-                        dynamic1.Add(Email.Fields.EmailAddress,
+                        emailRow.Add(Email.Fields.EmailAddress,
                             item.EmailAddress);
-                        list.Add(dynamic1);
+                        emails.Add(emailRow);
                     }
 
-                    dictObj.Add(Email.Schema.InsertSchemaName, list);
+                    dictObj.Add(Email.Schema.InsertSchemaName, emails);
                 }
 
                 DocType? organizationDocType = getDocTypeResponse.Items.Find(x =>
@@ -282,15 +282,15 @@ namespace Dramedex.Providers.ActionProviders
 
             #endregion
 
-            ActionResponse<FormActionResponse>? response1 =
+            ActionResponse<FormActionResponse>? viewResponse =
                 await new PublishTransactionManager().View(InstalledAppId, defaultPKValue);
 
             #region Assign latest sale id from the inserted sale
 
-            int SaleInsertId = (int)Actions.SaleInsert;
-            if (response1.IsSuccess)
+            int SaleInsertId = Actions.SaleInsert;
+            if (viewResponse.IsSuccess)
             {
-                bool processOng = dictObj.TryGetValue("checkactivationstatus", out object? activationStatus) && !string.IsNullOrEmpty(activationStatus?.ToString()) && Convert.ToBoolean(activationStatus.ToString());
+                bool checkActivationStatus = dictObj.TryGetValue("checkactivationstatus", out object? activationStatus) && !string.IsNullOrEmpty(activationStatus?.ToString()) && Convert.ToBoolean(activationStatus.ToString());
                 foreach (KeyValuePair<string, object> keyValuePair in dictObj.ToList())
                 {
                     if (keyValuePair.Value != null)
@@ -298,7 +298,7 @@ namespace Dramedex.Providers.ActionProviders
                         {
                             case "latestsaleid":
                             {
-                                if (processOng)
+                                if (checkActivationStatus)
                                 {
                                     if (dictObj.ContainsKey(SaleInsertId.ToString()))
                                     {
@@ -321,7 +321,7 @@ namespace Dramedex.Providers.ActionProviders
                             case "checkactivationstatus":
                             {
                                 if (!string.IsNullOrEmpty(keyValuePair.Value.ToString()))
-                                    processOng = Convert.ToBoolean(keyValuePair.Value.ToString());
+                                    checkActivationStatus = Convert.ToBoolean(keyValuePair.Value.ToString());
                                 break;
                             }
                             case "latestsaleidorg":
@@ -362,17 +362,17 @@ namespace Dramedex.Providers.ActionProviders
 
             string? extensionCheckForNewSale = null;
             bool userScheduleMobile = false;
-            if (response1.IsSuccess && dictObj.ContainsKey("checkdemoorreplacement"))
+            if (viewResponse.IsSuccess && dictObj.ContainsKey("checkdemoorreplacement"))
             {
                 if (dictObj["checkdemoorreplacement"] != null)
                 {
-                    var c = (warmsale) Convert.ToInt32(dictObj["checkdemoorreplacement"]);
+                    var saleKind = (warmsale) Convert.ToInt32(dictObj["checkdemoorreplacement"]);
 
                     var isActivateTextDynamic = false;
                     var EnrollDate = AppsHelpers.GetCurrentDateFromTime(WorkflowConstants.DaysAdd, 3240);
                     string? description = null;
 
-                    switch (c)
+                    switch (saleKind)
                     {
                         case warmsale.Warmsale:
                             EnrollDate = AppsHelpers.GetCurrentDateFromTime(WorkflowConstants.DaysAdd, 15);
@@ -420,7 +420,7 @@ namespace Dramedex.Providers.ActionProviders
                                     });
                             if(responseInsert.IsSuccess)
                             {
-                                response1.Entity.Add(new ActionInfo
+                                viewResponse.Entity.Add(new ActionInfo
                                 {
                                     ActionName = "schedule",
                                     ActionPrimaryKey = dictObj["stagescheduleid"],
@@ -459,7 +459,7 @@ namespace Dramedex.Providers.ActionProviders
                         userScheduleMobile = AppsHelpers.UserScheduleMobile_Telecom;
                 }
             }
-            else if (response1.IsSuccess)
+            else if (viewResponse.IsSuccess)
             {
                 extensionCheckForNewSale = Bizgaze.CRM.TableConstants.ExtensionCheckForNewSale(Bizgaze.CRM.Constants.MobileConstants.StageSchedulePOD, Sale.Schema.SqlName,MobileConstants.EnrolledByMobile);
                 if (extensionCheckForNewSale == "V")
@@ -560,24 +560,24 @@ namespace Dramedex.Providers.ActionProviders
                                         ApplicantId = userScheduleMobile == AppsHelpers.UserScheduleMobile ? dictObj[MobileConstants.SaleId] : dictObj[MobileConstants.ContactId],
                                         AssignedUserId = userScheduleMobile == AppsHelpers.UserScheduleMobile ? assignedUserIdValue : dictObj.ContainsKey(Unibase.Platform.Objects.BaseInfo.Fields.ModifiedUserId) ? dictObj[Unibase.Platform.Objects.BaseInfo.Fields.ModifiedUserId] : null,
                                         TableName = AppsHelpers.GetCreateScheduleExtension(
-                                            response1.Entity.FirstOrDefault().ApiController,
-                                            response1.Entity.FirstOrDefault()
+                                            viewResponse.Entity.FirstOrDefault().ApiController,
+                                            viewResponse.Entity.FirstOrDefault()
                                                 .ApiControllerAction == FormService.NewSalesmanAction
                                                 ? Sale.Schema.SqlName
                                                 : Contact.Schema.SqlName, userScheduleMobile),
                                         FormDataExtension = AppsHelpers.GetCreateFormDataExtension(
-                                            response1.Entity.FirstOrDefault().ApiController,
+                                            viewResponse.Entity.FirstOrDefault().ApiController,
                                             dictObj,
-                                            response1.Entity.FirstOrDefault()
+                                            viewResponse.Entity.FirstOrDefault()
                                                 .ApiControllerAction == FormService.NewSalesmanAction
                                                 ? Sale.Schema.SqlName
                                                 : Contact.Schema.SqlName,
-                                            response1.Entity.FirstOrDefault().RowId,
-                                            response1.Entity.FirstOrDefault().ActionPrimaryKey, userScheduleMobile)
+                                            viewResponse.Entity.FirstOrDefault().RowId,
+                                            viewResponse.Entity.FirstOrDefault().ActionPrimaryKey, userScheduleMobile)
                                     });
                             if(response.IsSuccess)
                             {
-                                response1.Entity.Add(new ActionInfo
+                                viewResponse.Entity.Add(new ActionInfo
                                 {
                                     ActionName = "schedule",
                                     ActionPrimaryKey = dictObj["stagescheduleid"],
@@ -603,9 +603,9 @@ namespace Dramedex.Providers.ActionProviders
             {
                 var sqlInfo = leadData.Entity.First();
                 var table = sqlInfo.ToConvertActionInfo<FormActionResponse>().Entity.SpecialFields.First().Value;
-                var modifiedBy = string.IsNullOrWhiteSpace(table.Rows[0]["modifiedby"]?.ToString()) ? (object) "null" : table.Rows[0]["modifiedby"];
-                var modifiedDate = string.IsNullOrWhiteSpace(table.Rows[0]["modifieddate"]?.ToString()) ? (object) "null" : table.Rows[0]["modifieddate"];
-                var assignedUserId = string.IsNullOrWhiteSpace(table.Rows[0]["assigneduserid"]?.ToString()) ? (object) "null" : table.Rows[0]["assigneduserid"];
+                var modifiedBy = string.IsNullOrWhiteSpace(table.Rows[0]["modifiedby"]?.ToString()) ? "null" : table.Rows[0]["modifiedby"];
+                var modifiedDate = string.IsNullOrWhiteSpace(table.Rows[0]["modifieddate"]?.ToString()) ? "null" : table.Rows[0]["modifieddate"];
+                var assignedUserId = string.IsNullOrWhiteSpace(table.Rows[0]["assigneduserid"]?.ToString()) ? "null" : table.Rows[0]["assigneduserid"];
 
                 select.AddParameters(
                     "Extension={\"serviceid\": \"" + table.Rows[0][MobileConstants.ServiceId] +
@@ -683,11 +683,11 @@ namespace Dramedex.Providers.ActionProviders
                                 if (resultInfo.ApiController == nameof(Sale) && resultInfo.ApiControllerAction != null)
                                 {
                                     string uniqueKey = $"{resultInfo.ApiControllerAction}{resultInfo.RowId}"; 
-                                    response1.Entity.Add(resultInfo.MakeInfo(uniqueKey));
+                                    viewResponse.Entity.Add(resultInfo.MakeInfo(uniqueKey));
                                 }
                             }
 
-                        response1.Entity.Add(new ActionInfo
+                        viewResponse.Entity.Add(new ActionInfo
                         {
                             ActionName = "salesql-" + i.Id,
                             ActionPrimaryKey = i.Id,
@@ -698,7 +698,7 @@ namespace Dramedex.Providers.ActionProviders
             }
             else
             {
-                response1.Entity.Add(new ActionInfo
+                viewResponse.Entity.Add(new ActionInfo
                 {
                     ActionName = "leadinfosql",
                     ActionPrimaryKey = defaultPKValue,
@@ -717,16 +717,16 @@ namespace Dramedex.Providers.ActionProviders
                     MobileConstants.IOSDevice,
                     StringComparison.OrdinalIgnoreCase))
                 {
-                    @select = new Select().From("stages_actschedule_" + InstalledAppId);
-                    @select.AddReference(Stage.Fields.StageScheduleId);
-                    @select.AddReference(Stage.Fields.StageId);
-                    @select.AddReference(Stage.Fields.ApprovalState);
-                    @select.AddReference(Stage.Fields.AssignedUserId);
-                    @select.AddParameters(Stage.Fields.ScheduleStatus + "=" + WorkflowScheduleStatus.Completed);
-                    @select.AddParameters(Stage.Fields.FormId + "=" + FormConstants.Sale);
-                    @select.AddParameters(Stage.Fields.ScheduleTable + "='" +
+                    select = new Select().From("stages_actschedule_" + InstalledAppId);
+                    select.AddReference(Stage.Fields.StageScheduleId);
+                    select.AddReference(Stage.Fields.StageId);
+                    select.AddReference(Stage.Fields.ApprovalState);
+                    select.AddReference(Stage.Fields.AssignedUserId);
+                    select.AddParameters(Stage.Fields.ScheduleStatus + "=" + WorkflowScheduleStatus.Completed);
+                    select.AddParameters(Stage.Fields.FormId + "=" + FormConstants.Sale);
+                    select.AddParameters(Stage.Fields.ScheduleTable + "='" +
                                           Sale.Schema.SqlName + "'");
-                    @select.AddParameters(Stage.Fields.StageScheduleId + "=" + Convert.ToInt64(dictObj["stagescheduleid"]));
+                    select.AddParameters(Stage.Fields.StageScheduleId + "=" + Convert.ToInt64(dictObj["stagescheduleid"]));
                     parameters = new List<Unibase.Data.Parameter>();
                     parameters.AddRange(new Unibase.Data.Parameter[]
                     {
@@ -737,7 +737,7 @@ namespace Dramedex.Providers.ActionProviders
                     });
 
                     dt = await MakeService.SQLDatabase()
-                        .ExecuteDataTableAsync(@select.ToString(), parameters.ToArray());
+                        .ExecuteDataTableAsync(select.ToString(), parameters.ToArray());
                     if (dt != null)
                         if (dt.HasRows())
                         {
@@ -754,7 +754,7 @@ namespace Dramedex.Providers.ActionProviders
                             int? postBackValue = (int) ApplicationPostBack.RedirectToFormView;
                             short? uiStyleValue = (short) UIStyle.ModalBox;
 
-                            @select = new Select().From($"{nameof(Bizgaze.CRM.Constants.Contacts)}_{InstalledAppId}");
+                            select = new Select().From($"{nameof(Bizgaze.CRM.Constants.Contacts)}_{InstalledAppId}");
                             select.AddParameters($"{Contact.Fields.Id}={defaultPKValue}");
                             select.UpdateParameters(new DataValue("verificationstatus",
                                 AadharVerificationStatus.Pending));
@@ -788,26 +788,26 @@ namespace Dramedex.Providers.ActionProviders
                                         ApplicantId = dictObj[MobileConstants.SaleId],
                                         AssignedUserId = assignedUserIdValue,
                                         TableName = AppsHelpers.GetCreateScheduleExtension(
-                                            response1.Entity.FirstOrDefault().ApiController,
-                                            response1.Entity.FirstOrDefault()
+                                            viewResponse.Entity.FirstOrDefault().ApiController,
+                                            viewResponse.Entity.FirstOrDefault()
                                                 .ApiControllerAction == FormService.NewSalesmanAction
                                                 ? Sale.Schema.SqlName
                                                 : Contact.Schema.SqlName, AppsHelpers.UserScheduleMobile),
                                         FormDataExtension = AppsHelpers.GetCreateFormDataExtension(
-                                            response1.Entity.FirstOrDefault().ApiController,
+                                            viewResponse.Entity.FirstOrDefault().ApiController,
                                             dictObj,
-                                            response1.Entity.FirstOrDefault()
+                                            viewResponse.Entity.FirstOrDefault()
                                                 .ApiControllerAction == FormService.NewSalesmanAction
                                                 ? Sale.Schema.SqlName
                                                 : Contact.Schema.SqlName,
-                                            response1.Entity.FirstOrDefault().RowId,
-                                            response1.Entity.FirstOrDefault().ActionPrimaryKey,
+                                            viewResponse.Entity.FirstOrDefault().RowId,
+                                            viewResponse.Entity.FirstOrDefault().ActionPrimaryKey,
                                             AppsHelpers.UserScheduleMobile)
                                     });
 
                             if(response.IsSuccess)
                             {
-                                response1.Entity.Add(new ActionInfo
+                                viewResponse.Entity.Add(new ActionInfo
                                 {
                                     ActionName = "schedule",
                                     ActionPrimaryKey = dictObj["stagescheduleid"],
@@ -820,7 +820,7 @@ namespace Dramedex.Providers.ActionProviders
 
             #endregion
 
-            return response1;
+            return viewResponse;
         }
 
         public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request,

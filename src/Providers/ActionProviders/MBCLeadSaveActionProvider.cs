@@ -52,7 +52,6 @@ namespace Dramedex.Providers.ActionProviders
 
 		public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
 		{
-			_ = providerObject.IdValue;
 			var obj = providerObject.RequestObject;
 			var docParametersList = providerObject.DocParametersList;
 			var defaultPkValue = providerObject.DefaultPKValue;
@@ -130,10 +129,10 @@ namespace Dramedex.Providers.ActionProviders
 
 						if (dt.Rows.Count > 0)
 						{
-							object primcity_remiteid = dt.Rows[0]["cityremoteid"];
+							object primcity_remoteid = dt.Rows[0]["cityremoteid"];
 							object primstate_remoteid = dt.Rows[0]["stateremoteid"];
 							object primdistrict_remoteid = dt.Rows[0]["districtremoteid"];
-							object cin_der = dt.Rows[0]["cin"];
+							object primcin = dt.Rows[0]["cin"];
 							var q_sec = new Select().From("bizgazecrm_organizations org")
 								 .InnerJoin("bizgazecrm_contacts", Exp.EqColumns("bizgazecrm_contacts.contactid", "org.organizationid"))
 								 .InnerJoin("bizgazecrm_contactaddress ca", Exp.EqColumns("ca.contactid", "bizgazecrm_contacts.contactid"))
@@ -141,10 +140,10 @@ namespace Dramedex.Providers.ActionProviders
 								 .InnerJoin("bizgazecrm_districts d", Exp.EqColumns("d.districtid", "c.districtid"))
 								 .InnerJoin("bizgazecrm_states s", Exp.EqColumns("s.stateid", "d.stateid"))
 								 .Columns("org.organizationid", "bizgazecrm_contacts.contactname", "bizgazecrm_contacts.versionguid as contacteversionguid", "ca.cityid", "c.cityname", "c.versionguid as cityversionguid", "d.districtname", "d.districtid", "d.versionguid as districtversionguid", "coalesce(s.stateid, 0) as stateid", "s.statename", "s.versionguid as stateversionguid", "bizgazecrm_contacts.cin")
-								 .Where(Exp.Eq("c.versionguid", primcity_remiteid))
+								 .Where(Exp.Eq("c.versionguid", primcity_remoteid))
 								 .Where(Exp.Eq("s.versionguid", (primstate_remoteid)))
 								 .Where(Exp.Eq("d.versionguid", (primdistrict_remoteid)))
-								 .Where(Exp.Eq("bizgazecrm_contacts.cin", cin_der));
+								 .Where(Exp.Eq("bizgazecrm_contacts.cin", primcin));
 							var param_q_sec = q_sec.GetParameters(SqlDialect.Default());
 							DataTable dt_sec = await GetDataTableAsync(sec_sRequest, q_sec, param_q_sec);
 
@@ -156,7 +155,7 @@ namespace Dramedex.Providers.ActionProviders
 								object secondaryversionGuid_district = dt_sec.Rows[0]["districtversionguid"];
 								object cin_sec = dt_sec.Rows[0]["cin"];
 
-								if (Object.Equals(primcity_remiteid, secondaryversionGuid_City))
+								if (Object.Equals(primcity_remoteid, secondaryversionGuid_City))
 								{
 
 									((IDictionary<string, object>)data.Parameters)["cityid"] = dt_sec.Rows[0]["cityid"];
@@ -209,8 +208,8 @@ namespace Dramedex.Providers.ActionProviders
                         long primaryinstalledappid = 0;
                         if (dt4.Rows.Count > 0)
                         {
-							object secondaryauuid = dt4.Rows[0]["uniqueid"];
-							if (Object.Equals(uniqueid, secondaryauuid))
+							object secondaryuniqueid = dt4.Rows[0]["uniqueid"];
+							if (Object.Equals(uniqueid, secondaryuniqueid))
 							{
 
 

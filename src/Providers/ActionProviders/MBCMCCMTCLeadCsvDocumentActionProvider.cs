@@ -100,9 +100,9 @@ namespace Dramedex.Providers.ActionProviders
                     FileProviderId = 0L,
                     RefId = leadId
                 };
-                var resultUploadTempEndFileMbcMccLeadDetail = await fileManager.SaveDocumentAsync(request, docMbcMccLeadDetail);
-                if (resultUploadTempEndFileMbcMccLeadDetail.Status != ResponseStatus.Success)
-                    return ActionResponse<FormActionResponse>.CreateErrorResponse("1", resultUploadTempEndFileMbcMccLeadDetail.Message);
+                var saveDocumentResponse = await fileManager.SaveDocumentAsync(request, docMbcMccLeadDetail);
+                if (saveDocumentResponse.Status != ResponseStatus.Success)
+                    return ActionResponse<FormActionResponse>.CreateErrorResponse("1", saveDocumentResponse.Message);
     
                 
                 

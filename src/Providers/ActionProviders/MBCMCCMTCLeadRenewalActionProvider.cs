@@ -25,7 +25,7 @@ namespace Dramedex.Providers.ActionProviders
             var idValue = providerObject.IdValue;
             var docObjectDynamic = providerObject.RequestObject;
             var mappingList = providerObject.DocParametersList;
-            var siteId = providerObject.DefaultPKValue;
+            var defaultPkValue = providerObject.DefaultPKValue;
 
             var organizationManager = DependencyConfig.Resolve<IOrganizationManager>();
 
@@ -77,7 +77,7 @@ namespace Dramedex.Providers.ActionProviders
 
             var actionResponse = new FormActionResponse();
             actionResponse.Obj = dynamicFields as ExpandoObject;
-            actionResponse.PkValue = siteId;
+            actionResponse.PkValue = defaultPkValue;
             return ActionResponse<FormActionResponse>.CreateSuccessResponse("success", actionResponse);
         }
     }

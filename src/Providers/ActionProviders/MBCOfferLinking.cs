@@ -81,7 +81,7 @@ namespace Dramedex.Providers.ActionProviders
 
             var defaultPkValue = providerObject.DefaultPKValue;
 
-            using (var request_t = await request.BeginTransactionAsync())
+            using (var transaction = await request.BeginTransactionAsync())
             {
                 var selectRequest = SelectRequest.FromRequest(request);
                 var conn = GetConnection(request);
@@ -90,7 +90,7 @@ namespace Dramedex.Providers.ActionProviders
                 var offergroupid = obj["offergroupid"].ToString();
                 var contactid = obj["contactid"].ToString();
 
-                var orgId = Convert.ToInt64(offergroupid);
+                var offerGroupId = Convert.ToInt64(offergroupid);
 
                 var contactId = Convert.ToInt64(contactid);
 
@@ -163,7 +163,7 @@ namespace Dramedex.Providers.ActionProviders
                         return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Offer Already Exists");
                     }
 
-                    await _offerManager.ExcludeofferMBCMCCMTCAsync(request_userauthentication_impersonate, contactId, offerId, orgId);
+                    await _offerManager.ExcludeofferMBCMCCMTCAsync(request_userauthentication_impersonate, contactId, offerId, offerGroupId);
 
                     request_userauthentication_impersonate = null;
                 }
@@ -177,8 +177,8 @@ namespace Dramedex.Providers.ActionProviders
                                                    + Convert.ToDateTime(agreementEndDate).ToString("yyyy-MM-dd") + "','"
                                                    + Convert.ToDateTime(agreementStartDate).ToString("yyyy-MM-dd") + "',"
                                                    + selectRequest.Identity.UserId + ",'"
-                                                   + Convert.ToDateTime(DateTime.Now).ToString("yyyy-MM-dd") + "','"
-                                                   + Convert.ToDateTime(DateTime.Now).ToString("yyyy-MM-dd") + "',1,'"
+                                                   + DateTime.Now.ToString("yyyy-MM-dd") + "','"
+                                                   + DateTime.Now.ToString("yyyy-MM-dd") + "',1,'"
                                                    + Guid.NewGuid().ToString() + "',"
                                                    + selectRequest.Identity.TenantId + ","
                                                    + selectRequest.Identity.UserId + ",0,false,'','"
@@ -190,7 +190,7 @@ namespace Dramedex.Providers.ActionProviders
                 var actionResponse = await _dbContext.ExecuteAsync(conn, query, InstructionType.Sql, null);
 
 
-                if (request_t.StartedLocal)
+                if (transaction.StartedLocal)
                 {
                     await request.CommitTransactionAsync();
                 }

@@ -28,10 +28,10 @@ namespace Dramedex.Providers.ActionProviders
             ExpandoObject requestObj = providerObject.RequestObject;
             var defaultPKValue = providerObject.DefaultPKValue;
 
-            var select = SelectRequest.FromRequest(request);
+            var selectRequest = SelectRequest.FromRequest(request);
             var requestDict = (IDictionary<string, dynamic>)requestObj;
 
-            var dsrid = Convert.ChangeType(requestDict["distributorid"].ToString(), typeof(string)).ToString();
+            var distributorId = Convert.ChangeType(requestDict["distributorid"].ToString(), typeof(string)).ToString();
             var contactid = Convert.ChangeType(requestDict["contactid"].ToString(), typeof(string)).ToString();
             var dsrconfigid = Convert.ChangeType(requestDict["dsrconfigid"].ToString(), typeof(string)).ToString();
             var employeeTypeId = Convert.ChangeType(requestDict["employeetypeid"].ToString(), typeof(string)).ToString();
@@ -53,20 +53,20 @@ namespace Dramedex.Providers.ActionProviders
                     requestDict["dsrassiginedcontactid"] = t.Rows[0]["AssaignedTenantId"];
                 }
             }
-            var whereCondition = select.Filter();
-            whereCondition = whereCondition & Exp.Eq("DistributorId", dsrid);
+            var whereCondition = selectRequest.Filter();
+            whereCondition = whereCondition & Exp.Eq("DistributorId", distributorId);
             whereCondition = whereCondition & Exp.Eq("ContactId", contactid);
             whereCondition = whereCondition & Exp.Eq("DsrConfigId", dsrconfigid);
             whereCondition = whereCondition & Exp.Eq("EmployeeTypeId", employeeTypeId);
             
-            var select1 = new Select().Columns("DSRTargetId").From("bizgazemobil_manualdsrtarget").Where(whereCondition);
+            var select = new Select().Columns("DSRTargetId").From("bizgazemobil_manualdsrtarget").Where(whereCondition);
 
-            List<Parameter> prms2 = new List<Parameter>();
-            prms2.Add(new Parameter("@DistributorId", Convert.ToInt64(dsrid)));
-            prms2.Add(new Parameter("@ContactId", Convert.ToInt64(contactid)));
-            prms2.Add(new Parameter("@DsrConfigId", Convert.ToInt64(dsrconfigid)));
-            prms2.Add(new Parameter("@EmployeeTypeId", Convert.ToInt64(employeeTypeId)));
-            var dt = await GetDataTableAsync(select, select1, prms2);
+            List<Parameter> targetParameters = new List<Parameter>();
+            targetParameters.Add(new Parameter("@DistributorId", Convert.ToInt64(distributorId)));
+            targetParameters.Add(new Parameter("@ContactId", Convert.ToInt64(contactid)));
+            targetParameters.Add(new Parameter("@DsrConfigId", Convert.ToInt64(dsrconfigid)));
+            targetParameters.Add(new Parameter("@EmployeeTypeId", Convert.ToInt64(employeeTypeId)));
+            var dt = await GetDataTableAsync(selectRequest, select, targetParameters);
             if (dt != null)
             {
                 if (dt.Rows?.Count > 0)

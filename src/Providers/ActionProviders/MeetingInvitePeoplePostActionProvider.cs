@@ -48,26 +48,26 @@ namespace Dramedex.Providers.ActionProviders
             IDictionary<string, dynamic> entity = expando;
             List<DocParameter> docParametersList = entity["DocParameters"];
 
-            DocParameter widg = docParametersList.Find(x => x.DocType.ToLower() == "mobilcommunications_meetings");
-            var parameters = widg.Parameters;
+            DocParameter meetingParameter = docParametersList.Find(x => x.DocType.ToLower() == "mobilcommunications_meetings");
+            var parameters = meetingParameter.Parameters;
             var reqJson = entity["RequestObj"];
             var installedappId = (await DependencyConfig.Resolve<IAppManager>().GetInstalledAppAsync(selectRequest, "Bizgaze_Extension_Communication_DramedexMeetings_App_DramedexMeetings")).Result.InstalledAppId;
 
             var dbo = DependencyConfig.Resolve<Unibase.Data.IDbContext>();
-            dynamic curr_id = 0;
+            dynamic meetingId = 0;
             var invitepeopleId = (long) 0;
-            var pkVal = Convert.ChangeType(parameters["__Id"], Type.GetType(widg.Pk_DatatypeUniqueKey));
+            var pkVal = Convert.ChangeType(parameters["__Id"], Type.GetType(meetingParameter.Pk_DatatypeUniqueKey));
             var _dramedexManager = DependencyConfig.Resolve<IDramedexManager>();
-            var pkColumn = widg.PrimaryKeyColumn;
+            var pkColumn = meetingParameter.PrimaryKeyColumn;
             bool isNewCreation;
             if (Convert.ToInt64(pkVal)==0)
             {
                 isNewCreation = true;
-                curr_id = Convert.ChangeType(parameters["meetingid"].ToString(), Type.GetType("System.Int64"));
+                meetingId = Convert.ChangeType(parameters["meetingid"].ToString(), Type.GetType("System.Int64"));
             } else
             {
                 isNewCreation = false;
-                curr_id = Convert.ToInt64(pkVal);
+                meetingId = Convert.ToInt64(pkVal);
             }
 
             if (parameters.ContainsKey("contactid"))
@@ -75,7 +75,7 @@ namespace Dramedex.Providers.ActionProviders
                 var contactid = parameters["contactid"].ToString();
                 if (!isNewCreation && contactid != "")
                 {
-                    var existingInvitePeople = await _dramedexManager.GetInvitePeopleAsync(selectRequest, curr_id, Convert.ToInt64(contactid));
+                    var existingInvitePeople = await _dramedexManager.GetInvitePeopleAsync(selectRequest, meetingId, Convert.ToInt64(contactid));
                     var invitePeopleList = JsonSerializer.Deserialize<List<Dictionary<string, object>>>(existingInvitePeople.Result.ToString());
                     if(invitePeopleList.Count>0)
                     {
@@ -88,7 +88,7 @@ namespace Dramedex.Providers.ActionProviders
 
                     InvitePeople invitepeople = new InvitePeople { InvitePeopleId = invitepeopleId, 
                                                         ContactId = Convert.ToInt64(contactid),
-                                                        MeetingId = curr_id,                                                        
+                                                        MeetingId = meetingId,                                                        
                                                         InstalledappId = Convert.ToInt64(installedappId) };
 
                     await _dramedexManager.SaveInvitePeopleAsync(request, invitepeople);
@@ -97,7 +97,7 @@ namespace Dramedex.Providers.ActionProviders
             }
             
             var res = new FormActionResponse();
-            res.Obj = expando as System.Dynamic.ExpandoObject;
+            res.Obj = expando;
             res.PkValue = defPkValue;
 
             return ActionResponse<FormActionResponse>.CreateSuccessResponse("success", res);

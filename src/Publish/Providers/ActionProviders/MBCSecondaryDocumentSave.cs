@@ -112,7 +112,7 @@ namespace Dramedex.Publish.Providers.ActionProviders
                             }
                         }
 
-                        var bytearray_file = _fileHelper.GetBase64(docpath);
+                        var base64File = _fileHelper.GetBase64(docpath);
                         var doc_file = new Unibase.Platform.Files.Requests.DocumentFile
                         {
                             DocumentFileName = item_file.DocumentFileName,
@@ -123,7 +123,7 @@ namespace Dramedex.Publish.Providers.ActionProviders
                             DocumentFileId = item_file.DocumentFileId,
                             DocumentId = item_file.DocumentId,
                             FileProviderId = item_file.FileProviderId,
-                            FileData = bytearray_file.FileData != null ? Convert.FromBase64String(bytearray_file.FileData) : new byte[] { }
+                            FileData = base64File.FileData != null ? Convert.FromBase64String(base64File.FileData) : new byte[] { }
                         };
                         docfilelist.Add(doc_file);
                     }

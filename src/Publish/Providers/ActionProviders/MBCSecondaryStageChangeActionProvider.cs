@@ -125,8 +125,8 @@ namespace Dramedex.Publish.Providers.ActionProviders
                 int owner_id = Convert.ToInt32(dt.Rows[0]["ownerid"]);
                 var _userManager = DependencyConfig.Resolve<Unibase.Platform.Common.Managers.IUserManager>();
                 var admin_RRequest = new Unibase.Platform.Data.ActionRequest { Identity = request.Identity, IsCommonRequest = true };
-                var sec_identity_poc = await _userManager.GenerateAdminAuthenticationAsync(owner_id);
-                var Primary_arequest = new ActionRequest { Identity = sec_identity_poc };
+                var primaryIdentity = await _userManager.GenerateAdminAuthenticationAsync(owner_id);
+                var Primary_arequest = new ActionRequest { Identity = primaryIdentity };
                 var Primary_srequest = SelectRequest.FromRequest(Primary_arequest);
                 var installedappid = Convert.ToInt64(dt.Rows[0]["installedappid"]);
                 var sql_installedapp = new Select()
@@ -150,14 +150,14 @@ namespace Dramedex.Publish.Providers.ActionProviders
                 var sqlParams_installedapp_primary = sql_installedapp_primary.GetParameters(SqlDialect.Default());
 
                 var dt_installedapp_primary = await GetDataTableAsync(Primary_srequest, sql_installedapp_primary, sqlParams_installedapp_primary);
-                long instlledapp_id = 0;
+                long primaryinstalledappid = 0;
                 if (dt_installedapp_primary.Rows.Count > 0)
                 {
                     var Data_PrimaryInstallAppUniqueId = dt_installedapp_primary.Rows[0]["uniqueid"];
                     
                     if (Object.Equals(installedappuniqueid, Data_PrimaryInstallAppUniqueId))
                     {
-                        instlledapp_id = Convert.ToInt64(dt_installedapp_primary.Rows[0]["installedappid"]);
+                        primaryinstalledappid = Convert.ToInt64(dt_installedapp_primary.Rows[0]["installedappid"]);
                     }
                     else
                     {
@@ -197,7 +197,7 @@ namespace Dramedex.Publish.Providers.ActionProviders
                            }).InnerJoin("unibase_stagestatus", Exp.EqColumns("unibase_stages.stagestatusid", "unibase_stagestatus.stagestatusid"))
                            .Columns("unibase_stagestatus.refstatusid", "unibase_stages.stagename", "unibase_stages.stageid")
                            .Where(Exp.Eq("unibase_stagestatus.refstatusid", sec_stagestatusid))
-                           .Where(Exp.Eq("unibase_stages.installedappid", instlledapp_id));
+                           .Where(Exp.Eq("unibase_stages.installedappid", primaryinstalledappid));
                 var sqlParams_Primaryoldstage = sql_Primaryoldstage.GetParameters(SqlDialect.Default());
 
                 var dt_Primaryoldstage = await GetDataTableAsync(Primary_srequest, sql_Primaryoldstage, sqlParams_Primaryoldstage);
@@ -241,7 +241,7 @@ namespace Dramedex.Publish.Providers.ActionProviders
                            }).InnerJoin("unibase_stagestatus", Exp.EqColumns("unibase_stages.stagestatusid", "unibase_stagestatus.stagestatusid"))
                            .Columns("unibase_stagestatus.refstatusid", "unibase_stages.stagename", "unibase_stages.stageid")
                            .Where(Exp.Eq("unibase_stagestatus.refstatusid", newstagestatusid))
-                           .Where(Exp.Eq("unibase_stages.installedappid", instlledapp_id));
+                           .Where(Exp.Eq("unibase_stages.installedappid", primaryinstalledappid));
                 var sqlParams_Primarynewstage = sql_Primarynewstage.GetParameters(SqlDialect.Default());
 
                 var dt_Primarynewstage = await GetDataTableAsync(Primary_srequest, sql_Primarynewstage, sqlParams_Primarynewstage);
@@ -269,7 +269,7 @@ namespace Dramedex.Publish.Providers.ActionProviders
                 {
                     VersionGuid = Versionguid,
                     StageId = newstageid,
-                    InstalledAppId = instlledapp_id,
+                    InstalledAppId = primaryinstalledappid,
                     OldStageId= old_stage_id
                 };
 
