@@ -318,12 +318,6 @@ namespace Dramedex.Providers.ActionProviders
 
                                 break;
                             }
-                            case "checkactivationstatus":
-                            {
-                                if (!string.IsNullOrEmpty(keyValuePair.Value.ToString()))
-                                    checkActivationStatus = Convert.ToBoolean(keyValuePair.Value.ToString());
-                                break;
-                            }
                             case "latestsaleidorg":
                             {
                                 if (keyValuePair.Value != null)
